@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections;
+
+public class DoorTrigger : MonoBehaviour {
+	
+	public static bool	DoorActivated;
+	
+	public string	OpenAnimation;
+	public string	CloseAnimation;
+
+	public GameObject	Garage;
+	
+	public void Awake()
+	{
+		Garage.SetActive(true);
+		
+		// The trigger stays disabled until ActivateTrigger runs, so entering or leaving the zone
+		// does nothing before the delayed door animation has played.
+		collider.enabled = false;
+	}
+	
+	public void ActivateTrigger()
+	{
+		collider.enabled = true;
+	}
+	
+	public IEnumerator PlayDoorAnimation(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		
+		animation.Play(OpenAnimation);
+		audio.Play();
+		
+		ActivateTrigger();
+	}
+	
+	public void OnTriggerEnter(Collider other)
+	{
+		if(other.tag == "FPSPlayer" && DoorActivated == true)
+		{
+			animation.Play(OpenAnimation);
+			audio.Play();
+			
+			Garage.SetActive(true);
+		}
+	}
+	
+	/// <summary>
+	/// Runs as a coroutine and fires for any collider leaving the zone, with no tag check.
+	/// </summary>
+	public IEnumerator OnTriggerExit(Collider other)
+	{
+		animation.Play(CloseAnimation);
+		audio.Play();
+		
+		// Waits for the length of the default clip, not the close clip just started, before hiding
+		// the garage.
+		yield return new WaitForSeconds (animation.clip.length);
+		Garage.SetActive(false);
+	}
+}

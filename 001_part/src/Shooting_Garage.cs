@@ -1,0 +1,327 @@
+using System;
+using UnityScript.Lang;
+using System.Collections;
+
+[System.Serializable]
+public class Shooting_Garage : UnityEngine.MonoBehaviour {
+	public UnityEngine.GameObject FXManager;
+	public UnityEngine.Transform projectileContainer;
+	public bool HasSpecialEquip;
+	public bool pivotGun;
+	public bool laser;
+	public bool Gatling;
+	public bool objectProjectile;
+	public bool alternating;
+	public float hitDistance;
+	public UnityEngine.ParticleSystem ShellEmitter;
+	public UnityEngine.Transform target;
+	public UnityEngine.Transform targetMoving;
+	public UnityEngine.Transform[] MissileTargets;
+	public bool CanFireGun;
+	public bool CanFireMissile;
+	public bool FireMissile;
+	public bool FireHomingMissile;
+	public float DemoRate;
+	public float GunTimeTillNextFire;
+	public float MissileTimeTillNextFire;
+	public float GunShootingRate;
+	public float MissileShootingRate;
+	public float burstRate;
+	public float burstMin;
+	public float burstMax;
+	public UnityEngine.Transform Missile;
+	public Projectile MissileHeatSeeking;
+	public float burstSpread;
+	public float BarrelsSpinUpTime;
+	public float BarrelsSpinUpTimer;
+	public float BarrelsMaxSpinRate;
+	public UnityEngine.Transform[] Barrels;
+	public bool Primed;
+	public UnityEngine.Transform ShellSound;
+	public UnityEngine.Transform BulletSound;
+	public bool DemoFiring;
+	[UnityEngine.Header("Projectiles")]
+	public UnityEngine.Transform Projectile;
+	public WeaponChanges GunEffect1;
+	public WeaponChanges GunEffect2;
+	public UnityEngine.Transform[] bulletPosition;
+	public UnityEngine.LineRenderer[] BulletLine;
+	public UnityEngine.GameObject[] MuzzleFlash_Left;
+	public UnityEngine.GameObject[] MuzzleFlash_Right;
+	public UnityEngine.GameObject MuzzleLight;
+	private int currentBullet;
+	private bool muzzleFlashOn;
+	private bool normalFire;
+	private float MuzzleFlashTime;
+	private float GunCanFireNextTime;
+	private float MissileCanFireNextTime;
+	private float GunNextTime;
+	private float MissileNextTime;
+	private float NextTimeCheck;
+	private float NextTimeAdd;
+	private float NextDemo;
+	private int MissileCount;
+	private ArrayList tempList;
+
+    public Shooting_Garage() {
+        hitDistance = ((float)(500));
+        DemoRate = ((float)(0.2f));
+        GunTimeTillNextFire = ((float)(3f));
+        MissileTimeTillNextFire = ((float)(2f));
+        GunShootingRate = ((float)(0.2f));
+        MissileShootingRate = ((float)(0.2f));
+        burstRate = ((float)(0.2f));
+        burstMin = ((float)(0.2f));
+        burstMax = ((float)(1.5f));
+        BarrelsSpinUpTime = 1f;
+        BarrelsMaxSpinRate = ((float)(360));
+        NextTimeAdd = ((float)(5.5f));
+        tempList = new ArrayList();
+    }
+
+    /// <summary>
+    /// The first phase starts firing only after DemoRate seconds, e.g. 0.2 s after enabling.
+    /// </summary>
+    public virtual void OnEnable() {
+        DemoFiring = true;
+        NextDemo = UnityEngine.Time.time+DemoRate;
+    }
+    
+    /// <summary>
+    /// Clearing both phase flags makes the next enable choose a fresh phase.
+    /// </summary>
+    public virtual void OnDisable() {
+        DemoFiring = false;
+        CanFireGun = false;
+        CanFireMissile = false;
+    }
+    
+    public virtual void TurnOffMuzzleFlashes() {
+        int iteratorVariable0 = default(int);
+        int iteratorForHi0 = 0;
+        int iteratorForLen0 = (int)MuzzleFlash_Left.Length;
+        while (iteratorForLen0 > iteratorForHi0) {
+            iteratorVariable0 = iteratorForHi0;
+            MuzzleFlash_Left[iteratorVariable0].SetActive(false);
+            iteratorForHi0++;
+        }
+        int iteratorVariable1 = default(int);
+        int iteratorForHi1 = 0;
+        int iteratorForLen1 = (int)MuzzleFlash_Right.Length;
+        while (iteratorForLen1 > iteratorForHi1) {
+            iteratorVariable1 = iteratorForHi1;
+            MuzzleFlash_Right[iteratorVariable1].SetActive(false);
+            iteratorForHi1++;
+        }
+        int iteratorVariable2 = default(int);
+        int iteratorForHi2 = 0;
+        int iteratorForLen2 = (int)BulletLine.Length;
+        while (iteratorForLen2 > iteratorForHi2) {
+            iteratorVariable2 = iteratorForHi2;
+            BulletLine[iteratorVariable2].enabled = false;
+            iteratorForHi2++;
+        }
+    }
+    
+    public virtual void FixedUpdate() {
+        if (!DemoFiring) {
+            return;
+        }
+        // Without HasSpecialEquip every phase is a gun phase; with it, normalFire flips each time,
+        // so gun and missile phases alternate.
+        if (DemoFiring && !(CanFireGun) && !(CanFireMissile)) {
+            int cond;
+            if (HasSpecialEquip) {
+                if (normalFire) {
+                    cond = 0;
+                } else {
+                    cond = 1;
+                }
+            } else {
+                cond = 0;
+            }
+            switch (cond) {
+            case 0:
+                CanFireGun = true;
+                normalFire = false;
+                // With the defaults the gun phase ends 3 + 0.2 = 3.2 s after it is chosen.
+                GunCanFireNextTime = UnityEngine.Time.time+GunTimeTillNextFire+DemoRate;
+                break;
+            default:
+                CanFireMissile = true;
+                normalFire = true;
+                MissileCanFireNextTime = UnityEngine.Time.time+MissileTimeTillNextFire+DemoRate;
+                MissileCount = 0;
+                break;
+            }
+        }
+        if (CanFireGun && !(NextDemo>=UnityEngine.Time.time)) {
+            FireMainWeapon();
+            if (!(UnityEngine.Time.time<=GunCanFireNextTime) && DemoFiring) {
+                CanFireGun = false;
+                NextDemo = UnityEngine.Time.time+DemoRate;
+            }
+        }
+        if (CanFireMissile && !(NextDemo>=UnityEngine.Time.time)) {
+            FireSpecial();
+            // The missile phase ends on a count of two launches, not on a timer.
+            if (MissileCount>=2 && DemoFiring) {
+                CanFireMissile = false;
+                NextDemo = UnityEngine.Time.time+DemoRate;
+            }
+        }
+        // Flashes and tracers stay visible for 0.04 s after the last shot.
+        if (!(UnityEngine.Time.time<=MuzzleFlashTime) && muzzleFlashOn) {
+            muzzleFlashOn = false;
+            TurnOffMuzzleFlashes();
+        }
+    }
+    
+    public virtual void FireMainWeapon() {
+        if (Gatling) {
+            // Spin speed scales with spin-up progress, e.g. timer 0.5 of 1 s at 360 deg/s over a
+            // 0.02 s step gives 3.6 degrees.
+            BarrelsSpinUpTimer = UnityEngine.Mathf.Clamp(BarrelsSpinUpTimer+UnityEngine.Time.deltaTime, 0, BarrelsSpinUpTime);
+            float rotation = ((float)((((float)(BarrelsSpinUpTimer/BarrelsSpinUpTime))*BarrelsMaxSpinRate)*UnityEngine.Time.deltaTime));
+            int iteratorVariable0 = default(int);
+            int iteratorForHi0 = 0;
+            int iteratorForLen0 = (int)Barrels.Length;
+            while (iteratorForLen0 > iteratorForHi0) {
+                iteratorVariable0 = iteratorForHi0;
+                Barrels[iteratorVariable0].RotateAroundLocal(UnityEngine.Vector3.up, rotation);
+                iteratorForHi0++;
+            }
+        }
+        // A Gatling gun fires only once the spin-up timer has reached BarrelsSpinUpTime.
+        if (Gatling && !(Primed)) {
+            if (!(BarrelsSpinUpTimer<BarrelsSpinUpTime)) {
+                Primed = true;
+            } else {
+                return;
+            }
+        }
+        // At most one shot per GunShootingRate seconds.
+        if (UnityEngine.Time.time>GunNextTime) {
+            GunNextTime = UnityEngine.Time.time+GunShootingRate;
+            TurnOffMuzzleFlashes();
+            // Spread grows by burstRate per shot and stays within [burstMin, burstMax], e.g. 0.2,
+            // 0.4 up to 1.5.
+            burstSpread += burstRate;
+            burstSpread = UnityEngine.Mathf.Clamp(burstSpread, burstMin, burstMax);
+            UnityEngine.Vector3 offset = UnityEngine.Random.onUnitSphere*burstSpread*0.01f;
+            int currentLength;
+            // Alternating toggles between muzzle 0 and 1 and fires only that one, so
+            // bulletPosition needs at least two entries; otherwise every muzzle fires from 0.
+            if (alternating) {
+                currentBullet += 1;
+                if (currentBullet>1) {
+                    currentBullet = 0;
+                }
+                currentLength = currentBullet+1;
+            } else {
+                currentBullet = 0;
+                currentLength = (int)bulletPosition.Length;
+            }
+            // One bullet sound per shot, placed at the first muzzle fired.
+            UnityEngine.Object.Instantiate(BulletSound, bulletPosition[currentBullet].position, UnityEngine.Quaternion.identity);
+            float distance = 0f;
+            int repeatVariable0 = default(int);
+            int iteratorForHi1 = currentBullet;
+            while (currentLength > iteratorForHi1) {
+                repeatVariable0 = iteratorForHi1;
+                // The target must not sit exactly at a muzzle, or dividing by a zero length gives
+                // an invalid direction.
+                UnityEngine.Vector3 aim_to = target.position-bulletPosition[repeatVariable0].position;
+                float hitLength = aim_to.magnitude;
+                UnityEngine.Vector3 hitDir = aim_to/hitLength;
+                UnityEngine.RaycastHit raycastHit = new UnityEngine.RaycastHit();
+                // On a miss, distance keeps the previous muzzle's value, or 0 for the first
+                // muzzle, which sets the tracer length below.
+                if (UnityEngine.Physics.Raycast(bulletPosition[repeatVariable0].position, hitDir, out raycastHit, 2000f)) {
+                    UnityEngine.Vector3 point = raycastHit.point;
+                    UnityEngine.Vector3 normal = raycastHit.normal;
+                    distance = raycastHit.distance;
+                    // tempList is reused per hit and carries point then normal; with
+                    // DontRequireReceiver a FXManager without MetalHit raises no error.
+                    tempList.Clear();
+                    tempList.Add(point);
+                    tempList.Add(normal);
+                    FXManager.SendMessage("MetalHit", tempList, UnityEngine.SendMessageOptions.DontRequireReceiver);
+                    UnityEngine.Debug.DrawRay(bulletPosition[repeatVariable0].position, hitDir*distance, UnityEngine.Color.blue);
+                }
+                if (!(laser)) {
+                    ShellEmitter.Emit(1);
+                }
+                if (!(laser)) {
+                    UnityEngine.Object.Instantiate(ShellSound, bulletPosition[repeatVariable0].position, UnityEngine.Quaternion.identity);
+                }
+                if (objectProjectile) {
+                    UnityEngine.Transform bullet = UnityEngine.Object.Instantiate(Projectile, bulletPosition[repeatVariable0].position, UnityEngine.Quaternion.identity) as UnityEngine.Transform;
+                    bullet.GetComponent<EffectSettings>().MoveVector = hitDir;
+                    bullet.transform.parent = projectileContainer;
+                } else {
+                    // BulletLine is indexed like bulletPosition, so it needs as many entries.
+                    BulletLine[repeatVariable0].enabled = true;
+                    BulletLine[repeatVariable0].SetPosition(0, bulletPosition[repeatVariable0].position);
+                    BulletLine[repeatVariable0].SetPosition(1, bulletPosition[repeatVariable0].position+(hitDir*distance));
+                }
+                // Muzzle 0 shows a random left flash, any other a random right flash, each with a
+                // random roll.
+                if (repeatVariable0==0) {
+                    int i = UnityEngine.Random.Range(0, MuzzleFlash_Left.Length);
+                    UnityEngine.GameObject obj = MuzzleFlash_Left[i];
+                    obj.SetActive(true);
+                    int select = UnityEngine.Random.Range(0, 360);
+                    UnityEngine.Vector3 rota = MuzzleFlash_Left[i].transform.localEulerAngles;
+                    rota.z = select;
+                    MuzzleFlash_Left[i].transform.localEulerAngles = rota;
+                } else {
+                    int i = UnityEngine.Random.Range(0, MuzzleFlash_Right.Length);
+                    UnityEngine.GameObject obj = MuzzleFlash_Right[i];
+                    obj.SetActive(true);
+                    int select = UnityEngine.Random.Range(0, 360);
+                    UnityEngine.Vector3 rota = MuzzleFlash_Right[i].transform.localEulerAngles;
+                    rota.z = select;
+                    MuzzleFlash_Right[i].transform.localEulerAngles = rota;
+                }
+                iteratorForHi1++;
+            }
+            MuzzleFlashTime = ((float)(UnityEngine.Time.time+0.04f));
+            muzzleFlashOn = true;
+        } else {
+            // Every call that does not fire winds the spin-up timer down, clears Primed and resets
+            // the spread.
+            if (Gatling) {
+                BarrelsSpinUpTimer = UnityEngine.Mathf.Clamp(BarrelsSpinUpTimer-UnityEngine.Time.deltaTime, 0, BarrelsSpinUpTime);
+                Primed = false;
+            }
+            burstSpread = ((float)(burstMin));
+        }
+    }
+    
+    public virtual void FireSpecial() {
+        // One missile per MissileShootingRate; homing takes priority. With neither flag set
+        // MissileCount stays 0 and the missile phase does not end.
+        if (UnityEngine.Time.time>MissileNextTime) {
+            MissileNextTime = ((float)(UnityEngine.Time.time+MissileShootingRate));
+            if (FireHomingMissile) {
+                float pick = UnityEngine.Random.value;
+                // Rounding Random.value picks launcher 0 or 1, so MissileTargets needs two
+                // entries; the same pick supplies position and rotation.
+                Projectile missileH = UnityEngine.Object.Instantiate(MissileHeatSeeking, MissileTargets[(int)UnityEngine.Mathf.Round(pick)].position, MissileTargets[(int)UnityEngine.Mathf.Round(pick)].rotation) as Projectile;
+                missileH.transform.localScale = missileH.transform.localScale*0.5f;
+                // The homing missile follows the moving transform; the plain missile gets its
+                // position only at launch.
+                missileH.SetTargetEnemy(targetMoving);
+                MissileCount++;
+            } else if (FireMissile) {
+                float pick = UnityEngine.Random.value;
+                UnityEngine.Transform missile = UnityEngine.Object.Instantiate(Missile, MissileTargets[(int)UnityEngine.Mathf.Round(pick)].position, MissileTargets[(int)UnityEngine.Mathf.Round(pick)].rotation) as UnityEngine.Transform;
+                missile.GetComponent<Projectile>().SetTargetDestination(targetMoving.position);
+                missile.localScale = missile.localScale*0.5f;
+                MissileCount++;
+            }
+        }
+    }
+    
+}
