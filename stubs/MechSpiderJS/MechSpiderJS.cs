@@ -1,0 +1,6 @@
+// Stand-in for the mech spider package: its controller component, named only by a field.
+using UnityEngine;
+
+public class MechSpiderJS : MonoBehaviour
+{
+}
