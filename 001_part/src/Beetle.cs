@@ -491,9 +491,7 @@ public class Beetle : MonoBehaviour {
         stepBackTime = Time.time + 0.1f;
     }
     public virtual void Strafe() {
-        // Random.Range with integer bounds excludes the upper bound, so this picks -1 or 0, never
-        // 1.
-        Vector3 targetDir = this.transform.right * UnityEngine.Random.Range(-1, 1);
+        Vector3 targetDir = this.transform.right * (UnityEngine.Random.Range(0, 2) * 2 - 1);
         targetDir.Normalize();
         dir = Vector3.Lerp(dir, targetDir, Time.deltaTime * MovementSmooth);
         rigidbody.AddForce(dir * speed / 2);
@@ -926,7 +924,7 @@ public class Beetle : MonoBehaviour {
         GameController.XPGained += xp;
         Destroy(this.gameObject);
     }
-    public virtual void ManualRemove(bool explode) {
+    public virtual void ManualRemove() {
         Destroy(this.gameObject);
     }
     public virtual void Stop() {

@@ -38,7 +38,7 @@ public class BeetleLegController : MonoBehaviour
 			// offset.
 			Vector3 DesiredPoditionAngle = (target.position + (Vector3.Lerp(offset[i], extendedOffset[i], Vector3.Distance(legSegment[0].position, target.position) / lerpStrengh)) - legSegment[i].position);		
 						
-			if(i == legSegment.Length){
+			if(i == legSegment.Length - 1){
 				RaycastHit hit = new RaycastHit();
 				if(Physics.Raycast(legSegment[i].position, -Vector3.up, out hit, Mathf.Infinity, layermask)){
 					Quaternion rotationAngler = Quaternion.FromToRotation(legSegment[i].up, hit.normal) * legSegment[i].rotation;

@@ -8,7 +8,7 @@ using Boo.Lang.Runtime;
 /// damage to RootJoint.
 /// </summary>
 [Serializable]
-public class Collider : MonoBehaviour
+public class LimbCollider : MonoBehaviour
 {
 	[Header("Root of Limb")]
 	public GameObject RootJoint;

@@ -408,6 +408,7 @@ public partial class GameController : MonoBehaviour
 		
 		//setting LeveLID for Loading and Gloval References
 		LevelID = levelID;
+		CurrentMission = (MissionState)PlayerPrefs.GetInt("MissionState"+LevelID); //saved by StructureController and the debug keys
 		
 		IgnorePlayer = IgnorePlayerUntilReady;
 		
@@ -683,6 +684,7 @@ public partial class GameController : MonoBehaviour
 			LoadHiveProgress();
 			OnFoot();
 		}
+		structureProgress = new bool[FindObjectsOfType(typeof(StructureController)).Length];
 		
 		MissionArrow.gameObject.SetActive(false);
 		GAV_MissionArrow.gameObject.SetActive(false);
@@ -710,7 +712,7 @@ public partial class GameController : MonoBehaviour
 			// A missile special (3) or heat-seeker special (4) is cleared when the vehicle cannot
 			// fire it.
 			if(!((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).canUseMissile && GUIControllerGarage.VehicleSpecials.x == 3 ||
-				!((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).canUseHeatSeekingMissile && GUIControllerGarage.VehicleSpecials.y == 4)
+				!((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).canUseHeatSeekingMissile && GUIControllerGarage.VehicleSpecials.x == 4)
 				specialItemOne = 0;
 			if(!((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).canUseMissile && GUIControllerGarage.VehicleSpecials.y == 3 ||
 				!((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).canUseHeatSeekingMissile && GUIControllerGarage.VehicleSpecials.y == 4)
@@ -1436,15 +1438,13 @@ public partial class GameController : MonoBehaviour
 		{
 			if(msg.enemyType == "Crab")
 				PlayerOsiris.transform.rigidbody.AddForce(msg.direction * 10000000);
-			// The random index is bounded by SoundTrack.Length, not VehicleHitSFX.Length, so
-			// VehicleHitSFX must have at least that many entries.
-			VehicleHitSFX[UnityEngine.Random.Range(0,SoundTrack.Length)].PlayOneShot(VehicleHitSFX[UnityEngine.Random.Range(0,SoundTrack.Length)].clip);
+			{ AudioSource hitSFX = VehicleHitSFX[UnityEngine.Random.Range(0,VehicleHitSFX.Length)]; hitSFX.PlayOneShot(hitSFX.clip); }
 		}
 		else if(Vehicle == VehicleState.HOVER)
 		{
 			if(msg.enemyType == "Crab")
 				PlayerOsiris.transform.rigidbody.AddForce(msg.direction * 10000);
-			VehicleHitSFX[UnityEngine.Random.Range(0,SoundTrack.Length)].PlayOneShot(VehicleHitSFX[UnityEngine.Random.Range(0,SoundTrack.Length)].clip);
+			{ AudioSource hitSFX = VehicleHitSFX[UnityEngine.Random.Range(0,VehicleHitSFX.Length)]; hitSFX.PlayOneShot(hitSFX.clip); }
 		}
 		
 		// Armor and vehicle health share PlayerArmor. UpdateHealthAmount handles death and the
@@ -1628,14 +1628,14 @@ public partial class GameController : MonoBehaviour
 		StopCam();
 		endContainer.SetActive(false);
 		
-		StartCoroutine("Scoring",true);
+		StartCoroutine("Scoring",false);
 	}
 	
 	public virtual IEnumerator StartExitFpsSequence()
 	{
 		yield return new WaitForSeconds(1.5f);
 		endContainer.SetActive(false);
-		StartCoroutine("Scoring",true);
+		StartCoroutine("Scoring",false);
 	}
 	
 	#region LEVELS
@@ -2819,6 +2819,7 @@ public partial class GameController : MonoBehaviour
 		new MessageEnterDungeon();
 		mode = ActionMode.Hive;
 		SpawnEvent.Me.SendMessage("EnterHive");
+		if(HiveManager.Me) HiveManager.Me.SendMessage("StartHiveMission");
 		fpsCam.GetComponent<Camera>().backgroundColor = backgroundColor;
 		FirstPerson.SendMessage("SetPosition",PlayerSpawnPoint.position);
 		FirstPerson.BroadcastMessage("SetRotation",PlayerSpawnPoint.eulerAngles);
@@ -3282,6 +3283,7 @@ public partial class GameController : MonoBehaviour
 		}
 		
 		NewVehicle 				= g_Gameobject.transform;
+		VehiclesLoaded			= true;
 	}
 	#endregion
 	
@@ -3292,6 +3294,7 @@ public partial class GameController : MonoBehaviour
 		// shouldDisplayTouch is true when the touch UI is off, so it turns on the PC GUI; the
 		// touch GUI takes the opposite value.
 		bool shouldDisplayTouch = !IsUsingTouchUI();
+		InputManager.InputType = shouldDisplayTouch? InputTypes.PC : InputTypes.TOUCH;
 		
 		for(int i = 0; i < TouchGUI.Length; i++)
 			TouchGUI[i].SetActive(!shouldDisplayTouch);
@@ -3511,9 +3514,9 @@ public partial class GameController : MonoBehaviour
 		Text_SignalReceived.transform.localScale = Vector3.one;
 	}
 	//Set Text
-	public virtual void SetMetalAmount(int amount)
+	public virtual void SetMetalAmount(float amount)
 	{
-		Text_MetalAmount.Text = amount.ToString();
+		Text_MetalAmount.Text = ((int)amount).ToString();
 	}
 	
 	public virtual void MineMetalPanel(GameObject NewNode)
@@ -3542,9 +3545,9 @@ public partial class GameController : MonoBehaviour
 			BuildManager.BringIn("Mine Panel");
 	}
 	
-	public virtual void SetGasAmount(int amount)
+	public virtual void SetGasAmount(float amount)
 	{
-		Text_GasAmount.Text = amount.ToString();
+		Text_GasAmount.Text = ((int)amount).ToString();
 	}
 	public virtual void HarvestGasPanel(GameObject NewNode)
 	{

@@ -360,7 +360,7 @@ public class GiantBeetle : MonoBehaviour {
 		Vector3 startPos = transform.position;
 		Vector3 tellTPos = transform.position - transform.forward * 50;
 		float lTime = 0.0f;
-		while (lTime > 2.0f) {
+		while (lTime < 2.0f) {
 			lTime += Time.deltaTime * 0.2f;
 			transform.Translate(-Vector3.forward * Time.deltaTime * speed);
 			yield return new WaitForSeconds(0.2f);
@@ -708,7 +708,7 @@ public class GiantBeetle : MonoBehaviour {
 	public virtual void OnTriggerEnter(Collider other) {
 		// On touching the player the body turns solid and heavy, so it shoves rather than passes
 		// through. Attack ends restore both.
-		if (other.CompareTag("PlayerOsiris") || other.CompareTag("FPSPlayer")) {
+		if (other.CompareTag("Player") || other.CompareTag("FPSPlayer")) {
 			GetComponent<Collider>().isTrigger = false;
 			rigidbody.mass = 100;
 			// Full damage only during a charge, otherwise a quarter: 2.5 versus 0.625 with the
@@ -741,14 +741,12 @@ public class GiantBeetle : MonoBehaviour {
 
 	public virtual void _Proximity(MessageProximity msg) {
 		if(Vector3.Distance(transform.position, msg.position) < msg.radius) {
-			ChangeState(State.EVADE);
 			nextHide = Time.time;
 		}
 	}
 
 	public virtual void _AlertNeighbors(MessageAlertNeighbors msg) {
 		if(Vector3.Distance(transform.position, msg.position) < AlertRange) {
-			ChangeState(State.EVADE);
 			nextHide = Time.time;
 		}
 	}
@@ -758,6 +756,8 @@ public class GiantBeetle : MonoBehaviour {
 		// SpawnController must have been assigned through AssignSpawner before death. The spawner
 		// is told before the object is destroyed.
 		SpawnController.SendMessage("RemoveGiantBeetle", this);
+		tempList.Add(transform.position);
+		tempList.Add(Vector3.up);
 		LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);
 		for(int i = 0; i < Gore.Length; i++) {
 			// Gore spawns within 5 units of the body. Integer Random.Range gives a force of 2000
@@ -770,6 +770,14 @@ public class GiantBeetle : MonoBehaviour {
 	}
 
 	private ArrayList tempList = new ArrayList();
+
+	public virtual void StopSand() {
+		Sand.Stop();
+	}
+
+	public virtual void ManualRemove() {
+		Destroy(gameObject);
+	}
 
 	public virtual void Stop() {
 		state = State.IDLE;

@@ -77,7 +77,7 @@ public class HandGun : MonoBehaviour
 			canShoot = true;
 
 			isFiring = false;
-			Car.burstSpread = 1f;
+			Gun.burstSpread = 1f;
 			audio.Stop();
 				
 			gunBody.animation.Stop();

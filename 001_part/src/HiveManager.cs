@@ -47,21 +47,58 @@ public class HiveManager : MonoBehaviour
 	
 	public void EnterHive()
 	{
+		StartHiveMission();
+		GameController.Me.StartCoroutine("TeleportComplete");
 	}
 	
 	public void ExitHive()
 	{
+		SetHiveRenderers(false);
+		SetTerrainRenderers(true);
+		GameController.Me.StartCoroutine("TeleportComplete");
 	}
 	
+	/// <summary>
+	/// Shows or hides the surface (terrain and dropship) and its light; showing it also sets the
+	/// surface fog, ambient colour and light.
+	/// </summary>
 	public void SetTerrainRenderers(bool state)
 	{
+		SetRenderers(Terrain, state);
+		SetRenderers(Dropship, state);
+		if(TerrainLight != null) TerrainLight.enabled = state;
+		if(!state) return;
+		RenderSettings.fogColor = TerrainFog;
+		RenderSettings.fogDensity = TerrainFogDensity;
+		RenderSettings.ambientLight = TerrainAmbient;
+		RaycastLightmap.ModColor = surfaceModColor;
+		LightTransform = TerrainLight != null ? TerrainLight.transform : transform;
 	}
 	
 	public void SetHiveRenderers(bool state)
 	{
+		for(int i = 0; i < Hive.Length; i++) SetRenderers(Hive[i], state);
+		if(HiveLight != null) HiveLight.enabled = state;
+		if(!state) return;
+		RenderSettings.fogColor = HiveFog;
+		RenderSettings.fogDensity = HiveFogDensity;
+		RenderSettings.ambientLight = HiveAmbient;
+		RaycastLightmap.ModColor = hiveModColor;
+		LightTransform = HiveLight != null ? HiveLight.transform : transform;
 	}
 	
+	/// <summary>
+	/// The hive scene without a teleport: the mission starts in the hive.
+	/// </summary>
 	public void StartHiveMission()
 	{
+		SetTerrainRenderers(false);
+		SetHiveRenderers(true);
+	}
+	
+	private void SetRenderers(GameObject root, bool state)
+	{
+		if(root == null) return;
+		foreach(Component r in root.GetComponentsInChildren(typeof(Renderer))) ((Renderer)r).enabled = state;
 	}
 }

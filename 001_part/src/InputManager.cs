@@ -246,6 +246,7 @@ public class InputManager : MonoBehaviour
 	
 	public virtual void UpdateTouchScreen()
 	{
+		TouchHalves.Route(this, InputManagerFPS.Instance);
 		RightThumbStickVector += TempRightThumbStickVector;
 		LeftThumbStickVector += TempLeftThumbStickVector;
 		RightThumbStickDelta = RightThumbStickVector;

@@ -103,9 +103,10 @@ public class LegManager : MonoBehaviour
 			hitInfo = default(RaycastHit);
 			// The ray starts 50 units up so it finds ground above the foot. The foot then sinks
 			// offsetIntoGround below the hit.
-			if (Physics.Raycast(idealPosition[currentLeg] + Vector3.up * 50.0f, -Vector3.up, out hitInfo, float.PositiveInfinity, layermask.value))
+			for (int leg = 0; leg <= 2; leg += 2)
+			if (Physics.Raycast(idealPosition[leg] + Vector3.up * 50.0f, -Vector3.up, out hitInfo, float.PositiveInfinity, layermask.value))
 			{
-				idealPosition[currentLeg].y = hitInfo.point.y - offsetIntoGround;
+				idealPosition[leg].y = hitInfo.point.y - offsetIntoGround;
 			}
 			StartCoroutine(Step(target[0], idealPosition[0], true, false));
 			// Leg 2 lands 0.1 seconds after leg 0.

@@ -348,7 +348,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 			// spider idle.
 			if (!GameController.IgnorePlayer && !(Time.time <= nextPlayerCheck))
 			{
-				PlayerCheck();
+				if (inHive) SimplePlayerCheck(); else PlayerCheck();
 				if (!RuntimeServices.EqualityOperator(path, null))
 				{
 					MoveToward();
@@ -951,7 +951,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 
 	public void _SetAllMonstersToKill(MessageSetAllMonstersToKill msg)
 	{
-		PlayerCheck();
+		if (inHive) SimplePlayerCheck(); else PlayerCheck();
 		ChangeState(State.PURSUE);
 	}
 

@@ -101,7 +101,7 @@ public class MeshShadow : MonoBehaviour
 	public virtual void Update()
 	{
 		if (root == null)
-			UnityEngine.Object.Destroy(this.gameObject);
+			{ UnityEngine.Object.Destroy(this.gameObject); return; }
 		if (Time.time > nextCheck)
 		{
 			// Visibility is rechecked only every 0.2 s, but the ground raycasts run every frame

@@ -170,6 +170,8 @@ public class Projectile : MonoBehaviour
 
 	public virtual void StartExplosion()
 	{
+		if (m_isExploding)
+			return;
 		// Camera shake is skipped in the named garage scenes; everywhere else NoiseMovement.Me
 		// must exist.
 		if (Application.loadedLevelName != "UI_MissionGarage" && Application.loadedLevelName != "UI_MissionGarageBetaVehicles test")

@@ -84,7 +84,7 @@ public class RaycastLightmap : MonoBehaviour {
 	}
 	
 	public virtual void SetColors() {
-		for (int i = 0; i < ((Array)renderers).Length; i++) {
+		for (int i = 0; i < renderers.Length; i++) {
 			// Renderer.material gives each renderer its own material instance.
 			renderers[i].material.SetColor("_Color", matColor);
 		}

@@ -137,6 +137,9 @@ public class RepairDroid : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
+        if (DroidList == null) DroidList = new List<GameObject>();
+        DroidList.RemoveAll(droid => droid == null); // droids of a level that was unloaded
+        DroidList.Add(gameObject);
 		Droid droidData = BaseGlobals.GetDroidInfo ("MultiPurposeDroid");
 		if( droidData != null )
 		{
@@ -330,6 +333,7 @@ public class RepairDroid : MonoBehaviour
                         {
                             InDropShip = true;
                             BCPSet = false;
+                            jobDone = false;
 
                             // Cargo is handed in only after the bread-crumb walk is finished. For
                             // minerals and gas, the job counts as done once storage would be full

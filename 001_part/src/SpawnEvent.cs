@@ -230,6 +230,7 @@ using System;
             int AmountPickups = (int)UnityEngine.Random.Range(surfacePickUpRanges.x, surfacePickUpRanges.y);
 
             //Add all spawn points to drop list
+            m_SurfacedropList.Clear();
             for (int i = 0; i < surfaceSpawnNodes.Length; ++i)
                 m_SurfacedropList.Add(surfaceSpawnNodes[i]);
 

@@ -47,7 +47,7 @@ public class SpawnTrigger : MonoBehaviour
 	{
 		// Cleared before parsing, so the trigger is marked used even if a row fails.
 		TriggerActive = false;
-		int num = UnityEngine.Random.Range(0, myTextFile.Length - 1);
+		int num = UnityEngine.Random.Range(0, myTextFile.Length);
 		char separator = "\n"[0];
 		string[] array = myTextFile[num].text.Split(separator);
 		// The first line of the file is skipped; every later line, including a trailing blank one,

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum LocationType{TORTUGA,WEAPONS_DEPOT,FACTORY,RUNWAY,FUEL_STORAGE,MINE,GARAGE};
+public enum LocationType{TORTUGA,WEAPONS_DEPOT,FACTORY,RUNWAY,FUEL_STORAGE,MINE,GARAGE,TERRAIN};
 public enum StructureState{ONLINE, OFFLINE};
 
 [System.Serializable]

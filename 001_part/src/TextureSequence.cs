@@ -23,7 +23,7 @@ public class TextureSequence : MonoBehaviour {
 	
 	public virtual void Start() {
 		nextImageTime = 0;
-		index = UnityEngine.Random.Range(0, Extensions.get_length(TextureArray) - 1);
+		index = UnityEngine.Random.Range(0, Extensions.get_length(TextureArray));
 	}
 	
 	public virtual void Update() {
@@ -31,7 +31,7 @@ public class TextureSequence : MonoBehaviour {
 			// Speed is the number of seconds each texture stays shown.
 			nextImageTime = Time.time + Speed;
 			if (Randomize) {
-				index = UnityEngine.Random.Range(0, Extensions.get_length(TextureArray) - 1);
+				index = UnityEngine.Random.Range(0, Extensions.get_length(TextureArray));
 			} else {
 				index++;
 				if (index > Extensions.get_length(TextureArray) - 1) {

@@ -387,12 +387,12 @@ public class VehicleController : MonoBehaviour {
 			// If the vehicle exploded, do a raycast and get to the explosion transform the angle of the terrain
 			RaycastHit hit = new RaycastHit();
 			Vector3 explodePos = transform.position;
-			Quaternion angle = new Quaternion();
+			Quaternion angle = Quaternion.identity;
 
 			// Cast a Ray below
 			if(Physics.Raycast(explodePos, -Vector3.up, out hit, Mathf.Infinity)) {
-				// Matches the explosion's up to the ground below; if nothing is below, the
-				// default-built Quaternion is used.
+				// Matches the explosion's up to the ground below; if nothing is below, it stays
+				// unrotated.
 				angle = Quaternion.FromToRotation(Vector3.up, hit.normal);
 			}
 

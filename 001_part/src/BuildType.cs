@@ -1,0 +1,1 @@
+public enum BuildType{STRUCTURE, MINERAL, GAS, REPAIR, STOP};

@@ -1,0 +1,1 @@
+public enum EMissileMove{NONE, SEEK_ENEMY, TARGET_POINT};

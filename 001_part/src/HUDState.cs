@@ -1,0 +1,2 @@
+public enum HUDState{IDLE, SUCCESS, WARNING, OFF};
+public enum HUDAdditionalData{NONE, DISTANCE};

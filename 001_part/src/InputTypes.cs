@@ -1,0 +1,1 @@
+public enum InputTypes{PC, TOUCH};

@@ -1,0 +1,1 @@
+public enum PickupType{AMMO, FUEL, OXYGEN, HEALTH};

@@ -1,0 +1,2 @@
+public enum PrefQuality{Fast, Great};
+public enum turnOffQuality{Low, High};

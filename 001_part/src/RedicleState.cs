@@ -1,0 +1,1 @@
+public enum RedicleState{IDLE, LOCKED, FIRING};

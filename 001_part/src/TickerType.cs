@@ -1,0 +1,1 @@
+public enum TickerType{CountUp, CountDown};

@@ -1,0 +1,1 @@
+public enum EAnim2DDir{HORIZ, VERT};

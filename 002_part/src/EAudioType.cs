@@ -1,0 +1,1 @@
+public enum EAudioType{SFX, MUSIC, AMBIENT};
