@@ -677,10 +677,10 @@ public partial class GameController : MonoBehaviour
 		PanelManager.BringIn("Main Panel");
 		
 		//Check what first person
+		FirstPerson = FPSPlayer; // on the surface too: OnFoot after docking or a hive teleport uses it
 		if(gameType == MissionType.SURVIVE_HIVE || gameType == MissionType.CLEAR_HIVE)
 		{
 			CurrentGameCamera = fpsCam.camera;
-			FirstPerson = FPSPlayer;
 			LoadHiveProgress();
 			OnFoot();
 		}
@@ -2323,7 +2323,7 @@ public partial class GameController : MonoBehaviour
 				break;
 #endregion
 			}
-			
+			SetRedicleOpacity(); // nothing else calls it: the reticle shows overheat, hit range and the FPS burst
 		}
 		if(gameType == MissionType.SURVIVE_HIVE || gameType == MissionType.SURVIVE_AREA)
 			UpdateSurvivalTimer();

@@ -62,6 +62,8 @@ public partial class GameController
 		StartCameraEndEffect();
 		StartCoroutine("Scoring",true);
 		InputManager.Kill();
+		if(cause == ECauseOfDeath.HEALTH && Vehicle != VehicleState.FOOT)
+			PlayerTransform.SendMessage("ExplodeVehicle", true); // the wreck blows up (running dry is OutOfGas)
 	}
 	
 	/// <summary>
