@@ -222,12 +222,6 @@ namespace UnityEngine
         internal override bool Box(out Vector3 c, out Vector3 s) { c = center; s = size; return true; }
     }
 
-    // No mesh data is kept: the collider is the unit box of its transform (like a default cube).
-    public class MeshCollider : Collider
-    {
-        internal override bool Box(out Vector3 c, out Vector3 s) { c = Vector3.zero; s = Vector3.one; return true; }
-    }
-
     public class SphereCollider : Collider
     {
         public Vector3 center = Vector3.zero;

@@ -40,25 +40,9 @@ namespace UnityEngine
             return First(Hits(origin, 0f, direction, distance, layerMask), out hitInfo);
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Hits(origin, 0f, direction, distance, layerMask).ToArray();
-        }
-
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return First(Hits(origin, radius, direction, distance, layerMask), out hitInfo);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-        {
-            List<Collider> found = new List<Collider>();
-            foreach (Collider c in Active())
-            {
-                float r = radius + c.CoreRadius;
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (c.Core(position) - position).sqrMagnitude <= r * r) found.Add(c);
-            }
-            return found.ToArray();
         }
 
         static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)
