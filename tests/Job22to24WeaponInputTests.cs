@@ -1,0 +1,282 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job22to24WeaponInputTests : SceneTest
+{
+	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+
+	static Touch Finger(int id, float x, float y, TouchPhase phase)
+	{
+		return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
+	}
+
+	// The foot mission with the bow, keyboard controls, and the foot reticle as the level has it (no overheat slider).
+	static GameController OnFoot(bool touch = false)
+	{
+		GUIControllerGarage.VehicleEquipped = EVehicle.NULL;
+		GUIControllerGarage.WeaponEquipped = EWeapon.BRACIUM_BOW;
+		GUIControllerGarage.GameType = MissionType.NULL;
+		if (touch) EngineHost.Platform = RuntimePlatform.Android;
+		GameController gc = Levels.Mission(MissionType.CLEAR_HIVE);
+		gc.ShowTouchUI = touch;
+		Transform foot = gc.RedicleManager.transform.Find("Foot Panel");
+		Object.Destroy(foot.Find("Slider Overheat").gameObject);
+		Object.Destroy(foot.Find("Slider HitDistance").gameObject);
+		EngineHost.Step(70);   // the weapon is taken 2 s after the start
+		return gc;
+	}
+
+	[Fact]
+	public void Job22_HeldFireShootsEnemyAheadLocksOnHeatsGunAndSpendsAmmo()
+	{
+		GameController gc = VehicleScene.Boarded();
+		Transform gun = VehicleScene.Vehicle.GunScript.transform;
+		Beetle beetle = ((Transform)Object.Instantiate(Levels.BeetlePrefab, gun.position + gun.forward * 40, Quaternion.identity)).GetComponent<Beetle>();
+		int hp = beetle.HitPoints;
+		Input.SetButton("Fire", true);
+		EngineHost.Step(15);
+		Assert.True(beetle.HitPoints < hp);
+		Assert.Same(beetle.transform, PlayerOsiris.lockOnTarget);
+		Assert.True(GameController.PlayerAmmo < 480);
+		Assert.True(GameController.GunOverheat < 1);
+		Assert.True(Gun.burstSpread > 0);
+		Assert.Equal(RedicleState.FIRING, gc.HoverRedicle.state);
+		Assert.Equal(Color.red, gc.HoverRedicle.RedicleMaterial.color);   // locked on
+
+		Input.SetButton("Fire", false);
+		EngineHost.Step(30);
+		Assert.Equal(1f, GameController.GunOverheat);
+	}
+
+	[Fact]
+	public void Job22_OverheatedGunHoldsFireUntilFullyCooled()
+	{
+		GameController gc = VehicleScene.Boarded();
+		Gun gun = VehicleScene.Vehicle.GunScript;
+		gun.heatPerShot = 0.5f;
+		gun.coolRate = 1;
+		Input.SetButton("Fire", true);
+		EngineHost.Step(8);
+		Assert.Equal(478f, GameController.PlayerAmmo);   // two shots overheat it
+		EngineHost.Step(15);
+		Assert.Equal(478f, GameController.PlayerAmmo);
+		Assert.InRange(GameController.GunOverheat, 0.5f, 0.99f);
+		EngineHost.Step(20);
+		Assert.True(gc.replenishFlash.activeSelf);   // FinishedCooling
+		Assert.True(GameController.PlayerAmmo < 478f);
+	}
+
+	[Fact]
+	public void Job22_HeatSeekerFromUseItemHitsShortlyBeforeItsFuseAndExplodesOnce()
+	{
+		new GameObject("CameraShake").AddComponent<NoiseMovement>();
+		GameObject missile = new GameObject("Missile");
+		missile.SetActive(false);
+		missile.AddComponent<Rigidbody>().useGravity = false;
+		missile.AddComponent<SphereCollider>().radius = 0.5f;
+		Projectile p = missile.AddComponent<Projectile>();
+		p.HeatSeekingMissile = true;
+		p.Speed = 200;
+		p.minTurnRate = p.maxTurnRate = 5;
+		p.timeOut = 1;
+		p.layerMask = 1 << 8;
+		p.missileRenderer = missile.AddComponent<MeshRenderer>();
+		p.explosion = new GameObject("MissileBlast");
+		p.explosion.SetActive(false);
+		GameObject rock = new GameObject("Rock");
+		rock.layer = 8;
+		rock.transform.position = new Vector3(0, 0, 30);
+		rock.AddComponent<BoxCollider>().size = new Vector3(200, 200, 4);
+		VehicleScene.Boarded(frames: 90, setup: gc =>
+		{
+			GUIControllerGarage.VehicleSpecials = new Vector2(4, 0);
+			VehicleController prefab = Levels.HoverPrefab.GetComponent<VehicleController>();
+			prefab.canUseHeatSeekingMissile = true;
+			prefab.MissileHeatSeeking = p;
+		});
+
+		Levels.Buttons["SpecialItem"].Click();
+		EngineHost.Step(20);   // hits the rock within 0.7 s of a 1 s fuse
+		Assert.Equal(1, Count("MissileBlast(Clone)"));
+		EngineHost.Step(30);
+		Assert.Equal(1, Count("MissileBlast(Clone)"));
+	}
+
+	[Fact]
+	public void Job22_HitsSetVehicleOnFireOnceThenWreckExplodesUprightOverNothing()
+	{
+		GameController gc = VehicleScene.Boarded();
+		VehicleController vc = VehicleScene.Vehicle;
+		new MessagePlayerHit(Vector3.forward, 88, "Beetle", 0);
+		EngineHost.Step();
+		new MessagePlayerHit(Vector3.forward, 1, "Beetle", 0);
+		EngineHost.Step();
+		Assert.Equal(1, VehicleScene.Body.Cast<Transform>().Count(t => t.name == "fire(Clone)"));
+
+		GameObject.Find("Terrain").GetComponent<Collider>().enabled = false;
+		new MessagePlayerHit(Vector3.forward, 20, "Beetle", 0);
+		EngineHost.Step();
+		Assert.Equal("KILLED IN ACTION", gc.text_EndTitle.Text);
+		Assert.True(vc.explosionSound.isPlaying);
+		Transform blast = Object.FindObjectsOfType<Transform>().Single(t => t.name == "Explosion(Clone)");
+		Assert.Equal(Quaternion.identity, blast.rotation);
+		Assert.False(vc.HoverControl.enabled);
+	}
+
+	[Fact]
+	public void Job22_WreckAsksForRepairAndDroidRepairRestoresIt()
+	{
+		GameController gc = VehicleScene.Boarded();
+		VehicleController vc = VehicleScene.Vehicle;
+		VehicleScene.DockInDropship(vc);
+		vc.Armour.x = 20;
+		vc.Fuel.x = 0;
+		gc.FPSPlayer.transform.position = VehicleScene.Body.position + new Vector3(4, 0, 0);
+		EngineHost.Step(2);
+		Assert.Equal("Repair Vehicle Panel", gc.BuildManager.CurrentPanel.name);
+		Assert.Same(vc.gameObject, GameController.CurrentDamagedVehicle);
+
+		GameController.CurrentDamagedVehicle.SendMessage("ApplyRepair", 10);   // as the repair droid does
+		Assert.Equal(new Vector2(50, 100), vc.Armour);
+		Assert.Equal(new Vector2(25, 100), vc.Fuel);
+		Assert.True(vc.operational);
+		Assert.True(vc.HoverControl.enabled);
+	}
+
+	[Fact]
+	public void Job23_KeysAndMouseDriveSticksAndFireOnDesktop()
+	{
+		GameController.State = GameState.GAME;
+		GameController.IsPlayerDead = false;
+		PlayerOsiris.isLockedOn = false;
+		Levels.Fill(Make<InputManager>());
+		Levels.Fill(Make<InputManagerFPS>());
+		EngineHost.Step();
+		Input.SetAxis("Move Vertical", 1);
+		Input.SetAxis("Look Horizontal", -0.5f);
+		Input.SetButton("Mouse Fire", true);
+		Input.SetButton("Special Fire", true);
+		EngineHost.Step();
+		Assert.Equal(new Vector2(0, 1), InputManager.LeftThumbStickVector);
+		Assert.Equal(-0.5f, InputManager.RightThumbStickVector.x);
+		Assert.True(InputManager.Firing && InputManager.FiringSpecial && PlayerOsiris.isShooting);
+		Assert.Equal(new Vector2(0, 1), InputManagerFPS.LeftThumbStickVector);
+		Assert.True(InputManagerFPS.Firing && InputManagerFPS.FiringSpecial);
+	}
+
+	[Fact]
+	public void Job23_TouchHalvesMoveAndLookAndLiftingTheRightFingerStopsFiring()
+	{
+		EngineHost.Platform = RuntimePlatform.Android;
+		GameController.State = GameState.GAME;
+		GameController.IsPlayerDead = false;
+		PlayerOsiris.isLockedOn = false;
+		InputManager im = Levels.Fill(Make<InputManager>());
+		im.LeftTouchScale = new Vector2(0.01f, 0.01f);
+		InputManagerFPS fps = Levels.Fill(Make<InputManagerFPS>());
+		fps.RightTouchScale = im.RightTouchScale;
+		UIButton shoot = Make<UIButton>();
+		shoot.scriptWithMethodToInvoke = Make<Gun>();
+		shoot.methodToInvoke = "ZoomOn";
+		EngineHost.Step();
+		Input.SetTouches(Finger(0, 200, 200, TouchPhase.Began), Finger(1, 900, 300, TouchPhase.Began));
+		EngineHost.Step();
+		Input.SetTouches(Finger(0, 200, 250, TouchPhase.Moved), Finger(1, 1000, 300, TouchPhase.Moved));
+		EngineHost.Step(2);
+		Assert.Equal(new Vector2(0, 0.5f), InputManager.LeftThumbStickVector);
+		Assert.Equal(100 * 0.0052f, InputManager.RightThumbStickVector.x, 4);   // the default sensitivity
+		Assert.Equal(100 * 0.0052f, InputManagerFPS.RightThumbStickVector.x, 4);
+
+		shoot.Click();
+		EngineHost.Step();
+		Assert.True(InputManager.Firing && PlayerOsiris.isShooting);
+		Assert.Equal(50 * 0.0052f, InputManager.RightThumbStickVector.x, 4);   // aiming is finer while firing
+		Input.SetTouches(Finger(0, 200, 250, TouchPhase.Ended), Finger(1, 1000, 300, TouchPhase.Ended));
+		EngineHost.Step(2);
+		Assert.False(InputManager.Firing || InputManager.shootButtonDown);
+		Assert.Equal(Vector2.zero, InputManager.RightThumbStickVector);
+	}
+
+	[Fact]
+	public void Job23_SensitivitySetInPauseIsSavedAndReadByTheNextMission()
+	{
+		GameController gc = VehicleScene.Boarded(frames: 90);
+		Levels.Buttons["PauseButton"].Click();
+		Assert.Equal(0.0052f, PlayerPrefs.GetFloat("GameplaySettings:Sensitivity"));
+		gc.Slider_Sensitivity.Value = 1;
+		Levels.Buttons["ResumeButton"].Click();
+		Assert.Equal(0.01f, PlayerPrefs.GetFloat("GameplaySettings:Sensitivity"), 5);
+		Assert.Equal(0.01f, InputManagerFPS.Instance.RightTouchScale.x, 5);
+
+		EngineHost.Reset();
+		InputManager next = Levels.Fill(Make<InputManager>());
+		Assert.Equal(0.01f, next.RightTouchScale.x, 5);
+		Assert.Equal(1f, InputManager.GetSensitivity(), 3);
+	}
+
+	[Fact]
+	public void Job24_OnFootFireShakesAndWidensReticleWhileReloadPausesIt()
+	{
+		GameController gc = OnFoot();
+		vp_FPSCamera cam = gc.fpsCam.GetComponent<vp_FPSCamera>();
+		Input.SetButton("Fire", true);
+		gc.SendMessage("SetFPSBurst", 0.3f);   // as the foot weapon reports its burst
+		EngineHost.Step();
+		Assert.True(InputManagerFPS.Firing);
+		Assert.True(cam.shake);
+		Assert.Equal(RedicleState.FIRING, gc.FPS_Redicle.state);
+		Assert.Equal(0.8f, gc.FPSRedicleCircle.localScale.x, 3);
+
+		GameController.PlayerAmmo = 10;
+		gc.SendMessage("ReloadFPSClip", 96);   // as the foot weapon reloads
+		EngineHost.Step();
+		Assert.Equal(48f, GameController.PlayerAmmo);
+		Assert.False(cam.shake);
+		EngineHost.Step(31);
+		Assert.True(cam.shake);
+
+		Input.SetKey(KeyCode.R, true);
+		EngineHost.Step();
+		Assert.Equal(48, gc.FPSPlayer.GetComponent<vp_FPSPlayer>().reloadAmount);
+	}
+
+	[Fact]
+	public void Job24_FootShootButtonFiresOnTouchUntilTheRightFingerLifts()
+	{
+		GameController gc = OnFoot(true);
+		gc.VehicleManager.CurrentPanel.Find("Button_Shoot").GetComponent<UIButton>().Click();
+		EngineHost.Step();
+		Assert.True(InputManagerFPS.Firing);
+		Input.SetTouches(Finger(3, 900, 300, TouchPhase.Began));
+		EngineHost.Step();
+		Input.SetTouches(Finger(3, 900, 300, TouchPhase.Ended));
+		EngineHost.Step(2);
+		Assert.False(InputManagerFPS.Firing);
+	}
+
+	[Fact]
+	public void Job24_FlashlightTakesTheHiveColourAndTurnsWithTheCamera()
+	{
+		FlashLight light = null;
+		EngineHost.RegisterLevel("Hive_Mine", () =>
+		{
+			GameController gc = Levels.Mission(MissionType.CLEAR_HIVE);
+			GameObject g = new GameObject("FlashLight");
+			g.SetActive(false);
+			g.AddComponent<Light>();
+			light = g.AddComponent<FlashLight>();
+			light.lightColor = new[] { Color.blue, Color.green, Color.red, Color.yellow };
+			light.fpsCam = gc.fpsCam.camera;
+			light.target = gc.fpsCam.transform;
+			g.SetActive(true);
+		});
+		GUIControllerGarage.GameType = MissionType.NULL;
+		Application.LoadLevel("Hive_Mine");
+		EngineHost.Step();
+		Assert.Equal(Color.red, light.light.color);
+		light.fpsCam.transform.rotation = Quaternion.Euler(0, 90, 0);
+		EngineHost.Step(60);
+		Assert.True(Vector3.Dot(light.transform.forward, Vector3.right) > 0.9f);
+	}
+}
