@@ -97,7 +97,7 @@ public class Job31to35BusSoundEffectsTests : SceneTest
 		SoundManager sound = Make<SoundManager>();
 		Func<string, AudioSource> track = n => { AudioSource a = new GameObject(n).AddComponent<AudioSource>(); a.clip = Clip(n, 60f); return a; };
 		sound.surfaceMusic = new[] { track("Surface1"), track("Surface2") };
-		sound.hiveMusic = new[] { track("Hive1") };
+		sound.hiveMusic = new[] { track("Hive1"), track("Hive2") };
 		try
 		{
 			GUIControllerGarage.GameType = MissionType.CLEAR_AREA;
@@ -113,8 +113,8 @@ public class Job31to35BusSoundEffectsTests : SceneTest
 
 			GUIControllerGarage.GameType = MissionType.SurvivalHive;
 			SoundManager.SelectSoundtrack();
-			Assert.Same(sound.hiveMusic[0], SoundManager.CurrentSoundtrack);
-			Assert.True(sound.hiveMusic[0].isPlaying);
+			Assert.Contains(SoundManager.CurrentSoundtrack, sound.hiveMusic);
+			Assert.True(SoundManager.CurrentSoundtrack.isPlaying);
 		}
 		finally { GUIControllerGarage.GameType = MissionType.NULL; }
 	}

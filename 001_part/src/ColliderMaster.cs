@@ -95,7 +95,7 @@ public class ColliderMaster : MonoBehaviour
 		}
 		else
 		{
-			// val[5] must hold an int here, since UnboxInt32 fails on any other boxed type.
+			// val[5] holds an int or a float (bombs and missiles send floats); UnboxInt32 converts either.
 			int damAmount = RuntimeServices.UnboxInt32(val[5]);
 
             if (!isBeetle)
