@@ -6,7 +6,6 @@ public class vp_FPSPlayer : MonoBehaviour
 	public static vp_FPSPlayer Instance;
 
 	public EWeapon debugWeapon;
-	public float movementSpeed;
 	public Vector3 force;
 	public int reloadAmount;
 
@@ -17,7 +16,6 @@ public class vp_FPSPlayer : MonoBehaviour
 
 	void UpdateMovementSpeed(float speed)
 	{
-		movementSpeed = speed;
 	}
 
 	void AddForce(Vector3 f)
@@ -44,8 +42,6 @@ public class vp_FPSPlayer : MonoBehaviour
 public class vp_FPSCamera : MonoBehaviour
 {
 	public float rollForce;
-	public float aimAssistDistance;
-	public Vector3 shootingStats;
 	public bool shake;
 	public Vector3 force;
 	public int clipsPickedUp;
@@ -58,12 +54,10 @@ public class vp_FPSCamera : MonoBehaviour
 
 	void UpdateAimAssist(float distance)
 	{
-		aimAssistDistance = distance;
 	}
 
 	void UpdateShootingStats(Vector3 clipsRateDamage)
 	{
-		shootingStats = clipsRateDamage;
 	}
 
 	void SetShake(bool on)

@@ -22,21 +22,20 @@ namespace UnityEngine
         public AnimationBlendMode blendMode;
         public WrapMode wrapMode;
         bool m_enabled;
-        float m_time, m_anchor, m_speed = 1f;
+        float m_time, m_anchor;
 
-        float Raw { get { return m_enabled ? m_time + (Time.time - m_anchor) * m_speed : m_time; } }
+        float Raw { get { return m_enabled ? m_time + (Time.time - m_anchor) : m_time; } }
         void Anchor() { m_time = Raw; m_anchor = Time.time; }
 
         // A playing state that does not loop stops and rewinds once its time passes its length.
         void Check()
         {
             bool loops = wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever;
-            if (m_enabled && !loops && m_speed > 0f && Raw >= length) { m_enabled = false; m_time = 0f; }
+            if (m_enabled && !loops && Raw >= length) { m_enabled = false; m_time = 0f; }
         }
 
         public float length { get { return clip != null ? clip.length : 1f; } }
         public bool enabled { get { Check(); return m_enabled; } set { Check(); Anchor(); m_enabled = value; } }
-        public float speed { get { return m_speed; } set { Check(); Anchor(); m_speed = value; } }
         public float time { get { Check(); return Raw; } set { m_time = value; m_anchor = Time.time; } }
         public float normalizedTime { get { return time / length; } set { time = value * length; } }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return EngineHost.Platform; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; } = -1;
@@ -56,26 +55,23 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static bool fullScreen { get; set; } = true;
         public static bool lockCursor { get; set; }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
 
         public static Resolution[] resolutions
         {
-            get { return new[] { new Resolution { width = width, height = height, refreshRate = 60 } }; }
+            get { return new[] { new Resolution { width = width, height = height } }; }
         }
     }
 

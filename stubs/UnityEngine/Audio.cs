@@ -30,7 +30,6 @@ namespace UnityEngine
         public AudioRolloffMode rolloffMode;
         // What the last PlayOneShot asked for, for a host to read back.
         public AudioClip lastOneShotClip;
-        public float lastOneShotVolume;
 
         bool m_playing;
         float m_position, m_startedAt;
@@ -55,7 +54,7 @@ namespace UnityEngine
         public void Play() { m_playing = clip != null; m_position = 0f; m_startedAt = Time.time; }
         public void PlayDelayed(float delay) { Play(); m_startedAt += delay; }
         public void Stop() { m_playing = false; m_position = 0f; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShotClip = clip; lastOneShotVolume = volumeScale; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShotClip = clip; }
 
         // As in Unity: a temporary "One shot audio" object that plays the clip and goes when it ends.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)

@@ -255,8 +255,6 @@ namespace UnityEngine
         float m_FallSpeed;
         bool m_Grounded;
 
-        public bool isGrounded { get { return m_Grounded; } }
-
         internal override void Segment(out Vector3 a, out Vector3 b, out float r) { Capsule(center, radius, height, 1, out a, out b, out r); }
 
         public bool SimpleMove(Vector3 speed)

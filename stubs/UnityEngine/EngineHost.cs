@@ -86,7 +86,6 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(null);
             CallAll("LateUpdate");
-            Guard(GUI.BeginFrame);
             CallAll("OnGUI");
             ResumeCoroutines(Coroutine.Wait.EndOfFrame);
             RunDestroys();
@@ -148,10 +147,10 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines)
-                if (ReferenceEquals(c.owner, owner) && (which == null || which(c))) c.done = true;
+                if (ReferenceEquals(c.owner, owner)) c.done = true;
         }
 
         static void RunDestroys()
@@ -183,14 +182,13 @@ namespace UnityEngine
             op.isDone = true;
         }
 
-        // Clears the level's objects (not those kept by DontDestroyOnLoad) and builds the named one.
+        // Clears the level's objects and builds the named one.
         static void LoadLevelNow(string name)
         {
             foreach (GameObject g in objects.ToArray())
-                if (!g.destroyed && g.transform.par is null && !g.keepOnLoad) Lifecycle.DestroyNow(g);
+                if (!g.destroyed && g.transform.par is null) Lifecycle.DestroyNow(g);
             Application.loadedLevelName = name;
             Application.loadedLevel = levelNames.IndexOf(name);
-            Time.levelStart = Time.t;
             Guard(levels[name]);
         }
     }

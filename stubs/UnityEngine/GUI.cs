@@ -1,16 +1,11 @@
-// Stand-in for the Unity engine: immediate-mode GUI (draws nothing, records this frame's labels), GUI elements, canvas and text meshes.
+// Stand-in for the Unity engine: immediate-mode GUI (draws nothing), GUI elements, canvas and text meshes.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class GUI
     {
-        // What OnGUI drew this frame, for a host to read back.
-        public static readonly List<(Rect rect, string text)> drawn = new List<(Rect rect, string text)>();
-
-        internal static void BeginFrame() { drawn.Clear(); }
-        public static void Label(Rect position, string text) { drawn.Add((position, text)); }
+        public static void Label(Rect position, string text) { }
     }
 
     [Serializable]

@@ -8,7 +8,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
-        internal bool selfActive = true, keepOnLoad;
+        internal bool selfActive = true;
         readonly Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -22,11 +22,6 @@ namespace UnityEngine
             EngineHost.objects.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public Transform transform { get { return tr; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
@@ -37,20 +32,12 @@ namespace UnityEngine
         {
             get { return !destroyed && selfActive && (tr.par is null || tr.par.go.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
             if (selfActive == value) return;
             var before = Lifecycle.ActiveSet(this);
             selfActive = value;
-            Lifecycle.ApplyActivation(this, before);
-        }
-
-        public void SetActiveRecursively(bool state)
-        {
-            var before = Lifecycle.ActiveSet(this);
-            foreach (GameObject g in Lifecycle.Subtree(this)) g.selfActive = state;
             Lifecycle.ApplyActivation(this, before);
         }
 
@@ -64,8 +51,7 @@ namespace UnityEngine
             }
             if (componentType == typeof(Transform)) return tr;
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) is null) AddComponent(req);
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) is null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
             Cloner.ApplyDefaults(c, c.GetType(), 0);
@@ -121,13 +107,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            var r = new List<Component>();
-            foreach (Component c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) r.Add(c);
-            return r.ToArray();
-        }
-
         public T[] GetComponents<T>()
         {
             var r = new List<T>();
@@ -163,8 +142,6 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var r = new List<T>();
@@ -177,13 +154,9 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver, 0); }
         public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options, 0); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options, 0); }
-        public void SendMessageUpwards(string methodName) { Messages.Send(this, methodName, null, SendMessageOptions.RequireReceiver, 1); }
-        public void SendMessageUpwards(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver, 1); }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options, 1); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options, 1); }
         public void BroadcastMessage(string methodName) { Messages.Send(this, methodName, null, SendMessageOptions.RequireReceiver, 2); }
         public void BroadcastMessage(string methodName, object value) { Messages.Send(this, methodName, value, SendMessageOptions.RequireReceiver, 2); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options, 2); }
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options, 2); }
 
         // ---- finding ----
@@ -204,8 +177,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in EngineHost.objects)
@@ -225,10 +196,7 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
     }
 }

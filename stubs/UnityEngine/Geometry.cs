@@ -32,9 +32,7 @@ namespace UnityEngine
 
     public struct Plane
     {
-        public Vector3 normal;
-        public float distance;
-        public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
+        public Plane(Vector3 inNormal, Vector3 inPoint) { }
     }
 
     // Layers 0-7 are the engine's; the project's own names follow from 8.

@@ -22,9 +22,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -84,19 +81,13 @@ namespace UnityEngine
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
 
-        public static bool GetKey(KeyCode key) { return keys.now.Contains(key.ToString()); }
-        public static bool GetKey(string name) { return keys.now.Contains(Key(name)); }
         public static bool GetKeyDown(KeyCode key) { return keys.Down(key.ToString()); }
         public static bool GetKeyDown(string name) { return keys.Down(Key(name)); }
         public static bool GetKeyUp(KeyCode key) { return keys.Up(key.ToString()); }
-        public static bool GetKeyUp(string name) { return keys.Up(Key(name)); }
 
         public static bool GetButton(string name) { return buttons.now.Contains(name); }
-        public static bool GetButtonDown(string name) { return buttons.Down(name); }
-        public static bool GetButtonUp(string name) { return buttons.Up(name); }
 
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
 
         public static bool GetMouseButton(int button) { return mouse.now.Contains(button.ToString()); }
         public static bool GetMouseButtonDown(int button) { return mouse.Down(button.ToString()); }

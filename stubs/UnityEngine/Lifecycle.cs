@@ -75,7 +75,7 @@ namespace UnityEngine
                     else
                     {
                         Disable(c);
-                        if (c is MonoBehaviour mb) EngineHost.StopCoroutines(mb, null);
+                        if (c is MonoBehaviour mb) EngineHost.StopCoroutines(mb);
                     }
                 }
             }
@@ -95,7 +95,7 @@ namespace UnityEngine
             if (g.destroyed) return;
             foreach (Transform k in g.transform.kids.ToArray()) DestroyObject(k.go);
             Component[] cs = g.comps.ToArray();
-            foreach (Component c in cs) { Disable(c); if (c is MonoBehaviour mb) EngineHost.StopCoroutines(mb, null); }
+            foreach (Component c in cs) { Disable(c); if (c is MonoBehaviour mb) EngineHost.StopCoroutines(mb); }
             foreach (Component c in cs) if (c.lcAwake && !c.destroyed) Messages.Call(c, "OnDestroy");
             foreach (Component c in g.comps) c.destroyed = true;
             Transform tr = g.transform;
@@ -106,7 +106,7 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             Disable(c);
-            if (c is MonoBehaviour mb) EngineHost.StopCoroutines(mb, null);
+            if (c is MonoBehaviour mb) EngineHost.StopCoroutines(mb);
             if (c.lcAwake) Messages.Call(c, "OnDestroy");
             c.destroyed = true;
             c.go.comps.Remove(c);

@@ -23,16 +23,7 @@ namespace UnityEngine
                 if (ReferenceEquals(i.owner, this) && (methodName == null || i.method == methodName)) i.cancelled = true;
         }
 
-        public bool IsInvoking() { return IsInvoking(null); }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (EngineHost.Invocation i in EngineHost.invokes)
-                if (!i.cancelled && ReferenceEquals(i.owner, this) && (methodName == null || i.method == methodName)) return true;
-            return false;
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
@@ -49,7 +40,7 @@ namespace UnityEngine
             object result;
             try { result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return new Coroutine { done = true }; }
-            if (result is IEnumerator routine) return Begin(routine, methodName);
+            if (result is IEnumerator routine) return Begin(routine);
             return new Coroutine { done = true };
         }
 
@@ -63,18 +54,15 @@ namespace UnityEngine
             return true;
         }
 
-        Coroutine Begin(IEnumerator routine, string methodName)
+        Coroutine Begin(IEnumerator routine)
         {
             if (routine == null || !CanStart()) return null;
-            var co = new Coroutine { owner = this, routine = routine, method = methodName };
+            var co = new Coroutine { owner = this, routine = routine };
             EngineHost.coroutines.Add(co);
             co.Step();
             return co;
         }
 
-        public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.method == methodName); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => ReferenceEquals(c.routine, routine)); }
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
+        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 }

@@ -5,8 +5,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
-
     public class Object
     {
         internal bool destroyed;
@@ -15,10 +13,6 @@ namespace UnityEngine
         public string name { get { return GetName(); } set { SetName(value); } }
         internal virtual string GetName() { return objName; }
         internal virtual void SetName(string value) { objName = value; }
-
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
 
         static bool IsDead(Object o) { return o is null || o.destroyed; }
 
@@ -44,11 +38,6 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, false, default(Vector3), default(Quaternion));
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Cloner.Instantiate(original, true, position, rotation);
@@ -64,27 +53,11 @@ namespace UnityEngine
             EngineHost.destroys.Add(new KeyValuePair<Object, double>(obj, Time.t + Math.Max(0f, t)));
         }
 
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (!IsDead(obj)) Lifecycle.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go is null && target is Component c) go = c.gameObject;
-            if (!IsDead(go)) go.transform.root.gameObject.keepOnLoad = true;
-        }
-
         public static Object FindObjectOfType(Type type)
         {
             Object[] all = FindObjectsOfType(type);
             return all.Length > 0 ? all[0] : null;
         }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         // Components (enabled or not) and GameObjects on active objects.
         public static Object[] FindObjectsOfType(Type type)

@@ -29,7 +29,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -195,8 +194,6 @@ namespace UnityEngine
             ContactPoint p = new ContactPoint();
             p.point = point;
             p.normal = normal;
-            p.thisCollider = self;
-            p.otherCollider = other;
             c.m_Contacts = new ContactPoint[] { p };
             return c;
         }

@@ -92,8 +92,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         internal int m_width = 1, m_height = 1;
-        public int width { get { return m_width; } }
-        public int height { get { return m_height; } }
     }
 
     public class Texture2D : Texture
@@ -107,7 +105,6 @@ namespace UnityEngine
             if (m_pixels == null) { m_pixels = new Color[m_width * m_height]; for (int i = 0; i < m_pixels.Length; i++) m_pixels[i] = Color.white; }
             m_pixels[y * m_width + x] = color;
         }
-        public void Apply() { }
 
         // Nearest pixel to (u, v), clamped; white where nothing was set.
         public Color GetPixelBilinear(float u, float v)

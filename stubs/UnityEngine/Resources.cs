@@ -10,7 +10,6 @@ namespace UnityEngine
         readonly byte[] data;
         internal TextAsset(byte[] data) { this.data = data; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
         public override string ToString() { return text; }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Vectrosity package: a 2D line that keeps its points and colour and draws nothing.
+// Stand-in for the Vectrosity package: a 2D line that keeps its points and draws nothing.
 using UnityEngine;
 
 namespace Vectrosity
@@ -6,15 +6,11 @@ namespace Vectrosity
 	public class VectorLine
 	{
 		static Canvas s_canvas;
-		public static Camera canvasCamera;
 
-		public string name;
 		public Vector2[] points2;
-		public Color color = Color.white;
 
 		public VectorLine(string name, Vector2[] points, Material material, float width)
 		{
-			this.name = name;
 			points2 = points;
 		}
 
@@ -29,7 +25,6 @@ namespace Vectrosity
 
 		public static void SetCanvasCamera(Camera cam)
 		{
-			canvasCamera = cam;
 		}
 
 		public static void Destroy(ref VectorLine line)
@@ -39,7 +34,6 @@ namespace Vectrosity
 
 		public void SetColor(Color color)
 		{
-			this.color = color;
 		}
 
 		public void Draw()
