@@ -14,15 +14,6 @@ public class Job04GarageDisplayTests : SceneTest, System.IDisposable
 		GUIControllerGarage.FPSSpecials = Vector2.zero;
 	}
 
-	static GameObject Obj(string name, Vector3 pos = default(Vector3), Transform parent = null, bool active = true)
-	{
-		GameObject g = new GameObject(name);
-		g.SetActive(active);
-		if (parent != null) g.transform.parent = parent;
-		g.transform.position = pos;
-		return g;
-	}
-
 	static Camera Cam(string name, bool ortho)
 	{
 		Camera c = Obj(name, new Vector3(0, 0, -10)).AddComponent<Camera>();

@@ -28,15 +28,6 @@ public partial class Job12to18EnemiesTests : SceneTest
 	GameController gc;
 	FXManager fx;
 
-	static GameObject Obj(string name, Vector3 pos, Transform parent = null, bool active = true)
-	{
-		GameObject g = new GameObject(name);
-		g.SetActive(active);
-		if (parent != null) g.transform.parent = parent;
-		g.transform.position = pos;
-		return g;
-	}
-
 	static T Add<T>(string name, Transform parent, Vector3 pos = default(Vector3)) where T : Component
 	{
 		return Obj(name, pos, parent).AddComponent<T>();

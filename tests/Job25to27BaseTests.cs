@@ -15,15 +15,6 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		RepairDroid.DroidList = null;
 	}
 
-	static GameObject Obj(string name, Vector3 pos, Transform parent = null, bool active = true)
-	{
-		GameObject g = new GameObject(name);
-		g.SetActive(active);
-		if (parent != null) g.transform.parent = parent;
-		g.transform.position = pos;
-		return g;
-	}
-
 	static T Add<T>(GameObject g) where T : Component
 	{
 		return g.AddComponent<T>();

@@ -20,6 +20,15 @@ public abstract class SceneTest : IDisposable
 		EngineHost.Reset();
 	}
 
+	protected static GameObject Obj(string name, Vector3 pos = default(Vector3), Transform parent = null, bool active = true)
+	{
+		GameObject g = new GameObject(name);
+		g.SetActive(active);
+		if (parent != null) g.transform.parent = parent;
+		g.transform.position = pos;
+		return g;
+	}
+
 	protected static T Make<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
