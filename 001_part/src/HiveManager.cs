@@ -66,25 +66,13 @@ public class HiveManager : MonoBehaviour
 	{
 		SetRenderers(Terrain, state);
 		SetRenderers(Dropship, state);
-		if(TerrainLight != null) TerrainLight.enabled = state;
-		if(!state) return;
-		RenderSettings.fogColor = TerrainFog;
-		RenderSettings.fogDensity = TerrainFogDensity;
-		RenderSettings.ambientLight = TerrainAmbient;
-		RaycastLightmap.ModColor = surfaceModColor;
-		LightTransform = TerrainLight != null ? TerrainLight.transform : transform;
+		SetLighting(state, TerrainLight, TerrainFog, TerrainFogDensity, TerrainAmbient, surfaceModColor);
 	}
 	
 	public void SetHiveRenderers(bool state)
 	{
 		for(int i = 0; i < Hive.Length; i++) SetRenderers(Hive[i], state);
-		if(HiveLight != null) HiveLight.enabled = state;
-		if(!state) return;
-		RenderSettings.fogColor = HiveFog;
-		RenderSettings.fogDensity = HiveFogDensity;
-		RenderSettings.ambientLight = HiveAmbient;
-		RaycastLightmap.ModColor = hiveModColor;
-		LightTransform = HiveLight != null ? HiveLight.transform : transform;
+		SetLighting(state, HiveLight, HiveFog, HiveFogDensity, HiveAmbient, hiveModColor);
 	}
 	
 	/// <summary>
@@ -94,6 +82,18 @@ public class HiveManager : MonoBehaviour
 	{
 		SetTerrainRenderers(false);
 		SetHiveRenderers(true);
+	}
+	
+	// Turns the area's light on or off; turning it on also sets that area's fog, ambient colour and light.
+	private void SetLighting(bool state, Light light, Color fog, float fogDensity, Color ambient, Color modColor)
+	{
+		if(light != null) light.enabled = state;
+		if(!state) return;
+		RenderSettings.fogColor = fog;
+		RenderSettings.fogDensity = fogDensity;
+		RenderSettings.ambientLight = ambient;
+		RaycastLightmap.ModColor = modColor;
+		LightTransform = light != null ? light.transform : transform;
 	}
 	
 	private void SetRenderers(GameObject root, bool state)
