@@ -72,7 +72,7 @@ public class Bomb : MonoBehaviour
 		Vector3 pos = transform.position;//pos from bomb
 		Vector3 dir = new Vector3();//direction to monster from bomb
 
-		for(int i = 0; i < enemies.Count; i++)//run through every enemy
+		for(int i = enemies.Count - 1; i >= 0; i--)//run through every enemy, from the end: a kill removes itself from the list
 		{
 			distance = Vector3.Distance(enemies[i].transform.position, transform.position);//the distance of the enemy from this bomb
 			
