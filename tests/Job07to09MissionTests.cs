@@ -140,6 +140,15 @@ public class Job07to09MissionTests : SceneTest
 		Assert.Equal("KILLED IN ACTION", gc.text_EndTitle.Text);
 		Assert.Equal("Watch your gauges.", LoadingSceneController.ReturnStatus);
 		Assert.True(gc.btn_EndRetry.gameObject.activeSelf);
+
+		Levels.RegisterAll();
+		LoadingSceneController.LevelToLoad = Levels.MissionName;   // as the loading screen left it
+		gc.btn_EndConfirm.Click();
+		for (int i = 0; i < 30 && Levels.LoadingScreen == null; i++) EngineHost.Step();
+		EngineHost.Step();
+		Assert.Equal("Watch your gauges.", Levels.LoadingScreen.textDescription.Text);
+		for (int i = 0; i < 300 && Application.loadedLevelName != Levels.GarageName; i++) EngineHost.Step();
+		Assert.Equal(Levels.GarageName, Application.loadedLevelName);
 	}
 
 	// The title comes from the survival or regular list of the gauge that ran out; only a regular death offers Retry.

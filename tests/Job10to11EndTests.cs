@@ -140,6 +140,7 @@ public class Job10to11EndTests : SceneTest
 
 		gc.btn_EndConfirm.Click();
 		Assert.True(Until(() => Application.loadedLevelName == Levels.LoadingName, 30));
+		Assert.True(Until(() => Application.loadedLevelName == Levels.GarageName, 300));
 	}
 
 	[Fact]
@@ -192,6 +193,7 @@ public class Job10to11EndTests : SceneTest
 		Assert.Equal("5", gc.Text_CountDown.Text);
 
 		Assert.True(Until(EndShown, 900));
+		EngineHost.Step(3000);   // the oxygen of the player left on foot runs out during the tally
 		Assert.Equal("MISSION COMPLETE", gc.text_EndTitle.Text);
 		Assert.Equal(600, PlayerPrefs.GetInt("UserStats:Wallet"));
 		Assert.Equal(1, PlayerPrefs.GetInt("MissionSuccess"));

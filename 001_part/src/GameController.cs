@@ -1580,6 +1580,7 @@ public partial class GameController : MonoBehaviour
 	}
 	public virtual void ConfirmExit()
 	{
+		LoadingSceneController.LevelToLoad = "UI_MissionGarage";
 		StartCoroutine("ExitStart");
 	}
 	/// <summary>

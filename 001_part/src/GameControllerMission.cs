@@ -10,11 +10,12 @@ public partial class GameController
 {
 	/// <summary>
 	/// Title and tip come from the survival or regular lists by cause; a health death from
-	/// suffocation uses the oxygen list. Runs once: the player stays dead until the level reloads.
+	/// suffocation uses the oxygen list. Runs once: the player stays dead until the level reloads,
+	/// and not at all once the mission is cleared.
 	/// </summary>
 	public virtual void DeathSequence(ECauseOfDeath cause, bool hurtFromNoOxygen)
 	{
-		if(IsPlayerDead)
+		if(IsPlayerDead || missionCleared)
 			return;
 		IsPlayerDead = true;
 		InputManagerFPS.IsPlayerDead = true;
