@@ -171,6 +171,54 @@ public class Job31to35BusSoundEffectsTests : SceneTest
 	}
 
 	[Fact]
+	public void Job14_MosquitoSpitOnTheGroundShowsTheSpitEffectAndSound()
+	{
+		LevelManager level = Make<LevelManager>("Level");
+		FXManager fx = MakeFX(level.transform);
+		fx.Sound_Spit = new GameObject("Sound_Spit").transform;
+		GameObject ground = new GameObject("Ground");
+		ground.tag = "Terrain";
+		ground.transform.position = new Vector3(0, 0, 10);
+		ground.AddComponent<BoxCollider>();
+		GameObject shot = new GameObject("Spit");
+		shot.AddComponent<AudioSource>();
+		shot.AddComponent<Rigidbody>().isKinematic = true;
+		shot.AddComponent<SphereCollider>().isTrigger = true;
+		Bullet spit = shot.AddComponent<Bullet>();
+		spit.EnemySpit = true;
+		spit.SpitSounds = new[] { AudioClip.Create("Spit", 100, 1, 1000, false, false) };
+		spit.speed = 60;
+
+		EngineHost.Step(15);
+		Assert.InRange(fx.spit.particleCount, 10, 14);
+		Assert.NotNull(GameObject.Find("Sound_Spit(Clone)"));
+		Assert.True(spit == null);
+	}
+
+	[Fact]
+	public void Job33_DustTakesTheColourOfTheObjectUnderItAndTheLevelsOnTerrain()
+	{
+		FXManager.LevelSurfaceColor = new Color(0.8f, 0.6f, 0.4f);
+		GameObject crate = new GameObject("Crate");
+		crate.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
+		crate.AddComponent<MeshRenderer>().material.color = Color.blue;
+		GameObject terrain = new GameObject("Terrain");
+		terrain.tag = "Terrain";
+		terrain.transform.position = new Vector3(20, 0, 0);
+		terrain.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
+		RaycastParticleColor dust = Make<RaycastParticleColor>("Dust");
+		dust.transform.position = new Vector3(0, 2, 0);
+		dust.layerMask = -1;
+		dust.ParticleComp = dust.gameObject.AddComponent<ParticleSystem>();
+		EngineHost.Step();
+		Assert.Equal(Color.blue, dust.ParticleComp.startColor);
+
+		dust.transform.position = new Vector3(20, 2, 0);
+		EngineHost.Step(40);
+		Assert.Equal(FXManager.LevelSurfaceColor, dust.ParticleComp.startColor);
+	}
+
+	[Fact]
 	public void RandomTextureSequenceCanGoFromAnyFrameToAnyOtherButNeverRepeats()
 	{
 		TextureSequence seq = Make<TextureSequence>("Muzzle");

@@ -55,6 +55,26 @@ public class Job34to36HelpersTests : SceneTest
 	}
 
 	[Fact]
+	public void Job34_SmoothRandomRotationTurnsWithinItsRangeOfTheStart()
+	{
+		SmoothRandomRotation spin = Make<SmoothRandomRotation>("Antenna");
+		spin.transform.eulerAngles = new Vector3(0, 90, 0);
+		spin.range = new Vector3(0, 30, 0);
+		spin.speed = 2;
+		float low = 90, high = 90;
+		for (int i = 0; i < 600; i++)
+		{
+			EngineHost.Step();
+			float y = spin.transform.eulerAngles.y;
+			low = Mathf.Min(low, y);
+			high = Mathf.Max(high, y);
+		}
+		Assert.True(high - low > 10, "turned " + low + ".." + high);
+		Assert.InRange(low, 60f - 0.01f, 120f);
+		Assert.InRange(high, 60f, 120f + 0.01f);
+	}
+
+	[Fact]
 	public void CameraScroll_SpringsToItsMarkAndTurnsLevelTowardThePlayer()
 	{
 		Transform mark = new GameObject("Mark").transform, player = new GameObject("Player").transform;

@@ -97,7 +97,7 @@ public class FXManager : MonoBehaviour {
 	
 	public void SpitHit(System.Collections.ArrayList val)
 	{
-	
+		CrabSpit(val);
 	}
 	
 	public void DirtHitBeetle(System.Collections.ArrayList val)

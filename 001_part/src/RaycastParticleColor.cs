@@ -31,7 +31,11 @@ public class RaycastParticleColor : MonoBehaviour {
 			Vector3 origin = ((Component)this).transform.position + Vector3.up * 10f;
 			if (UnityEngine.Physics.Raycast(origin, Vector3.down, out hit, Mathf.Infinity, layerMask.value)) {
 				if (!((Component)hit.collider).CompareTag("Terrain")) {
+					surfaceColor = hit.collider.renderer.material.color;
+				} else {
+					surfaceColor = FXManager.LevelSurfaceColor;
 				}
+				ParticleComp.startColor = surfaceColor;
 			}
 		}
 	}

@@ -75,13 +75,6 @@ public class InputManagerFPS : MonoBehaviour
 
         FiringSpecial = player.GetButton("Special Fire");
 
-		//Using mouse or keyboard
-        if(Application.platform == RuntimePlatform.WindowsEditor || 
-           Application.platform == RuntimePlatform.WindowsPlayer || 
-		   Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor) 
-        {
-			UpdateMouseKeyboardControls();
-		}
 		//using touch screen
 		if(Application.platform == RuntimePlatform.IPhonePlayer || 
            Application.platform == RuntimePlatform.Android ||
