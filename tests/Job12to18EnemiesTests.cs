@@ -298,6 +298,70 @@ public partial class Job12to18EnemiesTests : SceneTest
 	}
 
 	[Fact]
+	public void HiveSpawnTriggerSpawnsAtItsPointOnceThePlayerWalksIn()
+	{
+		Level(MissionType.SURVIVE_HIVE, true, false, new Vector3(-300, 0, 0));
+		spawner.hiveBeetleLimit = 4;
+		spawner.prefab_albinoBeetle = spawner.prefab_chiefBeetle = spawner.prefab_normalBeetle;   // the trigger picks any kind of beetle
+		HiveSpawnTrigger trigger = Add<HiveSpawnTrigger>("Trigger", null, new Vector3(0, 0, 50));
+		Shape<BoxCollider>(trigger.gameObject, true).size = Vector3.one * 6;
+		trigger.spawnPoints = new[] { Obj("Point", new Vector3(0, 0, 80)).transform };
+		spawner.hive.spawnTriggers = new[] { trigger };
+		GameObject walker = Obj("FPSPlayer", new Vector3(0, 1, 50));   // the player walks in before the spawner's start delay ends
+		walker.tag = "FPSPlayer";
+		walker.AddComponent<CharacterController>();
+		// each enemy is looked at in the frame it appears, before it moves off
+		HashSet<Transform> seen = new HashSet<Transform>();
+		bool atPoint = false;
+		StepUntil(() => atPoint |= spawner.EnemyListBeetle.Concat(spawner.EnemyListAlbinoBeetle).Concat(spawner.EnemyListChiefBeetle).Where(seen.Add).ToList()
+			.Any(e => Vector3.Distance(new Vector3(e.position.x, 0, e.position.z), trigger.spawnPoints[0].position) <= 5.01f), 200);
+		Assert.True(atPoint);
+	}
+
+	[Fact]
+	public void BeetleFallenOutOfTheLevelComesBackAndCanBeKilled()
+	{
+		Level(MissionType.CLEAR_AREA);
+		spawner.surfaceBeetleLimit = 2;
+		Assert.True(StepUntil(() => spawner.EnemyListBeetle.Count > 0));
+		Beetle beetle = spawner.EnemyListBeetle[0].GetComponent<Beetle>();
+		EngineHost.Step();
+		Assert.True(StepUntil(() => beetle.state != State.SPAWN));
+		beetle.transform.position = new Vector3(0, -500, 0);   // under the ground: no ground below it
+		Assert.True(StepUntil(() => beetle.state != State.SPAWN && beetle.transform.position.y > -20, 300));
+		for (int i = 0; i < 10 && beetle != null; i++)
+		{
+			Hit(beetle, 25);
+			EngineHost.Step();
+		}
+		Assert.True(beetle == null);
+		Assert.Equal(1, gc.enemyKills);
+	}
+
+	[Fact]
+	public void WanderingBeetleHeadsForANearStructureAndDamagesIt()
+	{
+		Level(MissionType.CLEAR_AREA);
+		spawner.enabled = false;
+		GameObject set = Obj("Structures", Vector3.zero, null, false);
+		set.AddComponent<StructureSet>();
+		GameObject tower = Obj("Tower", new Vector3(300, 0, 300), set.transform);
+		BaseStructure structure = tower.AddComponent<BaseStructure>();
+		structure.DamageFX = Obj("Fire", Vector3.zero, null, false).transform;
+		structure.DamageLocation = structure.transform;
+		structure.DamageTarget = tower;
+		set.SetActive(true);
+		Transform t = (Transform)Object.Instantiate(spawner.prefab_normalBeetle, new Vector3(240, 0, 300), Quaternion.identity);
+		t.SendMessage("AssignPathControl", spawner.NodeControl);
+		Beetle beetle = t.GetComponent<Beetle>();
+		EngineHost.Step();
+		Assert.True(StepUntil(() => beetle.state != State.SPAWN));
+		beetle.ChangeState(State.WANDER);   // far from the player, which is out of its alert range
+
+		Assert.True(StepUntil(() => structure.HitPoints < 100, 300));
+	}
+
+	[Fact]
 	public void SeparationPushesCloseBeetlesApart()
 	{
 		Level(MissionType.SURVIVE_HIVE, true, false, new Vector3(20, 0, 0));

@@ -141,17 +141,19 @@ public partial class Job12to18EnemiesTests
 		new MessageAlertNeighbors(boss.transform.position);
 		Assert.True(StepUntil(() => boss.isAttacking, 150));
 		Assert.Equal(State.ATTACK, boss.state);
-		float start = Vector3.Distance(boss.transform.position, player.position);
-		EngineHost.Step(60);
+		Vector3 before = boss.transform.position - player.position;
+		EngineHost.Step(45);
 		Assert.True(boss.isAttacking);
-		Assert.True(Vector3.Distance(boss.transform.position, player.position) > start + 5);
+		Assert.True((boss.transform.position - player.position).magnitude > before.magnitude + 4);
+		// the back-off lasts 2 s, then the charge runs through the player
+		Assert.True(StepUntil(() => Vector3.Dot(boss.transform.position - player.position, before) < 0, 30));
 	}
 
 	[Fact]
 	public void GiantBeetleLegsStayOnTheGroundNearTheirSpotsAndTheLimbsFollowTheFeet()
 	{
 		GiantBeetle boss = Boss();
-		EngineHost.Step(150);
+		EngineHost.Step(90);
 		BeetleLegManager legs = boss.legController;
 		for (int i = 0; i < 4; i++)
 		{
@@ -350,6 +352,20 @@ public partial class Job12to18EnemiesTests
 		Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Shell(Clone)"));
 		EngineHost.Step(70);
 		Assert.True(Mathf.Abs(Vector3.Dot(turret.gunBase.up, bug.transform.position)) < 1);
+	}
+
+	[Fact]
+	public void Job18_VehicleGunShotsKillTheScorpion()
+	{
+		VehicleScene.Boarded();
+		Transform gun = VehicleScene.Vehicle.GunScript.transform;
+		GameObject parent = new GameObject("ScorpionRoot");
+		GameObject body = Obj("Scorpion", gun.position + gun.forward * 30, parent.transform);
+		body.tag = "Enemy";
+		body.AddComponent<SphereCollider>().radius = 3;
+		body.AddComponent<Scorpion>().Parent = parent;
+		Input.SetButton("Fire", true);
+		Assert.True(StepUntil(() => parent == null, 300));
 	}
 
 	[Fact]

@@ -346,6 +346,7 @@ public class Beetle : MonoBehaviour {
         nextWander = Time.time + WanderRate;
         targetPosition = this.transform.position + this.transform.forward * WanderDistance + UnityEngine.Random.onUnitSphere * WanderRadius;
         targetPosition.y = this.transform.position.y;
+        SelectStructureLocation();
         speed = WanderSpeed;
         RotationSmooth = WanderRotation;
         SetTarget();

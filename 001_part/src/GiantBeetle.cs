@@ -361,7 +361,7 @@ public class GiantBeetle : MonoBehaviour {
 		Vector3 tellTPos = transform.position - transform.forward * 50;
 		float lTime = 0.0f;
 		while (lTime < 2.0f) {
-			lTime += Time.deltaTime * 0.2f;
+			lTime += 0.2f;   // each wait below takes 0.2 s
 			transform.Translate(-Vector3.forward * Time.deltaTime * speed);
 			yield return new WaitForSeconds(0.2f);
 		}

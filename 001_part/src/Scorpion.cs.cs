@@ -130,7 +130,8 @@ public class Scorpion : MonoBehaviour {
 		if (targetPosition != null) Gizmos.DrawSphere(targetPosition, 1.0f);
 	}
 
-	public void TakeDamage (Vector3 HitPos) {
+	public void TakeDamage (System.Collections.ArrayList hit) {
+		Vector3 HitPos = (Vector3)hit[0];
 		print ("HIT SCORPION at: " + HitPos );
 
 		// Starting from the default 100, forty hits destroy Parent.

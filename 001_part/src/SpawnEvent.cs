@@ -657,6 +657,7 @@ using System;
                 if (GameController.Me.gameType == MissionType.SurvivalHive || GameController.Me.gameType == MissionType.SurvivalDynamicHive)
                 {
                     Update_SpawnHiveSurvival();
+                    HiveSpawner();
                 }
                 else
                 {
@@ -1154,6 +1155,15 @@ using System;
 
         public virtual void ReSpawnEnemy(GameObject enemy)
         {
+            // A beetle that fell out of the level comes back at a new spawn position and
+            // surfaces from there as a new spawn does.
+            Beetle beetle = enemy.GetComponent<Beetle>();
+            Vector3 spawnPos = GetBestSpawnPosition(beetle.type);
+            if (spawnPos == new Vector3(-1000, -1000, -1000))
+                return;
+            enemy.transform.position = spawnPos;
+            enemy.rigidbody.isKinematic = true;
+            beetle.state = State.SPAWN;
         }
 
 		public virtual int CurrentEnemyCount() 
