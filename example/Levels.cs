@@ -209,6 +209,7 @@ public static class Levels
 		HoverPrefab = Hover();
 		gc.HoverPrefab = gc.BuzzardPrefab = gc.FloatingFortressPrefab = gc.LightSpeederPrefab = gc.MercuryPrefab =
 			gc.NeedlePrefab = gc.OffRoadPrefab = gc.SeekerPrefab = gc.SpikerPrefab = gc.WarriorPrefab = HoverPrefab;
+		gc.bomb = Bomb();
 		gc.PayloadAssets = new VehicleController[1];
 		gc.HUD_Color = new[] { Color.white, Color.green, Color.yellow, Color.red };
 		gc.FPS_PlayerHealth = gc.FPS_PlayerHealthMax = 100;
@@ -353,6 +354,19 @@ public static class Levels
 		bt.GemPrefab = gem.transform;
 		Fill(bt);
 		return b.transform;
+	}
+
+	// The bomb prefab: a body that falls and rests (its drag stops the throw), its renderer with the flashing second material, its explosion.
+	static Transform Bomb()
+	{
+		GameObject g = Prefab("Bomb");
+		g.AddComponent<Rigidbody>().drag = 2;
+		g.AddComponent<SphereCollider>();
+		Bomb b = g.AddComponent<Bomb>();
+		b.bombRenderer = g.AddComponent<MeshRenderer>();
+		b.bombRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+		b.explosion = Prefab("Explosion");
+		return g.transform;
 	}
 
 	static Transform Pickup(PickupType type)

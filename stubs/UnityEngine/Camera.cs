@@ -97,6 +97,13 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
 
+        // In front of the near plane and inside the viewport.
+        internal bool Sees(Vector3 p)
+        {
+            Vector3 v = WorldToViewportPoint(p);
+            return v.z >= nearClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+        }
+
         public bool RenderToCubemap(Cubemap cubemap) => true;
     }
 }

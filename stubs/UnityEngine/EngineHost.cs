@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the host surface (step frames, register levels) and the scene's frame loop.
+// Stand-in for the Unity engine: the host surface (step frames, register levels) and the scene's frame loop, with renderer visibility.
 using System;
 using System.Collections.Generic;
 
@@ -27,6 +27,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         internal static readonly List<string> levelNames = new List<string>();
         static readonly Dictionary<string, Action> levels = new Dictionary<string, Action>();
+        static HashSet<Renderer> visible = new HashSet<Renderer>();
         internal static string pendingLevel;
         internal static AsyncOperation pendingAsync;
         static double fixedAccumulator;
@@ -49,6 +50,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroys.Clear();
+            visible.Clear();
             pendingLevel = null;
             pendingAsync = null;
             fixedAccumulator = 0;
@@ -86,6 +88,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(null);
             CallAll("LateUpdate");
+            Guard(Render);
             CallAll("OnGUI");
             ResumeCoroutines(Coroutine.Wait.EndOfFrame);
             RunDestroys();
@@ -123,6 +126,24 @@ namespace UnityEngine
         {
             foreach (Component c in components.ToArray())
                 if (c.lcStarted && Lifecycle.IsActiveAndEnabled(c)) Messages.Call(c, message);
+        }
+
+        // Where rendering would be: a renderer whose bounds centre an enabled camera sees, and no
+        // camera saw at the last frame, gets OnBecameVisible; one no camera sees any more, OnBecameInvisible.
+        static void Render()
+        {
+            List<Camera> cams = new List<Camera>();
+            foreach (Camera c in Object.FindObjectsOfType<Camera>())
+                if (Lifecycle.IsActiveAndEnabled(c)) cams.Add(c);
+            HashSet<Renderer> now = new HashSet<Renderer>();
+            foreach (Renderer r in Object.FindObjectsOfType<Renderer>())
+                if (r.enabled && cams.Exists(c => c.Sees(r.bounds.center))) now.Add(r);
+            HashSet<Renderer> before = visible;
+            visible = now;
+            foreach (Renderer r in before)
+                if (!now.Contains(r)) r.gameObject?.SendMessage("OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+            foreach (Renderer r in now)
+                if (!before.Contains(r)) r.gameObject.SendMessage("OnBecameVisible", SendMessageOptions.DontRequireReceiver);
         }
 
         static void RunInvokes()

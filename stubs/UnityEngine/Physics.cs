@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: ray and sphere casts, and the fixed step that moves rigidbodies and reports triggers and collisions.
+// Stand-in for the Unity engine: ray and sphere casts, and the fixed step that moves rigidbodies, keeps them out of static colliders and reports triggers and collisions.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -119,7 +119,11 @@ namespace UnityEngine
                     // collisions need a body that moves by physics.
                     if (k.trigger ? ra == null && rb == null && !(a is CharacterController) && !(b is CharacterController)
                                   : (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    if (Touch(a, b, out k.point, out k.normal)) now[new Pair { a = a, b = b }] = k;
+                    if (!Touch(a, b, out k.point, out k.normal)) continue;
+                    now[new Pair { a = a, b = b }] = k;
+                    if (k.trigger) continue;
+                    if (rb == null) PushOut(ra, a, b);
+                    else if (ra == null) PushOut(rb, b, a);
                 }
 
             Dictionary<Pair, Touching> before = s_Touching;
@@ -182,6 +186,27 @@ namespace UnityEngine
             }
             point = ((x - normal * ra) + (y + normal * rb)) * 0.5f;
             return true;
+        }
+
+        // A body that moves by physics, met by a collider with no body, is moved out along the axis
+        // of least overlap of their bounds and loses the part of its velocity into that collider.
+        static void PushOut(Rigidbody body, Collider mine, Collider wall)
+        {
+            if (body.isKinematic) return;
+            Bounds m = mine.bounds, w = wall.bounds;
+            Vector3 push = Vector3.zero;
+            float best = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float up = w.max[i] - m.min[i], down = m.max[i] - w.min[i];
+                if (up < best) { best = up; push = Vector3.zero; push[i] = up; }
+                if (down < best) { best = down; push = Vector3.zero; push[i] = -down; }
+            }
+            if (best <= 0f) return;
+            body.transform.position += push;
+            Vector3 n = push / best;
+            float into = Vector3.Dot(body.velocity, n);
+            if (into < 0f) body.velocity -= n * into;
         }
 
         static Collision Hit(Collider self, Collider other, Vector3 point, Vector3 normal)
