@@ -150,7 +150,7 @@ public static class Levels
 		GameObject fps = Root("FPSPlayer");
 		fps.transform.position = spawn.transform.position;
 		fps.tag = "FPSPlayer";
-		fps.AddComponent<CapsuleCollider>();
+		fps.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);   // feet at its position
 		fps.AddComponent<vp_FPSPlayer>();
 		GameObject fpsCam = Child(fps, "FPSCamera", new Vector3(0, 1.6f, 0));
 		fpsCam.tag = "MainCamera";

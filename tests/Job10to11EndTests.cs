@@ -178,9 +178,7 @@ public class Job10to11EndTests : SceneTest
 	public void TakeOffFromTheDropshipCountsDownThenClearsTheMission()
 	{
 		Play(MissionType.CLEAR_HIVE);
-		GameObject fps = gc.FPSPlayer;
-		fps.AddComponent<CharacterController>();   // the first-person body the dropship's triggers see
-		fps.transform.position = Levels.DropShip.transform.position + Vector3.up;
+		gc.FPSPlayer.transform.position = Levels.DropShip.transform.position + Vector3.up;
 		Assert.True(Until(() => gc.BuildManager.CurrentPanel != null && gc.BuildManager.CurrentPanel.name == "Base Panel", 10));
 
 		Levels.Buttons["TakeOff"].Click();

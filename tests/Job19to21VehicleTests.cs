@@ -17,7 +17,6 @@ public static class VehicleScene
 		GUIControllerGarage.GameType = MissionType.NULL;
 		GameController gc = Levels.Mission(MissionType.CLEAR_AREA, vehicle);
 		Levels.Spawner.surfaceBeetleLimit = 0;
-		gc.FPSPlayer.AddComponent<CharacterController>();   // the foot player's body, which meets the level's triggers
 		if (vehicle == EVehicle.GAV) gc.GAVPrefab = Gav();
 		if (setup != null) setup(gc);
 		EngineHost.Step(frames);   // spawn, board 0.5 s later, then the hover's 1.5 s ignition

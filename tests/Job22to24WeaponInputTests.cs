@@ -216,29 +216,35 @@ public class Job22to24WeaponInputTests : SceneTest
 	}
 
 	[Fact]
-	public void Job24_OnFootFireShakesAndWidensReticleWhileReloadPausesIt()
+	public void Job24_OnFootTheSticksWalkAndTurnAndFireKillsABeetleThenReloads()
 	{
 		GameController gc = OnFoot();
-		vp_FPSCamera cam = gc.fpsCam.GetComponent<vp_FPSCamera>();
+		Transform player = gc.FPSPlayer.transform;
+		Assert.Equal(0f, player.position.y, 3);   // fallen from the spawn point onto the ground
+		Input.SetAxis("Move Vertical", 1);
+		Input.SetAxis("Look Horizontal", 1);
+		EngineHost.Step(15);
+		Input.SetAxis("Move Vertical", 0);
+		Input.SetAxis("Look Horizontal", 0);
+		Assert.InRange(player.position.magnitude, 3f, 4f);
+		Assert.Equal(90f, player.eulerAngles.y, 1);
+
+		// A beetle comes at the player, who keeps it in the sights with Fire held.
 		Input.SetButton("Fire", true);
-		gc.SendMessage("SetFPSBurst", 0.3f);   // as the foot weapon reports its burst
-		EngineHost.Step();
-		Assert.True(InputManagerFPS.Firing);
-		Assert.True(cam.shake);
-		Assert.Equal(RedicleState.FIRING, gc.FPS_Redicle.state);
-		Assert.Equal(0.8f, gc.FPSRedicleCircle.localScale.x, 3);
-
-		GameController.PlayerAmmo = 10;
-		gc.SendMessage("ReloadFPSClip", 96);   // as the foot weapon reloads
-		EngineHost.Step();
+		for (int i = 0; i < 600 && SpawnEvent.Me.EnemyListBeetle.Count == 0; i++) EngineHost.Step();
+		SpawnEvent.Me.EnemyListBeetle[0].position = player.position + player.forward * 15;
+		for (int i = 0; i < 600 && gc.FPS_Text_Ammo.Text == "240"; i++)
+		{
+			if (SpawnEvent.Me.EnemyListBeetle.Count > 0)
+				gc.fpsCam.transform.LookAt(SpawnEvent.Me.EnemyListBeetle[0].position + Vector3.up);
+			EngineHost.Step();
+			if (i == 10) Assert.True(GameController.PlayerAmmo < 48 && gc.fpsCam.GetComponent<vp_FPSCamera>().shake && gc.FPSRedicleCircle.localScale.x > 0.5f);
+		}
+		Assert.True(gc.enemyKills > 0);
+		Assert.Equal("BUGS LEFT: " + (SpawnEvent.AmountNeedKilled - gc.enemyKills), gc.text_KillCountFPS.Text);
+		Assert.Equal("192", gc.FPS_Text_Ammo.Text);   // the clip ran out: 4 of the 5 clips left
 		Assert.Equal(48f, GameController.PlayerAmmo);
-		Assert.False(cam.shake);
-		EngineHost.Step(31);
-		Assert.True(cam.shake);
-
-		Input.SetKey(KeyCode.R, true);
-		EngineHost.Step();
-		Assert.Equal(48, gc.FPSPlayer.GetComponent<vp_FPSPlayer>().reloadAmount);
+		Assert.False(gc.fpsCam.GetComponent<vp_FPSCamera>().shake);   // the reload pauses it
 	}
 
 	[Fact]

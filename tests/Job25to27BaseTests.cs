@@ -177,6 +177,7 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		m.Terrain = Art("TerrainArt", Vector3.zero);
 		m.Dropship = Art("DropshipArt", Levels.DropShip.transform.position);
 		m.Hive = new[] { Art("HiveArt", new Vector3(0, -500, 0)) };
+		Add<BoxCollider>(m.Hive[0]).size = new Vector3(200, 10, 200);   // the hive floor, at -495
 		m.TerrainLight = Add<Light>(Obj("Sun", Vector3.zero));
 		m.HiveLight = Add<Light>(Obj("Glow", Vector3.zero));
 		m.TerrainFog = Color.white;
@@ -410,7 +411,6 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		Mission(MissionState.DESTROY_ALL);
 		HiveManager hives = Hives();
 		HiveTrigger entrance = hives.GetComponentsInChildren<HiveTrigger>()[0], exit = hives.GetComponentsInChildren<HiveTrigger>()[1];
-		Add<Rigidbody>(gc.FPSPlayer).isKinematic = true; // UFPS's controller, which the builder leaves out
 		EngineHost.Step(60);
 		DriveTo(entrance.transform.position);
 		Assert.Null(gc.TeleportManager.CurrentPanel); // shut while the surface is infested
@@ -435,8 +435,9 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		EngineHost.Step(40);
 		Assert.False(gc.FadeObj.activeSelf);
 
-		gc.FPSPlayer.transform.position = exit.transform.position;
-		EngineHost.Step(2);
+		Input.SetAxis("Move Horizontal", 1);   // the stick walks the player sideways into the exit, 30 units to the right
+		Assert.True(Until(() => gc.TeleportManager.CurrentPanel != null, 150));
+		Input.SetAxis("Move Horizontal", 0);
 		Assert.Equal("Exit Hive Panel", gc.TeleportManager.CurrentPanel.name);
 		Assert.Equal("HIVE EXIT\nstatus: INFESTED", Marker(exit.HUD).HUDInfo);
 		Levels.Buttons["ExitHive"].Click();
