@@ -155,6 +155,7 @@ public class Job22to24WeaponInputTests : SceneTest
 		EngineHost.Step();
 		Input.SetAxis("Move Vertical", 1);
 		Input.SetAxis("Look Horizontal", -0.5f);
+		Input.SetAxis("Mouse Horizontal", 0.8f);
 		Input.SetButton("Mouse Fire", true);
 		Input.SetButton("Special Fire", true);
 		EngineHost.Step();
@@ -162,6 +163,7 @@ public class Job22to24WeaponInputTests : SceneTest
 		Assert.Equal(-0.5f, InputManager.RightThumbStickVector.x);
 		Assert.True(InputManager.Firing && InputManager.FiringSpecial && PlayerOsiris.isShooting);
 		Assert.Equal(new Vector2(0, 1), InputManagerFPS.LeftThumbStickVector);
+		Assert.Equal(-0.1f, InputManagerFPS.RightThumbStickVector.x, 3);   // the mouse counts half
 		Assert.True(InputManagerFPS.Firing && InputManagerFPS.FiringSpecial);
 	}
 
