@@ -83,14 +83,29 @@ public static class Levels
 
 		foreach (ItemPictures.ItemsContained kind in new[] { ItemPictures.ItemsContained.VEHICLES, ItemPictures.ItemsContained.WEAPONS,
 			ItemPictures.ItemsContained.FPS_SPECIALS, ItemPictures.ItemsContained.VEHICLE_SPECIALS })
-		{
-			ItemPictures p = Child(ctl, "Picture_" + kind).AddComponent<ItemPictures>();
-			p.ItemType = kind;
-			p.Side = ItemPictures.SlotSide.LEFT;
-			Fill(p, Enum.GetValues(typeof(EVehicle)).Length);
-		}
+			foreach (ItemPictures.SlotSide side in new[] { ItemPictures.SlotSide.LEFT, ItemPictures.SlotSide.RIGHT })
+			{
+				if (side == ItemPictures.SlotSide.RIGHT && kind <= ItemPictures.ItemsContained.VEHICLES) continue;   // one vehicle, one weapon
+				ItemPictures p = Child(ctl, "Picture_" + kind + "_" + side).AddComponent<ItemPictures>();
+				p.ItemType = kind;
+				p.Side = side;
+				Fill(p, Enum.GetValues(typeof(EVehicle)).Length);
+			}
 		ConfirmButton = Wire(Child(ctl, "Button_Confirm").AddComponent<UIButton>(), GarageController, "ConfirmLevel");
 		CancelButton = Wire(Child(ctl, "Button_Cancel").AddComponent<UIButton>(), GarageController, "CancelLevel");
+		Wire(Child(ctl, "Button_Inspect").AddComponent<UIButton>(), GarageController, "Inspect");
+		Wire(Child(ctl, "Button_Back").AddComponent<UIButton>(), GarageController, "CancelLevel");
+
+		// The inspected vehicle's armour callout, its label drawn by the GUI camera.
+		SciFiTagController tag = Child(ctl, "Tag_Armor").AddComponent<SciFiTagController>();
+		tag.cam3D = GarageInput.cameraMap;
+		tag.guiCam = GarageInput.cameraGUI;
+		tag.target = Child(Root("GarageVehicle"), "Hull", new Vector3(0, 2, 0)).transform;
+		tag.labelObjects = new EZGUILabel { container = Child(ctl, "Label_Armor").transform };
+		tag.labelObjects.bg = Child(tag.labelObjects.container.gameObject, "Bg").AddComponent<MeshRenderer>().transform;
+		tag.labelObjects.spriteText = Child(tag.labelObjects.container.gameObject, "Text").AddComponent<SpriteText>();
+		tag.label = "ARMOR";
+		tag.infoName = "Level";
 		Wake();
 		return GarageController;
 	}

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,36 @@ public class Job01to05FlowTests : SceneTest
 		Assert.Equal(Levels.LoadingName, Application.loadedLevelName);
 		Assert.Equal(Levels.MissionName, LoadingSceneController.LevelToLoad);
 		Assert.Equal(Levels.Node.rewardCredit, GUIControllerGarage.RewardForMission);
+	}
+
+	[Fact]
+	public void Job04_SavedSpecialsShowInTheGarageAndReachTheMissionAndInspectShowsTheCallout()
+	{
+		PlayerPrefs.SetInt("Preferences:SpecialItemF:1", 2);
+		PlayerPrefs.SetInt("Preferences:SpecialItemF:2", 3);
+		PlayerPrefs.SetInt("Preferences:SpecialItemV:1", 1);
+		PlayerPrefs.SetInt("Preferences:SpecialItemV:2", 2);
+		Load(Levels.GarageName);
+		ItemPictures[] pictures = Object.FindObjectsOfType<ItemPictures>();
+		Assert.Equal(new[] { 2, 3 }, pictures.Where(p => p.ItemType == ItemPictures.ItemsContained.FPS_SPECIALS).OrderBy(p => p.Side).Select(p => p.specialFPSEquipped));
+		Assert.Equal(new[] { 1, 2 }, pictures.Where(p => p.ItemType == ItemPictures.ItemsContained.VEHICLE_SPECIALS).OrderBy(p => p.Side).Select(p => p.specialVehicleEquipped));
+
+		SciFiTagController callout = Object.FindObjectsOfType<SciFiTagController>().Single();
+		Levels.Buttons["Inspect"].Click();
+		EngineHost.Step(20);
+		Assert.True(callout.labelObjects.container.gameObject.activeSelf);
+		Assert.StartsWith("AR", callout.labelObjects.spriteText.Text);
+		GameObject.Find("Button_Back").GetComponent<UIButton>().Click();
+		EngineHost.Step();
+		Assert.False(callout.labelObjects.container.gameObject.activeSelf);
+
+		Input.SetMousePosition(Levels.NodeScreenPosition());
+		Input.SetMouseButton(0, true);
+		EngineHost.Step();
+		Levels.ConfirmButton.Click();
+		for (int i = 0; i < 400 && (Levels.Game == null || Levels.Game.specialItemTwo == 0); i++) EngineHost.Step();
+		Assert.Equal(1, Levels.Game.specialItemOne);
+		Assert.Equal(2, Levels.Game.specialItemTwo);
 	}
 
 	[Fact]

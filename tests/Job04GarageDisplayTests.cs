@@ -62,7 +62,7 @@ public class Job04GarageDisplayTests : SceneTest, System.IDisposable
 	{
 		GUIControllerGarage.VehicleEquipped = EVehicle.HOVER_BUZZARD;
 		GUIControllerGarage.WeaponEquipped = EWeapon.NULL;
-		GUIControllerGarage.FPSSpecials = new Vector2(0, 3);
+		PlayerPrefs.SetInt("Preferences:SpecialItemF:2", 3);   // the saved right slot
 		Garage();
 		ItemPictures vehicle = Picture(ItemPictures.ItemsContained.VEHICLES, ItemPictures.SlotSide.NONE);
 		ItemPictures left = Picture(ItemPictures.ItemsContained.FPS_SPECIALS, ItemPictures.SlotSide.LEFT);

@@ -59,6 +59,9 @@ public class GUIControllerGarage : MonoBehaviour
 
 	void Start()
 	{
+		// The saved special slots; the mission empties a slot's key when its item is used.
+		FPSSpecials = new Vector2(PlayerPrefs.GetInt("Preferences:SpecialItemF:1"), PlayerPrefs.GetInt("Preferences:SpecialItemF:2"));
+		VehicleSpecials = new Vector2(PlayerPrefs.GetInt("Preferences:SpecialItemV:1"), PlayerPrefs.GetInt("Preferences:SpecialItemV:2"));
 		// A picture of an empty vehicle or weapon slot has nothing to show.
 		foreach (ItemPictures p in FindObjectsOfType<ItemPictures>())
 			if (!(p.ItemType == ItemPictures.ItemsContained.VEHICLES && VehicleEquipped == EVehicle.NULL) &&
@@ -108,6 +111,17 @@ public class GUIControllerGarage : MonoBehaviour
 		Application.LoadLevel("UI_LoadLevel");
 	}
 
+	/// <summary>
+	/// The inspect button: the vehicle's callouts (SciFiTagController) show while in INSPECT.
+	/// </summary>
+	public void Inspect()
+	{
+		eMenuState = EMenuState.INSPECT;
+	}
+
+	/// <summary>
+	/// Back to the map: cancels a tapped level, or leaves the inspect view.
+	/// </summary>
 	public void CancelLevel()
 	{
 		eMenuState = EMenuState.MAIN;
