@@ -251,6 +251,7 @@ public static class Levels
 			if (p.name == "GAV Panel") PanelButton(p, "Button_GunToggle", gc, "GunToggle");
 			if (foot) PanelButton(p, "Button_Reload", gc, "ReloadFirstPerson");
 		}
+		foreach (Transform p in gc.EnterManager.transform) PanelButton(p, "Button_EnterVehicle", gc, "EnterVehicle");
 		foreach (Transform p in gc.RedicleManager.transform)
 		{
 			GameObject r = Child(p.gameObject, "Redicle");

@@ -106,6 +106,19 @@ public class Job19to21VehicleTests : SceneTest
 		EngineHost.Step(2);
 		Assert.Null(gc.EnterManager.CurrentPanel);
 		Assert.Null(gc.BuildManager.CurrentPanel);
+
+		// Back at the docked hovercraft, its Enter button boards it and releases it from the dock.
+		vc.Fuel.x = 60;
+		gc.FPSPlayer.transform.position = vc.VehicleObject.transform.position + new Vector3(4, 0, 0);
+		EngineHost.Step(2);
+		gc.EnterManager.CurrentPanel.Find("Button_EnterVehicle").GetComponent<UIButton>().Click();
+		EngineHost.Step(2);
+		Assert.Equal(VehicleState.HOVER, GameController.Vehicle);
+		Assert.Equal("Hover Panel", gc.VehicleManager.CurrentPanel.name);
+		Assert.False(gc.FPSPlayer.activeSelf);
+		Assert.False(vc.VehicleObject.rigidbody.isKinematic);
+		Assert.Equal(0.6f, gc.Hover_Slider_Fuel.Value, 3);
+		Assert.Same(vc.transform, GameController.NewVehicle);
 	}
 
 	[Theory]

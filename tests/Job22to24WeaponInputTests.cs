@@ -11,6 +11,22 @@ public class Job22to24WeaponInputTests : SceneTest
 		return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
 	}
 
+	// A missile prefab (the camera shake its blast needs is made with it).
+	static Projectile Missile()
+	{
+		new GameObject("CameraShake").AddComponent<NoiseMovement>();
+		GameObject missile = new GameObject("Missile");
+		missile.SetActive(false);
+		missile.AddComponent<Rigidbody>().useGravity = false;
+		missile.AddComponent<SphereCollider>().radius = 0.5f;
+		Projectile p = missile.AddComponent<Projectile>();
+		p.Speed = 200;
+		p.missileRenderer = missile.AddComponent<MeshRenderer>();
+		p.explosion = new GameObject("MissileBlast");
+		p.explosion.SetActive(false);
+		return p;
+	}
+
 	// The foot mission with the bow, keyboard controls, and the foot reticle as the level has it (no overheat slider).
 	static GameController OnFoot(bool touch = false)
 	{
@@ -34,9 +50,11 @@ public class Job22to24WeaponInputTests : SceneTest
 		Transform gun = VehicleScene.Vehicle.GunScript.transform;
 		Beetle beetle = ((Transform)Object.Instantiate(Levels.BeetlePrefab, gun.position + gun.forward * 40, Quaternion.identity)).GetComponent<Beetle>();
 		int hp = beetle.HitPoints;
+		float z = beetle.transform.position.z;
 		Input.SetButton("Fire", true);
 		EngineHost.Step(15);
 		Assert.True(beetle.HitPoints < hp);
+		Assert.True(beetle.transform.position.z > z);   // each hit pushes it away from the gun
 		Assert.Same(beetle.transform, PlayerOsiris.lockOnTarget);
 		Assert.True(GameController.PlayerAmmo < 480);
 		Assert.True(GameController.GunOverheat < 1);
@@ -70,20 +88,11 @@ public class Job22to24WeaponInputTests : SceneTest
 	[Fact]
 	public void Job22_HeatSeekerFromUseItemHitsShortlyBeforeItsFuseAndExplodesOnce()
 	{
-		new GameObject("CameraShake").AddComponent<NoiseMovement>();
-		GameObject missile = new GameObject("Missile");
-		missile.SetActive(false);
-		missile.AddComponent<Rigidbody>().useGravity = false;
-		missile.AddComponent<SphereCollider>().radius = 0.5f;
-		Projectile p = missile.AddComponent<Projectile>();
+		Projectile p = Missile();
 		p.HeatSeekingMissile = true;
-		p.Speed = 200;
 		p.minTurnRate = p.maxTurnRate = 5;
 		p.timeOut = 1;
 		p.layerMask = 1 << 8;
-		p.missileRenderer = missile.AddComponent<MeshRenderer>();
-		p.explosion = new GameObject("MissileBlast");
-		p.explosion.SetActive(false);
 		GameObject rock = new GameObject("Rock");
 		rock.layer = 8;
 		rock.transform.position = new Vector3(0, 0, 30);
@@ -101,6 +110,39 @@ public class Job22to24WeaponInputTests : SceneTest
 		Assert.Equal(1, Count("MissileBlast(Clone)"));
 		EngineHost.Step(30);
 		Assert.Equal(1, Count("MissileBlast(Clone)"));
+	}
+
+	[Fact]
+	public void Job22_GavMissilesCountDownOnTheHudFlyToAWallOrBeetleAndStopAtZero()
+	{
+		Projectile p = Missile();
+		p.blastRadius = 10;
+		p.layerMask = 1 | 1 << LayerMask.NameToLayer("Enemy");
+		GameController gc = VehicleScene.Boarded(EVehicle.GAV, frames: 30, setup: g =>
+		{
+			VehicleController prefab = g.GAVPrefab.GetComponent<VehicleController>();
+			prefab.canUseMissile = true;
+			prefab.Missile = p.transform;
+			prefab.MissileLaunchPoints = new[] { prefab.GunScript.transform, prefab.GunScript.transform };
+			prefab.GunScript.missiles = prefab.GunScript.missilesMax = 2;
+		});
+		Transform gun = VehicleScene.Vehicle.GunScript.transform;
+		GameObject wall = new GameObject("Wall");
+		wall.transform.position = gun.position + gun.forward * 60;
+		wall.AddComponent<BoxCollider>().size = new Vector3(40, 40, 2);
+		Beetle beetle = ((Transform)Object.Instantiate(Levels.BeetlePrefab, gun.position + gun.forward * 30, Quaternion.identity)).GetComponent<Beetle>();
+
+		Levels.Buttons["GunToggle"].Click();
+		Input.SetButton("Fire", true);
+		EngineHost.Step(25);   // the first flies over the beetle to the wall
+		Assert.Equal("1/2", gc.GAV_Text_Ammo.Text);
+		Assert.Equal(gun.position + gun.forward * 59, Object.FindObjectsOfType<Transform>().Single(t => t.name == "MissileBlast(Clone)").position);
+		gun.LookAt(beetle.transform.position + Vector3.up * 2);
+		EngineHost.Step(30);
+		Assert.True(beetle.HitPoints <= 0);
+		Assert.Equal("0/2", gc.GAV_Text_Ammo.Text);
+		EngineHost.Step(40);
+		Assert.Equal(2, Count("Missile(Clone)"));
 	}
 
 	[Fact]

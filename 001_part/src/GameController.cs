@@ -3008,8 +3008,19 @@ public partial class GameController : MonoBehaviour
 	#endregion
 	#region BOARD VEHICLE
 	/// <summary>
-	/// Saves the foot gauges, then switches the shared gauges to vehicle values. GunOverheat = 1
-	/// starts the gun fully cool.
+	/// The Enter panels' button: boards NewVehicle, whose trigger the player stands in, as the hive
+	/// exit does. A vehicle in the dropship is released from its dock first.
+	/// </summary>
+	public virtual void EnterVehicle()
+	{
+		VehicleController vc = (VehicleController)NewVehicle.GetComponent(typeof(VehicleController));
+		if(vc.InDropShip)
+			vc.ActivateFromDropship();
+		BoardVehicle(GUIControllerGarage.VehicleEquipped == EVehicle.NULL ? vehicleSelected : GUIControllerGarage.VehicleEquipped);
+	}
+	/// <summary>
+	/// Saves the foot gauges and hides the foot player, then switches the shared gauges to vehicle
+	/// values. GunOverheat = 1 starts the gun fully cool.
 	/// </summary>
 	public virtual void BoardVehicle(EVehicle type)
 	{
@@ -3021,6 +3032,7 @@ public partial class GameController : MonoBehaviour
 		
 		GunOverheat = 1;
 		HideEnterVehicleText();
+		FirstPerson.SetActive(false);
 		
 		PlayerAmmoMax = PlayerClipSize;
 		

@@ -3,9 +3,10 @@ using System.Collections;
 
 /// <summary>
 /// The boarded vehicle's gun. While fire is held it shoots along its forward axis, or launches the
-/// vehicle's missiles when set to "missile"; bullets use ammo and heat it (GameController.GunOverheat,
-/// 1 cool to 0 overheated), and an overheated gun waits until fully cool. It locks on to the enemy
-/// it points at, for the reticle and the hovercraft's aim assist.
+/// vehicle's missiles when set to "missile", one of its missiles each (GameController.PlayerMissiles);
+/// bullets use ammo and heat it (GameController.GunOverheat, 1 cool to 0 overheated), and an
+/// overheated gun waits until fully cool. It locks on to the enemy it points at, for the reticle and
+/// the hovercraft's aim assist.
 /// </summary>
 [System.Serializable]
 public class Gun : MonoBehaviour
@@ -21,6 +22,8 @@ public class Gun : MonoBehaviour
 	public float damage = 10;
 	public float shootingRate = 0.1f;
 	public float missileRate = 1f;
+	public float missiles = 8;
+	public float missilesMax = 8;
 	public float heatPerShot = 0.02f;
 	public float coolRate = 0.25f;
 	public float burstRate = 0.05f;
@@ -42,9 +45,10 @@ public class Gun : MonoBehaviour
 		LockOn();
 		
 		bool firing = InputManager.Firing || InputManager.shootButtonDown;
-		if((firing && gunType == "missile" || InputManager.FiringSpecial || InputManager.missileButtonDown) && Time.time > nextMissile)
+		if((firing && gunType == "missile" || InputManager.FiringSpecial || InputManager.missileButtonDown) && Time.time > nextMissile && missiles > 0)
 		{
 			nextMissile = Time.time + missileRate;
+			GameController.PlayerMissiles = --missiles;
 			SendMessageUpwards("FireMissile", SendMessageOptions.DontRequireReceiver);
 		}
 		
@@ -67,7 +71,7 @@ public class Gun : MonoBehaviour
 	
 	/// <summary>
 	/// One shot: a ray along the barrel, spread by the burst; an enemy hit gets TakeDamage with the
-	/// hit list [point, direction, "enemy", "bullet", normal, damage].
+	/// hit list [point, normal, "enemy", "bullet", direction, damage].
 	/// </summary>
 	public virtual void Shoot()
 	{
@@ -91,10 +95,10 @@ public class Gun : MonoBehaviour
 		{
 			ArrayList val = new ArrayList();
 			val.Add(hit.point);
-			val.Add(dir);
+			val.Add(hit.normal);
 			val.Add("enemy");
 			val.Add("bullet");
-			val.Add(hit.normal);
+			val.Add(dir);
 			val.Add(damage);
 			hit.collider.gameObject.SendMessage("TakeDamage", val, SendMessageOptions.DontRequireReceiver);
 			GameController.HitEnemy = true;
@@ -119,9 +123,14 @@ public class Gun : MonoBehaviour
 		InputManager.missileButtonDown = true;
 	}
 	
+	/// <summary>
+	/// Set when this becomes the boarded vehicle's gun and by GunToggle; the HUD shows its missiles.
+	/// </summary>
 	public virtual void ActivateGunType(string type)
 	{
 		gunType = type;
+		GameController.PlayerMissiles = missiles;
+		GameController.PlayerMissilesMax = missilesMax;
 	}
 	
 	/// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Missile pushed by forward force. It explodes on contact, when the fuse runs out, or once its
-/// tracked hit point falls behind it.
+/// tracked hit point (its target, or the first surface found ahead) falls behind it.
 /// </summary>
 [Serializable]
 [RequireComponent(typeof(Rigidbody))]
@@ -64,7 +64,7 @@ public class Projectile : MonoBehaviour
 		var directionDot = Vector3.Dot(targetDirection, testDirection);
 		// A dot of 0.1 or less means the tracked point is about 84° or more off the heading, i.e.
 		// already passed.
-		if (directionDot <= 0.1f)
+		if (hasTarget && directionDot <= 0.1f)
 		{
 			KillProjectile();
 		}
@@ -99,6 +99,7 @@ public class Projectile : MonoBehaviour
 		{
 			m_hitPoint = hit.point;
 			m_hitNormal = hit.normal;
+			hasTarget = true;
 		}
 		// The force is relative to the missile, so rotating it steers the flight.
 		this.rigidbody.AddRelativeForce(Vector3.forward * Speed);
@@ -190,8 +191,8 @@ public class Projectile : MonoBehaviour
 	public virtual void Kill()
 	{
 		// The explosion appears at the last tracked hit point with its up axis along the surface
-		// normal, not at the missile.
-		UnityEngine.Object.Instantiate(explosion, m_hitPoint, Quaternion.FromToRotation(Vector3.up, m_hitNormal));
+		// normal, not at the missile; with no point tracked, at the missile.
+		UnityEngine.Object.Instantiate(explosion, hasTarget ? m_hitPoint : transform.position, Quaternion.FromToRotation(Vector3.up, m_hitNormal));
 		missileRenderer.enabled = false;
 		this.collider.enabled = false;
 		for (int i = 0; i < Smoke.Length; i++){
@@ -205,6 +206,7 @@ public class Projectile : MonoBehaviour
 		// Seeding the hit point with the target gives the behind-check a point before the first
 		// raycast hit.
 		m_hitPoint = m_enemyTarget.position;
+		hasTarget = true;
 	}
 
 	public virtual void SetTargetDestination(Vector3 targetPoint)
@@ -212,6 +214,7 @@ public class Projectile : MonoBehaviour
 		m_eMissileMove = EMissileMove.TARGET_POINT;
 		m_targetPoint = targetPoint;
 		m_hitPoint = m_targetPoint;
+		hasTarget = true;
 	}
 
 	public virtual void Main()

@@ -128,10 +128,12 @@ namespace UnityEngine
 
             Dictionary<Pair, Touching> before = s_Touching;
             s_Touching = now;
+            // As in Unity, a collider deactivated, disabled or destroyed inside a trigger sends no exit.
+            HashSet<Collider> live = new HashSet<Collider>(cs);
             foreach (KeyValuePair<Pair, Touching> p in before)
             {
                 Touching k;
-                if (p.Value.trigger && !(now.TryGetValue(p.Key, out k) && k.trigger))
+                if (p.Value.trigger && !(now.TryGetValue(p.Key, out k) && k.trigger) && live.Contains(p.Key.a) && live.Contains(p.Key.b))
                 {
                     Send(p.Key.a, "OnTriggerExit", p.Key.b);
                     Send(p.Key.b, "OnTriggerExit", p.Key.a);
