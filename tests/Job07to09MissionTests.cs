@@ -256,15 +256,6 @@ public class Job07to09MissionTests : SceneTest
 		PlayerPrefs.SetInt("Special:Bomb purchased.", 2);
 		GUIControllerGarage.equippedBombCount = 1;
 		Mission(MissionType.CLEAR_HIVE, fpsSpecials: new Vector2(2, 4));
-		GameObject bomb = new GameObject("Bomb");
-		bomb.SetActive(false);
-		bomb.AddComponent<Rigidbody>().useGravity = false;
-		MeshRenderer r = bomb.AddComponent<MeshRenderer>();
-		r.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
-		Bomb b = bomb.AddComponent<Bomb>();
-		b.bombRenderer = r;
-		b.explosion = new GameObject("Explosion");
-		gc.bomb = bomb.transform;
 
 		Assert.True(gc.itemIcons[1].activeSelf);
 		gc.button_CycleThroughItems.Click();
