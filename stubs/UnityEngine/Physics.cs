@@ -194,7 +194,6 @@ namespace UnityEngine
         // of least overlap of their bounds and loses the part of its velocity into that collider.
         static void PushOut(Rigidbody body, Collider mine, Collider wall)
         {
-            if (body.isKinematic) return;
             Bounds m = mine.bounds, w = wall.bounds;
             Vector3 push = Vector3.zero;
             float best = float.PositiveInfinity;
