@@ -289,6 +289,49 @@ public class Job22to24WeaponInputTests : SceneTest
 		Assert.Equal("192", gc.FPS_Text_Ammo.Text);   // the clip ran out: 4 of the 5 clips left
 		Assert.Equal(48f, GameController.PlayerAmmo);
 		Assert.False(gc.fpsCam.GetComponent<vp_FPSCamera>().shake);   // the reload pauses it
+
+		// Part of a clip fired, R and then the foot Reload button top it up: the carried rounds fall by those loaded.
+		UIButton reload = gc.VehicleManager.CurrentPanel.Find("Button_Reload").GetComponent<UIButton>();
+		int carried = 192;
+		for (int press = 0; press < 2; press++)
+		{
+			while (GameController.PlayerAmmo > 40) EngineHost.Step();
+			carried -= 48 - (int)GameController.PlayerAmmo;
+			if (press == 0) Input.SetKey(KeyCode.R, true); else reload.Click();
+			EngineHost.Step();
+			Input.SetKey(KeyCode.R, false);
+			EngineHost.Step();   // the HUD shows it the next frame
+			Assert.Equal(48f, GameController.PlayerAmmo);
+			Assert.Equal(carried.ToString(), gc.FPS_Text_Ammo.Text);
+			Assert.False(gc.fpsCam.GetComponent<vp_FPSCamera>().shake);
+			EngineHost.Step(35);
+			Assert.True(gc.fpsCam.GetComponent<vp_FPSCamera>().shake);   // the pause is over
+		}
+	}
+
+	[Fact]
+	public void Job24_WithNoReserveLeftReloadLeavesAPartClipAsItIs()
+	{
+		InternalDataController.LoadDataIfNotLoaded();
+		PlayerStats bow = MissionGlobals.GetPlayerInfo("BRACIUM_BOW");
+		int[] clips = bow.numClips;
+		bow.numClips = new[] { 1 };   // a weapon data row with a single clip: nothing in reserve
+		try
+		{
+			GameController gc = OnFoot();
+			Input.SetButton("Fire", true);
+			while (GameController.PlayerAmmo > 40) EngineHost.Step();
+			Input.SetButton("Fire", false);
+			float left = GameController.PlayerAmmo;
+			Input.SetKey(KeyCode.R, true);
+			EngineHost.Step(2);
+			Assert.Equal(left, GameController.PlayerAmmo);
+			Assert.Equal("48", gc.FPS_Text_Ammo.Text);
+		}
+		finally
+		{
+			bow.numClips = clips;
+		}
 	}
 
 	[Fact]

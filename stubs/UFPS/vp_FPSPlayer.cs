@@ -11,7 +11,6 @@ public class vp_FPSPlayer : MonoBehaviour
 	public float lookSpeed = 180;	// degrees a second at full stick
 	public float pushDamping = 5;	// share of a push lost each second
 	public Vector3 force;			// the push under way (AddForce), units a second
-	public int reloadAmount;
 
 	void Awake()
 	{
@@ -47,7 +46,7 @@ public class vp_FPSPlayer : MonoBehaviour
 
 	void Reload(int amount)
 	{
-		reloadAmount = amount;
+		transform.Find("FPSCamera").SendMessage("Reload", amount);
 	}
 
 	void SetPosition(Vector3 p)
@@ -62,7 +61,7 @@ public class vp_FPSPlayer : MonoBehaviour
 }
 
 // The camera with the weapon: while Fire is held on foot it shoots a ray ahead, TakeDamage to an enemy hit.
-// Ammo: a loaded clip plus a reserve; the game is told the clip's rounds and, when it empties, the rounds carried.
+// Ammo: a loaded clip plus a reserve; the game is told the clip's rounds and, at each reload, the rounds carried.
 public class vp_FPSCamera : MonoBehaviour
 {
 	public float rollForce;
@@ -115,14 +114,17 @@ public class vp_FPSCamera : MonoBehaviour
 		if (Physics.Raycast(transform.position, dir, out hit, range, layerMask) && (hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("EnemyBody")))
 			hit.collider.gameObject.SendMessage("TakeDamage", new ArrayList { hit.point, hit.normal, "enemy", "bullet", dir, damage }, SendMessageOptions.DontRequireReceiver);
 		if (ammo == 0)
-			ReloadClip();
+			Reload(clipSize);
 	}
 
-	// The clip is empty: the game hears the rounds left (all in reserve now) and the next clip goes in if there is one.
-	void ReloadClip()
+	// Tops the clip up from the reserve, at most `amount`: the game hears the rounds carried. A clip that is full,
+	// or that has rounds but nothing left to load, stays as it is; an empty one is reported even with no reserve.
+	void Reload(int amount)
 	{
-		Game("ReloadFPSClip", reserve);
-		int n = Mathf.Min(clipSize, reserve);
+		int n = Mathf.Min(amount, clipSize - ammo, reserve);
+		if (n == 0 && ammo > 0)
+			return;
+		Game("ReloadFPSClip", ammo + reserve);
 		ammo += n;
 		reserve -= n;
 		if (n > 0)
@@ -172,7 +174,7 @@ public class vp_FPSCamera : MonoBehaviour
 	{
 		reserve += clipSize;
 		if (ammo == 0)
-			ReloadClip();
+			Reload(clipSize);
 		else
 			Game("UpdateMaxAmmoCount", (float)(ammo + reserve));
 	}
