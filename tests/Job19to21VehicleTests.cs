@@ -109,8 +109,11 @@ public class Job19to21VehicleTests : SceneTest
 
 		// Back at the docked hovercraft, its Enter button boards it and releases it from the dock.
 		vc.Fuel.x = 60;
+		vc.Ammo.x = 300;
+		vc.Armour.x = 70;
 		gc.FPSPlayer.transform.position = vc.VehicleObject.transform.position + new Vector3(4, 0, 0);
 		EngineHost.Step(2);
+		float footAmmo = GameController.PlayerAmmo, footArmor = GameController.PlayerArmor;
 		gc.EnterManager.CurrentPanel.Find("Button_EnterVehicle").GetComponent<UIButton>().Click();
 		EngineHost.Step(2);
 		Assert.Equal(VehicleState.HOVER, GameController.Vehicle);
@@ -119,6 +122,19 @@ public class Job19to21VehicleTests : SceneTest
 		Assert.False(vc.VehicleObject.rigidbody.isKinematic);
 		Assert.Equal(0.6f, gc.Hover_Slider_Fuel.Value, 3);
 		Assert.Same(vc.transform, GameController.NewVehicle);
+		Assert.Equal(300f, GameController.PlayerAmmo);
+		Assert.Equal(70f, GameController.PlayerArmor);
+
+		// It drives out and docks again: the player is back on foot with the foot gauges left behind.
+		Vector3 docked = VehicleScene.Body.position;
+		Input.SetAxis("Move Vertical", 1);
+		EngineHost.Step(80);   // after the 1.5 s ignition
+		Input.SetAxis("Move Vertical", 0);
+		Assert.True(Vector3.Distance(docked, VehicleScene.Body.position) > 3);
+		VehicleScene.DockInDropship(vc);
+		Assert.Equal(VehicleState.FOOT, GameController.Vehicle);
+		Assert.Equal(footAmmo, GameController.PlayerAmmo);
+		Assert.Equal(footArmor, GameController.PlayerArmor);
 	}
 
 	[Theory]

@@ -3009,14 +3009,14 @@ public partial class GameController : MonoBehaviour
 	#region BOARD VEHICLE
 	/// <summary>
 	/// The Enter panels' button: boards NewVehicle, whose trigger the player stands in, as the hive
-	/// exit does. A vehicle in the dropship is released from its dock first.
+	/// exit does. A vehicle in the dropship is then released from its dock, after the foot gauges are saved.
 	/// </summary>
 	public virtual void EnterVehicle()
 	{
 		VehicleController vc = (VehicleController)NewVehicle.GetComponent(typeof(VehicleController));
+		BoardVehicle(GUIControllerGarage.VehicleEquipped == EVehicle.NULL ? vehicleSelected : GUIControllerGarage.VehicleEquipped);
 		if(vc.InDropShip)
 			vc.ActivateFromDropship();
-		BoardVehicle(GUIControllerGarage.VehicleEquipped == EVehicle.NULL ? vehicleSelected : GUIControllerGarage.VehicleEquipped);
 	}
 	/// <summary>
 	/// Saves the foot gauges and hides the foot player, then switches the shared gauges to vehicle
