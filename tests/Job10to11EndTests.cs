@@ -10,12 +10,13 @@ public class Job10to11EndTests : SceneTest
 	GameController gc;
 
 	// The example's surface mission, loaded by name as the loading screen does, then stepped through its start.
-	void Play(MissionType type, EVehicle equipped = EVehicle.NULL, int killsRequired = 7, float survivalTime = 120f)
+	void Play(MissionType type, EVehicle equipped = EVehicle.NULL, int killsRequired = 7, float survivalTime = 120f, int fuel = 500)
 	{
 		GUIControllerGarage.GameType = type;
 		GUIControllerGarage.VehicleEquipped = equipped;
 		GUIControllerGarage.RewardForMission = 600;
-		GUIControllerGarage.EquippedVehicleAmmo = GUIControllerGarage.EquippedVehicleFuel = GUIControllerGarage.EquippedVehicleArmor = 500;
+		GUIControllerGarage.EquippedVehicleAmmo = GUIControllerGarage.EquippedVehicleArmor = 500;
+		GUIControllerGarage.EquippedVehicleFuel = fuel;
 		Levels.RegisterAll();
 		Application.LoadLevel(Levels.MissionName);
 		EngineHost.Step();
@@ -156,6 +157,28 @@ public class Job10to11EndTests : SceneTest
 		Assert.Equal("MISSION COMPLETE", gc.text_EndTitle.Text);
 		Assert.Equal(600, PlayerPrefs.GetInt("UserStats:Wallet"));
 		Assert.Equal(1, PlayerPrefs.GetInt("MissionSuccess"));
+	}
+
+	[Fact]
+	public void Job11_SurfaceKillWinByTheVehicleGunStaysCompleteWhenTheFuelRunsOut()
+	{
+		Play(MissionType.CLEAR_AREA, EVehicle.HOVER_BUZZRO, killsRequired: 2, fuel: 3);
+		Transform gun = VehicleScene.Vehicle.GunScript.transform;
+		Input.SetButton("Fire", true);
+		for (int i = 0; i < 3000 && !EndShown(); i++)
+		{
+			if (SpawnEvent.Me.EnemyListBeetle.Count > 0 && i % 30 == 0)
+				SpawnEvent.Me.EnemyListBeetle[0].position = gun.position + gun.forward * 30;
+			EngineHost.Step();
+		}
+		Input.SetButton("Fire", false);
+		Assert.Equal("MISSION COMPLETE", gc.text_EndTitle.Text);
+		int wallet = PlayerPrefs.GetInt("UserStats:Wallet");
+		Assert.True(Until(() => GameController.PlayerFuel <= 0, 3000));
+		EngineHost.Step(600);
+		Assert.Equal("MISSION COMPLETE", gc.text_EndTitle.Text);
+		Assert.Equal(wallet, PlayerPrefs.GetInt("UserStats:Wallet"));
+		Assert.False(gc.btn_EndRetry.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -1369,7 +1369,7 @@ using System;
 				if(GameController.Me.gameType == MissionType.SurvivalHive || GameController.Me.gameType == MissionType.RefuelNormal)
 					StartCoroutine("PrepareNextWave"); //start next wave
 				else 
-					GameController.Controller.SendMessage("WinEvent", SendMessageOptions.DontRequireReceiver);
+					GameController.Controller.SendMessage("MissionCleared");
             
                 SurfaceCleared = true;
             }
