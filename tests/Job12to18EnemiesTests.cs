@@ -345,20 +345,27 @@ public partial class Job12to18EnemiesTests : SceneTest
 		spawner.enabled = false;
 		GameObject set = Obj("Structures", Vector3.zero, null, false);
 		set.AddComponent<StructureSet>();
-		GameObject tower = Obj("Tower", new Vector3(300, 0, 300), set.transform);
+		GameObject tower = Obj("Tower", new Vector3(500, 0, 500), set.transform);
 		BaseStructure structure = tower.AddComponent<BaseStructure>();
 		structure.DamageFX = Obj("Fire", Vector3.zero, null, false).transform;
 		structure.DamageLocation = structure.transform;
 		structure.DamageTarget = tower;
 		set.SetActive(true);
-		Transform t = (Transform)Object.Instantiate(spawner.prefab_normalBeetle, new Vector3(240, 0, 300), Quaternion.identity);
+		// More than 500 from the player: it gives up the pursuit and wanders.
+		Transform t = (Transform)Object.Instantiate(spawner.prefab_normalBeetle, new Vector3(440, 0, 500), Quaternion.identity);
 		t.SendMessage("AssignPathControl", spawner.NodeControl);
 		Beetle beetle = t.GetComponent<Beetle>();
-		EngineHost.Step();
-		Assert.True(StepUntil(() => beetle.state != State.SPAWN));
-		beetle.ChangeState(State.WANDER);   // far from the player, which is out of its alert range
+		t.rigidbody.drag = 3;   // as the example's beetle: it slows enough to circle within 10 of the tower
+		Assert.True(StepUntil(() => beetle.state == State.WANDER));
 
-		Assert.True(StepUntil(() => structure.HitPoints < 100, 300));
+		Assert.True(StepUntil(() => structure.HitPoints < 20, 900));
+		Assert.Equal("Damage", tower.tag);   // on fire
+		Assert.Equal(State.WANDER, beetle.state);
+
+		// The player comes within its alert range: it takes up the pursuit, here straight into an attack.
+		player.position = beetle.transform.position + new Vector3(20, 1, 0);
+		EngineHost.Step(2);
+		Assert.Contains(beetle.state, new[] { State.PURSUE, State.ATTACK });
 	}
 
 	[Fact]

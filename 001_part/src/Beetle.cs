@@ -242,6 +242,8 @@ public class Beetle : MonoBehaviour {
         case State.PURSUE:
             Hover();
             OrientToGround();
+            playerTarget = PlayerOsiris.transform;
+            CheckWanderRange();
             if (inHive) {
                 if (Time.time > nextWallAvoidance) WallAvoidance();
                 SimpleMoveToTarget();
