@@ -170,14 +170,21 @@ public partial class Job12to18EnemiesTests
 		}
 	}
 
-	[Fact]
-	public void Job16_CrabPursuesStrikesRetreatsLosesLegsIntoRagdollAndDies()
+	// The surface level with one crab, which the spawner has put out.
+	MechSpiderControllerJS SpawnedCrab()
 	{
 		PlayerPrefs.SetInt("MissionSuccess", 2);
 		Level(MissionType.CLEAR_AREA);
 		spawner.surfaceCrabLimit = 1;
 		Assert.True(StepUntil(() => spawner.EnemyListCrab.Count > 0));
 		MechSpiderControllerJS crab = spawner.EnemyListCrab[0].GetComponent<MechSpiderControllerJS>();
+		return crab;
+	}
+
+	[Fact]
+	public void Job16_CrabPursuesStrikesRetreatsLosesLegsIntoRagdollAndDies()
+	{
+		MechSpiderControllerJS crab = SpawnedCrab();
 		bool retreated = false;
 		Assert.True(StepUntil(() => (retreated |= crab.state == State.RETREAT) && log.hits.Count > 0, 3000));
 		Assert.Equal("Crab", log.hits[0].enemyType);

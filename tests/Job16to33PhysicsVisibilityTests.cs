@@ -55,11 +55,7 @@ public partial class Job12to18EnemiesTests
 	[Fact]
 	public void Job16_CrabRagdollPiecesFallAndLieOnTheGround()
 	{
-		PlayerPrefs.SetInt("MissionSuccess", 2);
-		Level(MissionType.CLEAR_AREA);
-		spawner.surfaceCrabLimit = 1;
-		Assert.True(StepUntil(() => spawner.EnemyListCrab.Count > 0));
-		MechSpiderControllerJS crab = spawner.EnemyListCrab[0].GetComponent<MechSpiderControllerJS>();
+		MechSpiderControllerJS crab = SpawnedCrab();
 		EngineHost.Step(2);
 		Assert.True(crab.BodyColliders.All(c => c.bounds.min.y > 1));   // held up on its legs
 		foreach (GameObject leg in crab.Legs.Take(2)) Hit(leg.GetComponentInChildren<LimbCollider>(), 8);
