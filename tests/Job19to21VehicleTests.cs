@@ -137,6 +137,33 @@ public class Job19to21VehicleTests : SceneTest
 		Assert.Equal(footArmor, GameController.PlayerArmor);
 	}
 
+	[Fact]
+	public void Job19_DockedVehicleKeepsItsOwnAmmoAndArmourAndShowsThemWhenBoardedAgain()
+	{
+		GameController gc = VehicleScene.Boarded();
+		VehicleController vc = VehicleScene.Vehicle;
+		VehicleScene.DockInDropship(vc);
+		float footAmmo = GameController.PlayerAmmo, footArmor = GameController.PlayerArmor;
+		gc.FPSPlayer.transform.position = VehicleScene.Body.position + new Vector3(4, 0, 0);
+		EngineHost.Step(2);
+		gc.EnterManager.CurrentPanel.Find("Button_EnterVehicle").GetComponent<UIButton>().Click();
+		EngineHost.Step(2);
+		GameController.PlayerAmmo = 300;   // as firing and hits leave them
+		GameController.PlayerArmor = 60;
+
+		VehicleScene.DockInDropship(vc);
+		Assert.Equal(VehicleState.FOOT, GameController.Vehicle);
+		Assert.Equal(300f, vc.Ammo.x);
+		Assert.Equal(60f, vc.Armour.x);
+		Assert.Equal(footAmmo, GameController.PlayerAmmo);
+		Assert.Equal(footArmor, GameController.PlayerArmor);
+
+		gc.EnterManager.CurrentPanel.Find("Button_EnterVehicle").GetComponent<UIButton>().Click();
+		EngineHost.Step(2);
+		Assert.Equal("300", gc.Hover_Text_Ammo.Text);
+		Assert.Equal(60f / vc.Armour.y, gc.Hover_Slider_Armor.Value, 3);
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]

@@ -2966,11 +2966,14 @@ public partial class GameController : MonoBehaviour
 	
 	#region ON FOOT
 	/// <summary>
-	/// Leaving a vehicle restores the foot ammo and health saved by BoardVehicle. The player drops
-	/// onto the floor below the exit point, ExitVehicleHeightFromFloor above it.
+	/// Leaving a vehicle first copies the live gauges back into it, then restores the foot ammo and
+	/// health saved by BoardVehicle. The player drops onto the floor below the exit point,
+	/// ExitVehicleHeightFromFloor above it.
 	/// </summary>
 	public virtual void OnFoot()
 	{
+		if(Vehicle != VehicleState.FOOT && NewVehicle)
+			((VehicleController)NewVehicle.GetComponent(typeof(VehicleController))).UpdateInventory();
 		Vehicle = VehicleState.FOOT;
 		PlayerTransform = FirstPerson.transform;
 		new MessageExitVehicle(NewVehicle);

@@ -157,9 +157,8 @@ public class VehicleController : MonoBehaviour {
     public void _ExitVehicle(MessageExitVehicle msg) {
         DeactivateVehicle();
         if(SoundController) SoundController.SendMessage("StartIgnition", false);
-        // Only the vehicle that was left copies the live GameController values back, since they
-        // belong to whichever vehicle was last activated.
-        if(msg.trans == transform) UpdateInventory();
+        // The vehicle that was left has its live values already: GameController.OnFoot copies them
+        // back before it restores the foot gauges, and this message arrives later.
     }
 	
 	//________________________________________________________________________________
