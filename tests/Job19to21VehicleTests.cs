@@ -125,39 +125,20 @@ public class Job19to21VehicleTests : SceneTest
 		Assert.Equal(300f, GameController.PlayerAmmo);
 		Assert.Equal(70f, GameController.PlayerArmor);
 
-		// It drives out and docks again: the player is back on foot with the foot gauges left behind.
+		// It drives out and docks again: the player is back on foot with the foot gauges left behind,
+		// and the vehicle keeps the gauges it had, which show when it is boarded again.
 		Vector3 docked = VehicleScene.Body.position;
 		Input.SetAxis("Move Vertical", 1);
 		EngineHost.Step(80);   // after the 1.5 s ignition
 		Input.SetAxis("Move Vertical", 0);
 		Assert.True(Vector3.Distance(docked, VehicleScene.Body.position) > 3);
+		GameController.PlayerArmor = 60;   // as hits leave it
 		VehicleScene.DockInDropship(vc);
 		Assert.Equal(VehicleState.FOOT, GameController.Vehicle);
 		Assert.Equal(footAmmo, GameController.PlayerAmmo);
 		Assert.Equal(footArmor, GameController.PlayerArmor);
-	}
-
-	[Fact]
-	public void Job19_DockedVehicleKeepsItsOwnAmmoAndArmourAndShowsThemWhenBoardedAgain()
-	{
-		GameController gc = VehicleScene.Boarded();
-		VehicleController vc = VehicleScene.Vehicle;
-		VehicleScene.DockInDropship(vc);
-		float footAmmo = GameController.PlayerAmmo, footArmor = GameController.PlayerArmor;
-		gc.FPSPlayer.transform.position = VehicleScene.Body.position + new Vector3(4, 0, 0);
-		EngineHost.Step(2);
-		gc.EnterManager.CurrentPanel.Find("Button_EnterVehicle").GetComponent<UIButton>().Click();
-		EngineHost.Step(2);
-		GameController.PlayerAmmo = 300;   // as firing and hits leave them
-		GameController.PlayerArmor = 60;
-
-		VehicleScene.DockInDropship(vc);
-		Assert.Equal(VehicleState.FOOT, GameController.Vehicle);
 		Assert.Equal(300f, vc.Ammo.x);
 		Assert.Equal(60f, vc.Armour.x);
-		Assert.Equal(footAmmo, GameController.PlayerAmmo);
-		Assert.Equal(footArmor, GameController.PlayerArmor);
-
 		gc.EnterManager.CurrentPanel.Find("Button_EnterVehicle").GetComponent<UIButton>().Click();
 		EngineHost.Step(2);
 		Assert.Equal("300", gc.Hover_Text_Ammo.Text);
