@@ -92,6 +92,27 @@ public class Job31to35BusSoundEffectsTests : SceneTest
 	}
 
 	[Fact]
+	public void SettingsVolumesGoDownAndBackUpWithoutCompounding()
+	{
+		GameObject s = Obj("SoundManager", Vector3.zero, null, false);
+		SoundManager sound = s.AddComponent<SoundManager>();
+		AudioSource music = Make<AudioSource>("Surface1"), sfx = Make<AudioSource>("PickUp");
+		music.volume = sfx.volume = 0.8f;
+		sound.surfaceMusic = new[] { music };
+		sound.hiveMusic = sound.bossMusic = sound.garageMusic = new AudioSource[0];
+		sound.soundFXs = new[] { sfx };
+		s.SetActive(true);
+
+		SoundManager.UpdateMusicVolume(0f);
+		SoundManager.UpdateMusicVolume(0.5f);
+		SoundManager.UpdateSFXVolume(0.5f);
+		SoundManager.UpdateSFXVolume(0.5f);
+		SoundManager.Reinitialize();
+		Assert.Equal(0.4f, music.volume, 4);
+		Assert.Equal(0.4f, sfx.volume, 4);
+	}
+
+	[Fact]
 	public void SurfaceMissionsTakeTurnsOnTheSurfaceTracksAndHiveMissionsPlayHiveMusic()
 	{
 		SoundManager sound = Make<SoundManager>();

@@ -18,6 +18,7 @@ public class SoundManager : MonoBehaviour
     private List<AudioSourcePlayer> m_reg_music = new List<AudioSourcePlayer>();
     private List<AudioSourcePlayer> m_reg_sfx = new List<AudioSourcePlayer>();
     private List<AudioSourcePlayer> m_reg_Ambient = new List<AudioSourcePlayer>();
+    private Dictionary<AudioSource, float> m_baseVolumes = new Dictionary<AudioSource, float>();
 
 	static int SurfaceSoundtrack = 0;
 	static int HiveSoundtrack = 0;
@@ -52,8 +53,8 @@ public class SoundManager : MonoBehaviour
 		float musicVolume = PlayerPrefs.GetFloat("Settings:MusicVolume");
 		float sfxVolume = PlayerPrefs.GetFloat("Settings:SFXVolume");
 		
-		// Applied on top of whatever volume each source already has, so calling Reinitialize twice
-		// scales the volumes twice.
+		// Applied to each source's own volume as first met, so calling Reinitialize again sets the
+		// same volumes.
 		UpdateMusicAudioSources(musicVolume);
 		UpdateSFXAudioSources(sfxVolume);
 	}
@@ -62,30 +63,38 @@ public class SoundManager : MonoBehaviour
 	{
 		foreach (AudioSource audioSource in surfaceMusic)
 		{
-			// Multiplies the current volume rather than setting it, so each call compounds: a
-			// source at 0.8 updated to 0.5 becomes 0.4, and a later update to 1.0 leaves it at
-			// 0.4. Lowering to zero cannot be raised again by this path.
-			audioSource.volume *= newVolume;
+			// Scales the source's own volume, so updates do not compound: a source at 0.8
+			// updated to 0.5 becomes 0.4, and a later update to 1.0 brings it back to 0.8.
+			audioSource.volume = BaseVolume(audioSource) * newVolume;
 		}
 		foreach (AudioSource audioSource in hiveMusic)
 		{
-			audioSource.volume *= newVolume;
+			audioSource.volume = BaseVolume(audioSource) * newVolume;
 		}
 		foreach (AudioSource audioSource in bossMusic)
 		{
-			audioSource.volume *= newVolume;
+			audioSource.volume = BaseVolume(audioSource) * newVolume;
 		}
 		foreach (AudioSource audioSource in garageMusic)
 		{
-			audioSource.volume *= newVolume;
+			audioSource.volume = BaseVolume(audioSource) * newVolume;
 		}
+	}
+	
+	float BaseVolume(AudioSource audioSource)
+	{
+		if (!m_baseVolumes.ContainsKey(audioSource))
+		{
+			m_baseVolumes[audioSource] = audioSource.volume;
+		}
+		return m_baseVolumes[audioSource];
 	}
 	
 	void UpdateSFXAudioSources(float newVolume)
 	{
 		foreach (AudioSource audioSource in soundFXs)
 		{
-			audioSource.volume *= newVolume;
+			audioSource.volume = BaseVolume(audioSource) * newVolume;
 		}
 	}
 	
