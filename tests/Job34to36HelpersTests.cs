@@ -55,6 +55,20 @@ public class Job34to36HelpersTests : SceneTest
 	}
 
 	[Fact]
+	public void NoiseMovement_ShakesAroundWhereTheRigStandsAndSettlesThere()
+	{
+		GameController.IsPlayerDead = false;
+		GameController.State = GameState.GAME;
+		NoiseMovement noise = Obj("CameraRig", new Vector3(10, 5, 0)).AddComponent<NoiseMovement>();
+		EngineHost.Step();
+		noise.NoiseTimed(1f);
+		EngineHost.Step(10);
+		Assert.InRange((noise.transform.position - new Vector3(10, 5, 0)).magnitude, 0.1f, 10f);
+		EngineHost.Step(200);
+		Near(new Vector3(10, 5, 0), noise.transform.position, 0.01f);
+	}
+
+	[Fact]
 	public void Job34_SmoothRandomRotationTurnsWithinItsRangeOfTheStart()
 	{
 		SmoothRandomRotation spin = Make<SmoothRandomRotation>("Antenna");

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Camera shake: offset moves toward random points until EndTime, then settles back to zero. Me
-/// holds the most recently awoken instance.
+/// Camera shake: offset moves toward random points until EndTime, then settles back to zero; the
+/// object sits at its original position plus offset. Me holds the most recently awoken instance.
 /// </summary>
 [Serializable]
 public class NoiseMovement : MonoBehaviour
@@ -61,7 +61,7 @@ public class NoiseMovement : MonoBehaviour
 		}
 		else
 			offset = Vector3.Lerp(offset, Vector3.zero, Time.deltaTime * Smooth);
-		this.transform.position = Vector3.Lerp(this.transform.position, offset, Time.deltaTime * Smooth);
+		this.transform.position = Vector3.Lerp(this.transform.position, originalPos + offset, Time.deltaTime * Smooth);
 	}
 
 	public virtual void NoiseOn()
