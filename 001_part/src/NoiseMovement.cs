@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Camera shake: offset moves toward random points until EndTime, then settles back to zero; the
-/// object sits at its original position plus offset. Me holds the most recently awoken instance.
+/// Camera shake: offset moves toward random points until EndTime or from NoiseOn to NoiseOff,
+/// then settles back to zero; the object sits at its original position plus offset. Me holds the
+/// most recently awoken instance.
 /// </summary>
 [Serializable]
 public class NoiseMovement : MonoBehaviour
@@ -42,7 +43,7 @@ public class NoiseMovement : MonoBehaviour
 		NoiseAmount = Mathf.Lerp(NoiseAmount, originalAmount, Time.deltaTime * 3);
 		if (GameController.State == GameState.PAUSED || GameController.IsPlayerDead)
 			return;
-		if (Time.time < EndTime)
+		if (NoiseActive || Time.time < EndTime)
 		{
 			if (Noise2D)
 			{
