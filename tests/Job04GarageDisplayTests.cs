@@ -130,6 +130,10 @@ public class Job04GarageDisplayTests : SceneTest, System.IDisposable
 		EngineHost.Step(30);
 		Assert.True(tag.labelObjects.bg.renderer.enabled);
 		Assert.Equal(1f, tag.labelObjects.spriteText.transform.localScale.y);
+		tag.target.position = new Vector3(3, 1, 0);     // the label sits on its tile as it moves
+		EngineHost.Step();
+		Assert.Equal(3f, tag.labelObjects.container.position.x, 3);
+		Assert.Equal(1f, tag.labelObjects.container.position.y, 3);
 
 		Transform container = tag.labelObjects.container;
 		t.SetActive(false);

@@ -75,9 +75,7 @@ public class SimpleInfoTag : MonoBehaviour
 		{
 			//position data
 			Vector3	tHexScreenPos			= guiCam.WorldToScreenPoint(target.position);
-			// The position comes only from the offsets and the label size, not from the target's
-			// screen position.
-			Vector2 labelTopLeftCorner		= new Vector2(m_labelWidth/2, m_labelHeight/2);
+			Vector2 labelTopLeftCorner		= new Vector2(tHexScreenPos.x-m_labelWidth/2, tHexScreenPos.y-m_labelHeight/2);
 			Vector2 labelOffsetPosition		= labelTopLeftCorner + new Vector2(xViewportCenterOffset*Screen.width, 	yViewportCenterOffset*Screen.height);
 			
 			//label container
