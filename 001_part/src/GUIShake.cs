@@ -25,9 +25,9 @@ public class GUIShake : MonoBehaviour {
 		if (PlayerOsiris.isShaking && !PlayerOsiris.ShakeTimed) {
 			noiseController.NoiseTimed(0.1f);
 			for (int i = 0; i < ((Array)GUIToShake).Length; i++) {
-				// The offset adds onto the current position each frame. The originals come back
-				// only when shaking ends.
-				GUIToShake[i].position = GUIToShake[i].position + noiseController.offset;
+				// The offset is added to the original position, so the GUI jitters around it; the
+				// originals come back when shaking ends.
+				GUIToShake[i].position = OriginalPositions[i] + noiseController.offset;
 			}
 			return;
 		}
@@ -40,7 +40,7 @@ public class GUIShake : MonoBehaviour {
 				return;
 			}
 			for (int i = 0; i < ((Array)GUIToShake).Length; i++) {
-				GUIToShake[i].position = GUIToShake[i].position + noiseController.offset;
+				GUIToShake[i].position = OriginalPositions[i] + noiseController.offset;
 			}
 			return;
 		}
