@@ -188,7 +188,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
             int iteratorForLen0 = (int)Barrels.Length;
             while (iteratorForLen0 > iteratorForHi0) {
                 iteratorVariable0 = iteratorForHi0;
-                Barrels[iteratorVariable0].RotateAroundLocal(UnityEngine.Vector3.up, rotation);
+                Barrels[iteratorVariable0].RotateAroundLocal(UnityEngine.Vector3.up, rotation*UnityEngine.Mathf.Deg2Rad);
                 iteratorForHi0++;
             }
         }
