@@ -172,10 +172,9 @@ public class FXManager : MonoBehaviour {
 	{
 		Vector3 pos = (Vector3)val[0];
 		Vector3 normal = (Vector3)val[1];
-		// Lowering the normal by 0.3 and reversing it aims the blood away from the surface and
-		// slightly downward.
+		// Lowering the normal by 0.3 aims the blood away from the surface and slightly downward.
 		normal = normal - new Vector3 (0, 0.3f, 0);
-		Quaternion normalRot = Quaternion.FromToRotation (Vector3.forward, -normal);
+		Quaternion normalRot = Quaternion.FromToRotation (Vector3.forward, normal);
 		Instantiate(Sound_BloodHit, pos, Quaternion.identity);
 		
 		m_blood.transform.position = pos;
