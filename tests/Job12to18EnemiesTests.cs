@@ -504,4 +504,14 @@ public partial class Job12to18EnemiesTests : SceneTest
 		Assert.Equal(-10f, fx.dirt.transform.position.z, 3);
 		Assert.InRange(fx.dirt.transform.position.y, -4f, 0.5f);
 	}
+
+	[Fact]
+	public void HiveSurvivalWaitsItsSpawnTimeBetweenSpawns()
+	{
+		Level(MissionType.SURVIVE_HIVE, true, false, new Vector3(20, 0, 0), new Vector3(0, 0, 25), new Vector3(-30, 0, 0));
+		spawner.hiveBeetleLimit = 4;
+		Assert.True(StepUntil(() => spawner.EnemyListBeetle.Count > 0));
+		EngineHost.Step(5);   // the next spawn is at least half the 0.5 s spawn time away
+		Assert.Single(spawner.EnemyListBeetle);
+	}
 }

@@ -746,6 +746,10 @@ using System;
             if (HiveCleared || AmountSpawned >= m_hiveKillsRequired)
                 return;
 
+            //based on last time we spawned, do we need to spawn something new
+            if (Time.time < NextSpawn)
+                return;
+
             //pause the spawner if we are already at max enemies on screen
             if (m_pause_spawn)
             {
