@@ -262,7 +262,7 @@ public class InternalDataController : MonoBehaviour
             if (m_debugCtrlActive)
             {
                 string visibleString = string.Empty;
-                int begin = m_currentBottomLine - lineLimit;
+                int begin = Mathf.Max(0, m_currentBottomLine - lineLimit);
 
                 for (int x = begin; x < m_currentBottomLine; x++)
                 {
