@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -77,6 +78,17 @@ public class Job02DataTests : SceneTest
 	}
 
 	[Fact]
+	public void AfterABadRowTheNextCallLoadsAgainWhileTheShortOnScreenLogIsUp()
+	{
+		NewRun();
+		string good = File.ReadAllText(DataFile);
+		WithResource("InitialData.txt", good.Replace("HOVER_NEEDLE|Needle|FIGHTER|1|", "HOVER_NEEDLE|Needle|FIGHTER|one|"), () => LoadInScene());
+
+		InternalDataController.LoadDataIfNotLoaded(); // as a GameController waking beside the log does
+		Assert.NotNull(BaseGlobals.GetVehicleInfo("HOVER_NEEDLE"));
+	}
+
+	[Fact]
 	public void SectionsSplitOnAnyLineEndingDropUnknownKeysAndARepeatedKeyAppends()
 	{
 		NewRun();
@@ -109,5 +121,22 @@ public class Job02DataTests : SceneTest
 		Assert.Equal("1", pistol.Level);
 		Assert.Equal("12", pistol.AttackDamage);
 		Assert.Equal("2", pistol.OverheatDuration);
+	}
+
+	[Fact]
+	public void SpawnTriggerSpawnsOncePerRowOfAWaveFileEndingInANewline()
+	{
+		Transform prefab = new GameObject("Wave").transform;
+		int pushed = SpawnTrigger.SpawnTime.Cast<object>().Count();
+		WithResource("TestWaveFile.txt", "time,type,amount,location,color,direction\n0,1,3,2,0,1\n5,2,4,1,1,0\n", () =>
+		{
+			SpawnTrigger trigger = Make<SpawnTrigger>();
+			trigger.myTextFile = new[] { Resources.Load<TextAsset>("TestWaveFile") };
+			trigger.SpawnPrefab = prefab;
+			trigger.SendMessage("SpawnEnemies");
+		});
+
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "Wave(Clone)"));
+		Assert.Equal(pushed + 2, SpawnTrigger.SpawnTime.Cast<object>().Count());
 	}
 }

@@ -49,9 +49,9 @@ public class SpawnTrigger : MonoBehaviour
 		TriggerActive = false;
 		int num = UnityEngine.Random.Range(0, myTextFile.Length);
 		char separator = "\n"[0];
-		string[] array = myTextFile[num].text.Split(separator);
-		// The first line of the file is skipped; every later line, including a trailing blank one,
-		// must hold at least six comma-separated fields or indexing throws.
+		string[] array = myTextFile[num].text.TrimEnd().Split(separator);
+		// The first line of the file is skipped; trailing line ends are trimmed first, so no blank
+		// last line is read, and every later line must hold at least six comma-separated fields.
 		for (int i = 1; i < array.Length; i++)
 		{
 			char separator2 = ","[0];
