@@ -243,6 +243,24 @@ public class Job22to24WeaponInputTests : SceneTest
 	}
 
 	[Fact]
+	public void Job23_FixedThumbstickKnobStaysOnItsBackgroundWhenTheLeftTouchStartsThere()
+	{
+		EngineHost.Platform = RuntimePlatform.Android;
+		GameController.State = GameState.GAME;
+		GameController.IsPlayerDead = false;
+		InputManager im = Levels.Fill(Make<InputManager>());
+		im.FixedThumbstick = true;
+		im.GUICam.orthographic = true;
+		im.ThumbStickButtonBG.transform.position = new Vector3(-3, -1, 5);
+		EngineHost.Step();
+		Vector3 bg = im.GUICam.WorldToScreenPoint(im.ThumbStickButtonBG.transform.position);
+		Input.SetTouches(Finger(0, bg.x, bg.y, TouchPhase.Began));
+		EngineHost.Step();
+		Assert.Equal(-3f, im.ThumbStickButton.transform.position.x, 3);
+		Assert.Equal(-1f, im.ThumbStickButton.transform.position.y, 3);
+	}
+
+	[Fact]
 	public void Job23_SensitivitySetInPauseIsSavedAndReadByTheNextMission()
 	{
 		GameController gc = VehicleScene.Boarded(frames: 90);

@@ -297,7 +297,7 @@ public class InputManager : MonoBehaviour
 		if (GameController.IsPlayerDead)	return;
 		if (FixedThumbstick) {
 			Vector3 curPos = GUICam.ScreenToWorldPoint(new Vector3(TouchPos.x, TouchPos.y, 4));
-			Vector3 butPos = GUICam.ScreenToWorldPoint(ThumbStickButtonBG.transform.position);
+			Vector3 butPos = ThumbStickButtonBG.transform.position;
 			// The knob is kept within 2 world units of the fixed background.
 			ThumbStickButton.transform.position = butPos + Vector3.ClampMagnitude(curPos - butPos, 2);
 			LeftTouchStartPos = (Vector2)GUICam.WorldToScreenPoint(ThumbStickButtonBG.transform.position);
