@@ -274,4 +274,18 @@ public class Job07to09MissionTests : SceneTest
 		Assert.Equal(0, GUIControllerGarage.equippedBombCount);
 		Assert.True(gc.itemIcons[3].activeSelf);
 	}
+
+	[Fact]
+	public void Job09_PickupIsTakenOnceThoughASecondBodyEntersBeforeItGoes()
+	{
+		Mission(MissionType.CLEAR_AREA);
+		GameController.PlayerAmmo = 100;
+		Transform ammo = Clone(Levels.Spawner.Ammo, PlayerOsiris.transform.position + Vector3.right * 3);
+		GameObject droid = new GameObject("Droid");
+		droid.AddComponent<Rigidbody>().isKinematic = true;
+		droid.AddComponent<SphereCollider>();
+		droid.transform.position = ammo.position;
+		EngineHost.Step(2);
+		Assert.Equal(100f + gc.PlayerClipSize, GameController.PlayerAmmo);
+	}
 }

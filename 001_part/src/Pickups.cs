@@ -37,7 +37,9 @@ public class Pickups : MonoBehaviour {
 	public virtual void OnTriggerEnter (Collider other) 
 	{	
 		// A 0.2 second delay lets the message and sound run first; any collider entering triggers
-		// the pickup.
+		// the pickup, once: the trigger is switched off so later entries grant nothing.
+		if (!collider.enabled) return;
+		collider.enabled = false;
 		Destroy(gameObject, 0.2f);
 		new  MessagePickup(type);
 		SoundManager.PlaySFX("PickUp_" + type);
