@@ -335,7 +335,7 @@ public class Job31to35BusSoundEffectsTests : SceneTest
 		Assert.Same(fxChild, LevelManager.FXManager);
 		Assert.Same(rig, LevelManager.NoiseController);
 		Assert.True(LevelManager.HiveLevel);
-		Assert.Equal("00.5", timer.Display.text);
+		Assert.Equal("00:00.5", timer.Display.text);
 		Assert.Equal("30.00", rate.Display.text);
 
 		EngineHost.Step(20);

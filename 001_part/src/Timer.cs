@@ -64,10 +64,10 @@ public class Timer : MonoBehaviour
 		float num2 = Mathf.Round(timeLeft * Mathf.Pow(10, 3)) / Mathf.Pow(10, 3);
 		if (num2 >= 60)
 		{
-			// Leaves only the seconds part: 125.4 gives 2 minutes and 5.4, shown as 05.4.
+			// Leaves only the seconds part: 125.4 gives 2 minutes and 5.4, shown as 02:05.4.
 			num2 -= 60 * displayMinutes;
 		}
-		Display.text = string.Format("{1:00.0}", displayMinutes, num2);
+		Display.text = string.Format("{0:00}:{1:00.0}", displayMinutes, num2);
 	}
 
 	public Timer()
