@@ -196,4 +196,24 @@ public class Job34to36HelpersTests : SceneTest
 		Assert.True(sound.crashSource.isPlaying);
 		Assert.Equal(0.9f, sound.crashSource.volume, 3);    // 10 m/s head on: 0.8 * 0.5 + 0.5
 	}
+
+	[Fact]
+	public void Job35_TimerShowsTheWholeMinutesBeforeTheSeconds()
+	{
+		Timer timer = Make<Timer>();
+		timer.Display = timer.gameObject.AddComponent<TextMesh>();
+		timer.countDownSeconds = 125f;
+		EngineHost.Step(16);
+		Assert.Equal("02:04.5", timer.Display.text);
+	}
+
+	[Fact]
+	public void Job35_AndroidOnlyObjectStaysOnAndroidAlone()
+	{
+		GameObject desktop = Make<AndroidOnly>("TouchHint").gameObject;
+		EngineHost.Platform = RuntimePlatform.Android;
+		GameObject phone = Make<AndroidOnly>("TouchHint").gameObject;
+		Assert.False(desktop.activeSelf);
+		Assert.True(phone.activeSelf);
+	}
 }

@@ -4,7 +4,7 @@ using System;
 [Serializable]
 public class AndroidOnly : MonoBehaviour {
 	public void Awake () {
-		// Does nothing unless something has deactivated the object by now.
-		gameObject.SetActive(true);
+		// Keeps the object only on Android; on any other platform it is switched off.
+		gameObject.SetActive(Application.platform == RuntimePlatform.Android);
 	}
 }
