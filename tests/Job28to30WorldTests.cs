@@ -273,7 +273,7 @@ public class Job28to30WorldTests : SceneTest
 
 	[Theory]
 	[InlineData(TickerType.CountUp, 0f, 2.5f, "0,1.0,2.0,2.5")]      // snaps to the end value
-	[InlineData(TickerType.CountDown, 3f, 0.5f, "0,2.0,1.0,0.0")]    // stops past it
+	[InlineData(TickerType.CountDown, 3f, 0.5f, "0,2.0,1.0,0.5")]    // snaps to the end value too
 	public void TextTicker_StepsToItsEndValueThenStops(TickerType type, float from, float to, string shown)
 	{
 		SpriteText text = Make<SpriteText>("Timer");

@@ -73,6 +73,7 @@ public class TextTicker : MonoBehaviour
 					if (TextValue <= TextEndValue)
 					{
 						TickerActive = false;
+						TextValue = TextEndValue;
 					}
 				}
 				TimeSpan timeSpan = TimeSpan.FromSeconds((double)TextValue);
