@@ -259,6 +259,19 @@ public partial class Job12to18EnemiesTests
 		Assert.False(crab.Legs[0].GetComponent<ColliderMaster>().MeshObj.activeSelf);
 	}
 
+	// The debug destroy-limb message (one-based) kills that limb: it and its mesh are hidden.
+	[Fact]
+	public void Job17_DestroyLimbMessageKillsThatLimb()
+	{
+		MechSpiderControllerJS crab = HiveCrab(60, true);
+		EngineHost.Step(10);
+		new MessageDestroyLimb(2);
+		EngineHost.Step();
+		Assert.False(crab.Legs[1].activeSelf);
+		Assert.False(crab.Legs[1].GetComponent<ColliderMaster>().MeshObj.activeSelf);
+		Assert.True(crab.Legs[0].activeSelf);
+	}
+
 	[Fact]
 	public void ChunkIsPushedByHitsAndTakesItsParentDownAfterItsHits()
 	{

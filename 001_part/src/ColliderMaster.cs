@@ -195,13 +195,13 @@ public class ColliderMaster : MonoBehaviour
 		// The message's LimbID is one-based while this LimbID is zero-based.
 		if ( msg.LimbID - 1 == this.LimbID )
 		{
-			// The list holds only five entries, so MonsterHit must not read val[5] on this path,
-			// which the "missile" type makes sure of.
+			// The "missile" type empties the limb whatever the damage in val[5].
 			ArrayList val = new ArrayList();
 			val.Add(Vector3.zero);
 			val.Add(Vector3.zero);
 			val.Add("enemy");
 			val.Add("missile");
+			val.Add(Vector3.zero);
 			val.Add(10000);
 
 			this.MonsterHit(val);
