@@ -318,6 +318,24 @@ public partial class Job12to18EnemiesTests
 	}
 
 	[Fact]
+	public void AttachedColliderOfARemovedLimbIsNoLongerMoved()
+	{
+		GameObject crab = Obj("Crab", Vector3.zero);
+		AttachObject attach = crab.AddComponent<AttachObject>();
+		attach.ColliderContainer = Obj("Colliders", Vector3.zero);
+		attach.ColliderObj = new[] { "Leg0", "Leg1" }.Select(n => Obj(n, Vector3.zero, attach.ColliderContainer.transform).transform).ToArray();
+		attach.Target = new[] { Obj("Bone0", new Vector3(5, 0, 0), crab.transform).transform, Obj("Bone1", new Vector3(-5, 0, 0), crab.transform).transform };
+		attach.Offset = new Vector3[2];
+		EngineHost.Step();
+		crab.SendMessage("RemoveLimb", attach.ColliderObj[1].gameObject);   // as a killed limb tells its controller
+		InputManager.shootButtonDown = true;
+		EngineHost.Step();
+		Assert.Equal(new Vector3(5, 0, 0), attach.ColliderObj[0].position);
+		Assert.Equal(Vector3.zero, attach.ColliderObj[1].position);
+		InputManager.shootButtonDown = false;
+	}
+
+	[Fact]
 	public void HealthBarFollowsItsEnemyGrowsWithCameraDistanceAndGoesWithIt()
 	{
 		Camera cam = Make<Camera>("Main Camera");

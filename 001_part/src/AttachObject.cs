@@ -32,11 +32,12 @@ public class AttachObject : MonoBehaviour {
 			Transform limb = (Transform)limbList[i];
 			// Matches by name, so every limb with that name is removed.
 			if(limb.gameObject.name == currentLimb.name) {
-				// The index is not moved back after removal, so the element after a removed one is
-				// skipped.
+				// The index is moved back after removal, so the element after a removed one is
+				// checked too.
 				limbList.RemoveAt(i);
                 targetList.RemoveAt(i);
                 offsetList.RemoveAt(i);
+                i--;
 			}
 		}
 	}
@@ -54,12 +55,12 @@ public class AttachObject : MonoBehaviour {
 			if(Time.time <= NextUpdate) return;
 			NextUpdate = Time.time + UpdateRate;
 
-			// Loops over the original arrays, not the lists, so limbs taken out by RemoveLimb are
-			// still moved.
-			for (int i = 0; i < ColliderObj.Length; i++) {
+			// Loops over the lists, not the original arrays, so limbs taken out by RemoveLimb are
+			// no longer moved.
+			for (int i = 0; i < limbList.Count; i++) {
 				// Offset is given in the target's local axes, so it turns with the target.
-				ColliderObj[i].position = Target[i].position + Target[i].TransformDirection(Offset[i]);
-				ColliderObj[i].rotation = Target[i].rotation;
+				limbList[i].position = targetList[i].position + targetList[i].TransformDirection(offsetList[i]);
+				limbList[i].rotation = targetList[i].rotation;
 			}
 		}
 		else if(ColliderContainer.activeSelf) ColliderContainer.SetActive(false);
