@@ -77,7 +77,7 @@ public class Job28to30WorldTests : SceneTest
 
 		ArrayList hit = Assert.Single(near.hits);
 		Assert.Equal("bomb", hit[3]);
-		Assert.Equal(100f, (float)hit[5], 3);    // 500 * 10 / 50
+		Assert.Equal(400f, (float)hit[5], 3);    // 500 * (50 - 10) / 50
 		Assert.Empty(far.hits);
 		Assert.False(r.enabled);
 		Assert.Equal(1, Count("Blast(Clone)"));
@@ -114,6 +114,23 @@ public class Job28to30WorldTests : SceneTest
 		Assert.True(missile.transform.position.z < 20);
 		Assert.Equal("MonsterHit", Assert.Single(beetle.names));
 		Assert.True(missile.rigidbody.isKinematic);
+	}
+
+	[Fact]
+	public void Job28_ExplosionHurtsLimbsNearItsCentreMost()
+	{
+		FXManager();
+		HitLog root = Make<HitLog>("CrabRoot");
+		foreach (float z in new[] { 5f, 45f })
+		{
+			LimbCollider limb = Make<LimbCollider>("Limb");
+			limb.transform.position = new Vector3(0, 0, z);
+			limb.RootJoint = root.gameObject;
+		}
+		EngineHost.Step();
+		new MessageExplosion(Vector3.zero, 50);
+		EngineHost.Step();
+		Assert.Equal(new[] { 450f, 50f }, root.hits.Select(h => (float)h[5]));    // 500 * (50 - distance) / 50
 	}
 
 	[Fact]

@@ -90,9 +90,9 @@ public class Bomb : MonoBehaviour
 					hitSpawn.Add("enemy"); //type of attack
 					hitSpawn.Add("bomb"); //type of weapon
 					hitSpawn.Add(dir.normalized);
-			        // Damage grows with distance: 500 times distance over radius, so at 25 of a 50
-			        // radius it is 250.
-			        hitSpawn.Add(500.0f*distance/blastRadius); // damage
+			        // Damage falls with distance: 500 times what is left of the radius over the radius,
+			        // so at 10 of a 50 radius it is 400.
+			        hitSpawn.Add(500.0f*(blastRadius-distance)/blastRadius); // damage
 					enemies[i].BroadcastMessage("MonsterHit",hitSpawn,SendMessageOptions.DontRequireReceiver);
 				}
 			}

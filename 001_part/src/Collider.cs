@@ -59,9 +59,9 @@ public class LimbCollider : MonoBehaviour
 			val.Add("enemy");
 			val.Add("bomb");
 			val.Add(heading);
-			// Damage rises with distance: 500 at the edge, 250 at half the radius, 0 at the
-			// centre.
-			val.Add(500* dis / msg.radius);
+			// Damage falls with distance: 500 at the centre, 250 at half the radius, 0 at the
+			// edge.
+			val.Add(500* (msg.radius - dis) / msg.radius);
 			this.TakeDamage(val);
 		}
 	}

@@ -129,9 +129,9 @@ public class Projectile : MonoBehaviour
 				vals.Add("enemy");
 				vals.Add("bomb");
 				vals.Add(monsterdirection.normalized);
-				// The value grows with distance: 1000 * distance / blastRadius, so 30 of 75 gives
-				// 400.
-				vals.Add(1000f * distance / blastRadius);
+				// The value falls with distance: 1000 * (blastRadius - distance) / blastRadius, so 30
+				// of 75 gives 600.
+				vals.Add(1000f * (blastRadius - distance) / blastRadius);
 				enemies[i].BroadcastMessage("MonsterHit", vals, SendMessageOptions.DontRequireReceiver);
 			}
 		}
