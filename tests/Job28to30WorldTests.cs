@@ -57,9 +57,11 @@ public class Job28to30WorldTests : SceneTest
 	{
 		SpawnEvent spawner = Make<SpawnEvent>();
 		spawner.enabled = false;
-		HitLog near = Enemy(new Vector3(10, 0, 0)), far = Enemy(new Vector3(0, 0, 60));
+		HitLog near = Enemy(new Vector3(10, 0, 0)), far = Enemy(new Vector3(0, 0, 60)), hidden = Enemy(new Vector3(-20, 0, 0));
+		Box("Wall", new Vector3(-10, 0, 0));
 		spawner.EnemyListBeetle.Add(near.transform);
 		spawner.EnemyListMosquito.Add(far.transform);
+		spawner.EnemyListCrab.Add(hidden.transform);
 
 		GameObject bomb = Prefab("Bomb");
 		bomb.AddComponent<Rigidbody>().useGravity = false;
@@ -79,6 +81,7 @@ public class Job28to30WorldTests : SceneTest
 		Assert.Equal("bomb", hit[3]);
 		Assert.Equal(400f, (float)hit[5], 3);    // 500 * (50 - 10) / 50
 		Assert.Empty(far.hits);
+		Assert.Empty(hidden.hits);    // behind the wall
 		Assert.False(r.enabled);
 		Assert.Equal(1, Count("Blast(Clone)"));
 		EngineHost.Step(150);

@@ -80,7 +80,7 @@ public class Bomb : MonoBehaviour
 			{
 				print ("stuff");
 				//if so cast ray to check for line of sight
-	            if(Physics.Raycast(pos, enemies[i].transform.position - pos, out hit, Mathf.Infinity))
+	            if(Physics.Raycast(pos, enemies[i].transform.position - pos, out hit, Mathf.Infinity) && hit.transform.IsChildOf(enemies[i]))
 				{
 					Debug.DrawLine(pos, enemies[i].transform.position, Color.white,10);
 					dir = enemies[i].transform.position - pos;

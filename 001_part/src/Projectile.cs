@@ -114,12 +114,12 @@ public class Projectile : MonoBehaviour
 		for (int i = 0; i < enemies.Count; i++)
 		{
 			// Only enemies strictly inside blastRadius count, and only when a ray toward them hits
-			// something.
+			// the enemy first.
 			distance = Vector3.Distance(enemies[i].position, this.transform.position);
 			if (distance >= blastRadius)
 				continue;
 			print("stuff");
-			if (Physics.Raycast(startPoint, enemies[i].position - startPoint, out collider, Mathf.Infinity))
+			if (Physics.Raycast(startPoint, enemies[i].position - startPoint, out collider, Mathf.Infinity) && collider.transform.IsChildOf(enemies[i]))
 			{
 				Debug.DrawLine(startPoint, enemies[i].position, Color.white, 10);
 				monsterdirection = enemies[i].transform.position - startPoint;
