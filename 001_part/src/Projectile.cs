@@ -76,7 +76,7 @@ public class Projectile : MonoBehaviour
 			var targetDir = new Vector3();
 			var toRotation = new Quaternion();
 			var val = m_eMissileMove;
-			if (val == EMissileMove.SEEK_ENEMY)
+			if (val == EMissileMove.SEEK_ENEMY && m_enemyTarget != null)
 			{
 				targetDir = m_enemyTarget.position - this.transform.position; 
 				targetDir.Normalize();
