@@ -103,12 +103,12 @@ public class Bomb : MonoBehaviour
 	{
 		RaycastHit hit = new RaycastHit();
 		Vector3 pos = transform.position;
-		Quaternion rot=new Quaternion();
+		Quaternion rot=Quaternion.identity;
 		// esablish if the bomb is on the ground or in the air and point the explosion up a little.
 		if(Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity))//there is a floor below
 		{
 			// Explosion is tilted to match the floor normal; with no floor below, rot stays
-			// all-zero.
+			// identity.
 			rot = Quaternion.FromToRotation(Vector3.up, hit.normal);	
 		}
 			
