@@ -259,6 +259,19 @@ public partial class Job12to18EnemiesTests
 		Assert.False(crab.Legs[0].GetComponent<ColliderMaster>().MeshObj.activeSelf);
 	}
 
+	// The debug destroy-limb message (one-based) kills that limb: it and its mesh are hidden.
+	[Fact]
+	public void Job17_DestroyLimbMessageKillsThatLimb()
+	{
+		MechSpiderControllerJS crab = HiveCrab(60, true);
+		EngineHost.Step(10);
+		new MessageDestroyLimb(2);
+		EngineHost.Step();
+		Assert.False(crab.Legs[1].activeSelf);
+		Assert.False(crab.Legs[1].GetComponent<ColliderMaster>().MeshObj.activeSelf);
+		Assert.True(crab.Legs[0].activeSelf);
+	}
+
 	[Fact]
 	public void ChunkIsPushedByHitsAndTakesItsParentDownAfterItsHits()
 	{
@@ -301,6 +314,24 @@ public partial class Job12to18EnemiesTests
 		Assert.True(attach.ColliderContainer.activeSelf);
 		Assert.True(Vector3.Distance(new Vector3(7, 0, 0), attach.ColliderObj[0].position) < 0.001f);
 		Assert.Equal(attach.Target[0].rotation, attach.ColliderObj[0].rotation);
+		InputManager.shootButtonDown = false;
+	}
+
+	[Fact]
+	public void AttachedColliderOfARemovedLimbIsNoLongerMoved()
+	{
+		GameObject crab = Obj("Crab", Vector3.zero);
+		AttachObject attach = crab.AddComponent<AttachObject>();
+		attach.ColliderContainer = Obj("Colliders", Vector3.zero);
+		attach.ColliderObj = new[] { "Leg0", "Leg1" }.Select(n => Obj(n, Vector3.zero, attach.ColliderContainer.transform).transform).ToArray();
+		attach.Target = new[] { Obj("Bone0", new Vector3(5, 0, 0), crab.transform).transform, Obj("Bone1", new Vector3(-5, 0, 0), crab.transform).transform };
+		attach.Offset = new Vector3[2];
+		EngineHost.Step();
+		crab.SendMessage("RemoveLimb", attach.ColliderObj[1].gameObject);   // as a killed limb tells its controller
+		InputManager.shootButtonDown = true;
+		EngineHost.Step();
+		Assert.Equal(new Vector3(5, 0, 0), attach.ColliderObj[0].position);
+		Assert.Equal(Vector3.zero, attach.ColliderObj[1].position);
 		InputManager.shootButtonDown = false;
 	}
 

@@ -80,7 +80,7 @@ public class Bomb : MonoBehaviour
 			{
 				print ("stuff");
 				//if so cast ray to check for line of sight
-	            if(Physics.Raycast(pos, enemies[i].transform.position - pos, out hit, Mathf.Infinity))
+	            if(Physics.Raycast(pos, enemies[i].transform.position - pos, out hit, Mathf.Infinity) && hit.transform.IsChildOf(enemies[i]))
 				{
 					Debug.DrawLine(pos, enemies[i].transform.position, Color.white,10);
 					dir = enemies[i].transform.position - pos;
@@ -90,9 +90,9 @@ public class Bomb : MonoBehaviour
 					hitSpawn.Add("enemy"); //type of attack
 					hitSpawn.Add("bomb"); //type of weapon
 					hitSpawn.Add(dir.normalized);
-			        // Damage grows with distance: 500 times distance over radius, so at 25 of a 50
-			        // radius it is 250.
-			        hitSpawn.Add(500.0f*distance/blastRadius); // damage
+			        // Damage falls with distance: 500 times what is left of the radius over the radius,
+			        // so at 10 of a 50 radius it is 400.
+			        hitSpawn.Add(500.0f*(blastRadius-distance)/blastRadius); // damage
 					enemies[i].BroadcastMessage("MonsterHit",hitSpawn,SendMessageOptions.DontRequireReceiver);
 				}
 			}
@@ -103,12 +103,12 @@ public class Bomb : MonoBehaviour
 	{
 		RaycastHit hit = new RaycastHit();
 		Vector3 pos = transform.position;
-		Quaternion rot=new Quaternion();
+		Quaternion rot=Quaternion.identity;
 		// esablish if the bomb is on the ground or in the air and point the explosion up a little.
 		if(Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity))//there is a floor below
 		{
 			// Explosion is tilted to match the floor normal; with no floor below, rot stays
-			// all-zero.
+			// identity.
 			rot = Quaternion.FromToRotation(Vector3.up, hit.normal);	
 		}
 			

@@ -76,7 +76,7 @@ public class Projectile : MonoBehaviour
 			var targetDir = new Vector3();
 			var toRotation = new Quaternion();
 			var val = m_eMissileMove;
-			if (val == EMissileMove.SEEK_ENEMY)
+			if (val == EMissileMove.SEEK_ENEMY && m_enemyTarget != null)
 			{
 				targetDir = m_enemyTarget.position - this.transform.position; 
 				targetDir.Normalize();
@@ -114,12 +114,12 @@ public class Projectile : MonoBehaviour
 		for (int i = 0; i < enemies.Count; i++)
 		{
 			// Only enemies strictly inside blastRadius count, and only when a ray toward them hits
-			// something.
+			// the enemy first.
 			distance = Vector3.Distance(enemies[i].position, this.transform.position);
 			if (distance >= blastRadius)
 				continue;
 			print("stuff");
-			if (Physics.Raycast(startPoint, enemies[i].position - startPoint, out collider, Mathf.Infinity))
+			if (Physics.Raycast(startPoint, enemies[i].position - startPoint, out collider, Mathf.Infinity) && collider.transform.IsChildOf(enemies[i]))
 			{
 				Debug.DrawLine(startPoint, enemies[i].position, Color.white, 10);
 				monsterdirection = enemies[i].transform.position - startPoint;
@@ -129,9 +129,9 @@ public class Projectile : MonoBehaviour
 				vals.Add("enemy");
 				vals.Add("bomb");
 				vals.Add(monsterdirection.normalized);
-				// The value grows with distance: 1000 * distance / blastRadius, so 30 of 75 gives
-				// 400.
-				vals.Add(1000f * distance / blastRadius);
+				// The value falls with distance: 1000 * (blastRadius - distance) / blastRadius, so 30
+				// of 75 gives 600.
+				vals.Add(1000f * (blastRadius - distance) / blastRadius);
 				enemies[i].BroadcastMessage("MonsterHit", vals, SendMessageOptions.DontRequireReceiver);
 			}
 		}
