@@ -251,6 +251,20 @@ public class Job07to09MissionTests : SceneTest
 	}
 
 	[Fact]
+	public void Job09_FatalHitOnFootUsesTheMedkitSpecialInsteadOfDying()
+	{
+		PlayerPrefs.SetInt("Special:Medkit purchased.", 1);
+		Mission(MissionType.CLEAR_HIVE, fpsSpecials: new Vector2(3, 0));
+
+		Hit(1000);
+
+		Assert.False(GameController.IsPlayerDead);
+		Assert.Equal(GameController.PlayerArmorMax, GameController.PlayerArmor);
+		Assert.Equal(0, PlayerPrefs.GetInt("Special:Medkit purchased."));
+		Assert.Equal(0, gc.specialItemOne);
+	}
+
+	[Fact]
 	public void Job09_OnFootCycleThenThrowBombSpendsThePurchasedBomb()
 	{
 		PlayerPrefs.SetInt("Special:Bomb purchased.", 2);

@@ -1505,11 +1505,15 @@ public partial class GameController : MonoBehaviour
 	{	
 		int healthP = Mathf.RoundToInt((PlayerArmor/PlayerArmorMax) * 100);
 		
+		// A slotted medkit is auto-used first; health is read again, so a medkit that restored it
+		// prevents this death.
 		if(healthP <= 0)
 		{
-			// Runs before the death check, but HealthUp only raises PlayerArmor. DeathSequence is
-			// still called here, so the medkit does not prevent this death.
 			CheckSpecial(3);
+			healthP = Mathf.RoundToInt((PlayerArmor/PlayerArmorMax) * 100);
+		}
+		if(healthP <= 0)
+		{
 			if(Vehicle != VehicleState.FOOT)
 				if(DamageAlert[0].activeSelf)
 				{
