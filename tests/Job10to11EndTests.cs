@@ -189,6 +189,7 @@ public class Job10to11EndTests : SceneTest
 		Assert.True(Until(EndShown, 900));
 
 		Assert.Equal("KILLED IN ACTION", gc.text_EndTitle.Text);
+		Assert.Equal(" 99", gc.text_AmountOfPoints.Text);
 		Assert.Equal(99, PlayerPrefs.GetInt("UserStats:Wallet"));
 		Assert.False(PlayerPrefs.HasKey("MissionSuccess"));
 		Assert.True(gc.btn_EndRetry.gameObject.activeSelf);

@@ -1738,8 +1738,9 @@ public partial class GameController : MonoBehaviour
 			text_EnemiesKilled.Text = " "+i + " KILLED";
 			yield return new WaitForSeconds(countSpeed/3);
 		}
-		// Once past 9, each step adds a net 10 (+10 then -1, plus the loop's ++). The shown value
-		// can overshoot the reward, and the i > 99 branch is never reached.
+		// Once past 9, each step adds a net 10 (+10 then -1, plus the loop's ++), so the last step
+		// can fall short of the reward, which is shown once the count ends; the i > 99 branch is
+		// never reached.
 		for(int i = 0; i <= reward; i++)
 		{
 			if(i > reward)
@@ -1756,6 +1757,7 @@ public partial class GameController : MonoBehaviour
 			if(i > 9)
 				i-=1;
 		}
+		text_AmountOfPoints.Text = " "+reward;
 		SoundManager.StopSFX("Ticks");
 		
 		// Credits and gems are added to the saved totals whether the player won or died.
