@@ -18,6 +18,7 @@ public static class VehicleScene
 		GameController gc = Levels.Mission(MissionType.CLEAR_AREA, vehicle);
 		Levels.Spawner.surfaceBeetleLimit = 0;
 		if (vehicle == EVehicle.GAV) gc.GAVPrefab = Gav();
+		if (vehicle == EVehicle.WALKER_MECH) gc.MechPrefab = Gav(VehicleState.TANK);
 		if (setup != null) setup(gc);
 		EngineHost.Step(frames);   // spawn, board 0.5 s later, then the hover's 1.5 s ignition
 		return gc;
@@ -47,13 +48,13 @@ public static class VehicleScene
 		EngineHost.Step(2);
 	}
 
-	// A GAV: the body drives through the vehicle physics, the driver input (CarMain) is on while boarded.
-	static Transform Gav()
+	// A GAV (or, as type TANK, a walker): the body drives through the vehicle physics, the driver input (CarMain) is on while boarded.
+	static Transform Gav(VehicleState type = VehicleState.GAV)
 	{
 		GameObject root = new GameObject("GAV");
 		root.SetActive(false);
 		VehicleController vc = root.AddComponent<VehicleController>();
-		vc.type = VehicleState.GAV;
+		vc.type = type;
 		GameObject body = vc.VehicleObject = Child(root, "Body");
 		body.tag = "Player";
 		body.AddComponent<Rigidbody>().useGravity = false;
@@ -143,6 +144,18 @@ public class Job19to21VehicleTests : SceneTest
 		EngineHost.Step(2);
 		Assert.Equal("300", gc.Hover_Text_Ammo.Text);
 		Assert.Equal(60f / vc.Armour.y, gc.Hover_Slider_Armor.Value, 3);
+	}
+
+	[Fact]
+	public void Job19_MechWalkerIsBoardedAsAWalker()
+	{
+		GameController gc = VehicleScene.Boarded(EVehicle.WALKER_MECH, frames: 30);
+		VehicleController vc = VehicleScene.Vehicle;
+		Assert.Equal(VehicleState.TANK, GameController.Vehicle);
+		Assert.Same(vc.transform, GameController.PlayerTransform);
+		Assert.True(vc.operational);
+		Assert.True(vc.jv.activeSelf);
+		Assert.Equal("Tank Panel", gc.VehicleManager.CurrentPanel.name);
 	}
 
 	[Theory]

@@ -3174,6 +3174,7 @@ public partial class GameController : MonoBehaviour
 #endregion
 #region WALKERS
 			case EVehicle.WALKER_TANK:
+			case EVehicle.WALKER_MECH:
 				Vehicle = VehicleState.TANK;
 				PlayerTransform = NewVehicle;
 				new MessageBoardVehicle(NewVehicle,VehicleState.TANK);
