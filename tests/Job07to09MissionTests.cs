@@ -265,6 +265,20 @@ public class Job07to09MissionTests : SceneTest
 	}
 
 	[Fact]
+	public void Job09_EmptyOxygenUsesTheO2SpecialWithoutHurting()
+	{
+		PlayerPrefs.SetInt("Special:O2 purchased.", 1);
+		Mission(MissionType.CLEAR_HIVE, fpsSpecials: new Vector2(4, 0));
+		gc.PlayerBreathConsumption = 100;
+
+		EngineHost.Step();
+
+		Assert.Equal(100f, GameController.PlayerArmor);
+		Assert.Equal(0, PlayerPrefs.GetInt("Special:O2 purchased."));
+		Assert.Equal(0, gc.specialItemOne);
+	}
+
+	[Fact]
 	public void Job09_OnFootCycleThenThrowBombSpendsThePurchasedBomb()
 	{
 		PlayerPrefs.SetInt("Special:Bomb purchased.", 2);

@@ -2069,7 +2069,7 @@ public partial class GameController : MonoBehaviour
 					
 					// Every PlayerBreathingRate seconds oxygen drops by PlayerBreathConsumption.
 					// At 0 a slotted O2 item is tried first, then damage comes from
-					// HurtFromNoOxygen.
+					// HurtFromNoOxygen unless the item refilled the oxygen.
 					if(Time.time > nextPlayer02)
 					{
 						//Update other stuff here as well..
@@ -2087,7 +2087,7 @@ public partial class GameController : MonoBehaviour
 							FPS_Slider_Oxygen.spriteText.Color			= TextNormalColor;
 							FPS_Slider_Oxygen.gameObject.SendMessage("DeactivatePulse");
 							FPS_Slider_Oxygen.spriteText.gameObject.SendMessage("ActivatePulse");
-							if(!IsPlayerDead)
+							if(!IsPlayerDead && PlayerO2 <= 0)
 								HurtFromNoOxygen();
 							FPS_LOW02_Warning.SetActive(true);
 							if(Time.time > nextO2Alert)
