@@ -1505,11 +1505,15 @@ public partial class GameController : MonoBehaviour
 	{	
 		int healthP = Mathf.RoundToInt((PlayerArmor/PlayerArmorMax) * 100);
 		
+		// A slotted medkit is auto-used first; health is read again, so a medkit that restored it
+		// prevents this death.
 		if(healthP <= 0)
 		{
-			// Runs before the death check, but HealthUp only raises PlayerArmor. DeathSequence is
-			// still called here, so the medkit does not prevent this death.
 			CheckSpecial(3);
+			healthP = Mathf.RoundToInt((PlayerArmor/PlayerArmorMax) * 100);
+		}
+		if(healthP <= 0)
+		{
 			if(Vehicle != VehicleState.FOOT)
 				if(DamageAlert[0].activeSelf)
 				{
@@ -1734,8 +1738,9 @@ public partial class GameController : MonoBehaviour
 			text_EnemiesKilled.Text = " "+i + " KILLED";
 			yield return new WaitForSeconds(countSpeed/3);
 		}
-		// Once past 9, each step adds a net 10 (+10 then -1, plus the loop's ++). The shown value
-		// can overshoot the reward, and the i > 99 branch is never reached.
+		// Once past 9, each step adds a net 10 (+10 then -1, plus the loop's ++), so the last step
+		// can fall short of the reward, which is shown once the count ends; the i > 99 branch is
+		// never reached.
 		for(int i = 0; i <= reward; i++)
 		{
 			if(i > reward)
@@ -1752,6 +1757,7 @@ public partial class GameController : MonoBehaviour
 			if(i > 9)
 				i-=1;
 		}
+		text_AmountOfPoints.Text = " "+reward;
 		SoundManager.StopSFX("Ticks");
 		
 		// Credits and gems are added to the saved totals whether the player won or died.
@@ -2063,7 +2069,7 @@ public partial class GameController : MonoBehaviour
 					
 					// Every PlayerBreathingRate seconds oxygen drops by PlayerBreathConsumption.
 					// At 0 a slotted O2 item is tried first, then damage comes from
-					// HurtFromNoOxygen.
+					// HurtFromNoOxygen unless the item refilled the oxygen.
 					if(Time.time > nextPlayer02)
 					{
 						//Update other stuff here as well..
@@ -2081,7 +2087,7 @@ public partial class GameController : MonoBehaviour
 							FPS_Slider_Oxygen.spriteText.Color			= TextNormalColor;
 							FPS_Slider_Oxygen.gameObject.SendMessage("DeactivatePulse");
 							FPS_Slider_Oxygen.spriteText.gameObject.SendMessage("ActivatePulse");
-							if(!IsPlayerDead)
+							if(!IsPlayerDead && PlayerO2 <= 0)
 								HurtFromNoOxygen();
 							FPS_LOW02_Warning.SetActive(true);
 							if(Time.time > nextO2Alert)
@@ -3168,6 +3174,7 @@ public partial class GameController : MonoBehaviour
 #endregion
 #region WALKERS
 			case EVehicle.WALKER_TANK:
+			case EVehicle.WALKER_MECH:
 				Vehicle = VehicleState.TANK;
 				PlayerTransform = NewVehicle;
 				new MessageBoardVehicle(NewVehicle,VehicleState.TANK);
