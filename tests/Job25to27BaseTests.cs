@@ -236,6 +236,30 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job25_OrderForAnotherNodeWaitsUntilTheRunningJobEnds()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		BaseGlobals.RawMetalStorageAvailable = 1000;
+		RepairDroid droid = Droid();
+		droid.mineMaxHold = 1000; // mines on without going back
+		MineralNode a = Metal(new Vector3(20, 0, -5)), b = Metal(new Vector3(-20, 0, -5));
+		Trigger("MetalDeposit", BuildType.MINERAL, a);
+		Trigger("MetalDepositB", BuildType.MINERAL, b);
+		EngineHost.Step(30);
+		DriveTo(a.transform.position);
+		Levels.Buttons["SetToMine"].Click();
+		Assert.True(Until(() => droid.state == State.MINING));
+
+		DriveTo(b.transform.position);
+		Levels.Buttons["SetToMine"].Click();
+		float left = a.RemainingResources;
+		EngineHost.Step(60);
+		Assert.Equal(State.MINING, droid.state);
+		Assert.True(a.RemainingResources < left);
+		Assert.Equal(100, b.RemainingResources);
+	}
+
+	[Fact]
 	public void Job25_DroidShotWarnsAtLowHealthThenDiesAndLeavesTheList()
 	{
 		Mission(MissionState.DESTROY_ALL);

@@ -116,6 +116,7 @@ public class RepairDroid : MonoBehaviour
     private Vector3 buildPosition;
     private string nextBuildName;
     private Vector3 nextBuildPosition;
+    private GameObject nextResourceNode;
     private float nextMine;
     private float nextHarvest;
     private float nextRepair;
@@ -397,6 +398,7 @@ public class RepairDroid : MonoBehaviour
                                 buildName = nextBuildName;                              //New assignment is different, keep / do next task
                                 buildPosition = nextBuildPosition;
                                 buildType = nextBuildType;
+                                CurrentResourceNode = nextResourceNode;
                                 
                                 // ChangeState(PURSUE) re-reads the dropship trigger, so a droid
                                 // inside the dropship first walks the exit path forwards.
@@ -608,13 +610,13 @@ public class RepairDroid : MonoBehaviour
             else vehicleRepairAssigned = true;
         }
 
-        // The order is always stored as the next job. Droids that are idle, following, moving or
-        // pursuing switch to it now; droids that are busy or returning pick it up when they reach
-        // the dropship or finish a repair.
+        // The order, with its node, is always stored as the next job. Droids that are idle,
+        // following, moving or pursuing switch to it now; droids that are busy or returning pick it
+        // up when they reach the dropship or finish a repair.
         nextBuildName = msg.name;
         nextBuildPosition = msg.position;
         nextBuildType = msg.type;
-        CurrentResourceNode = msg.node;
+        nextResourceNode = msg.node;
 
         print("BUILD!!!");
         switch (state)
@@ -653,6 +655,7 @@ public class RepairDroid : MonoBehaviour
         buildName = nextBuildName;
         buildPosition = nextBuildPosition;
         buildType = nextBuildType;
+        CurrentResourceNode = nextResourceNode;
 
         switch(buildType)
         {
@@ -809,6 +812,7 @@ public class RepairDroid : MonoBehaviour
                 buildName = nextBuildName;
                 buildPosition = nextBuildPosition;
                 buildType = nextBuildType;
+                CurrentResourceNode = nextResourceNode;
                 ChangeState(State.PURSUE);
                 SetHUD(HUDState.SUCCESS, "Droid " + ID + "\nprogram: FIND TARGET");
                 m_target = GetGroundY(buildPosition);
