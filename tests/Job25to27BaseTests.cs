@@ -346,6 +346,17 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job25_NodeWithMoreMetalThanPiecesShowsThemAllAndItsAmount()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		MineralNode metal = Metal(new Vector3(20, 0, -5));
+		metal.ResourcesPerObject = 10; // 100 left is ten pieces' worth, and the node has four
+		EngineHost.Step();
+		Assert.Equal(4, metal.MetalObject.Count(o => o.activeSelf));
+		Assert.EndsWith("amount: 100", Marker(metal.HUD).HUDInfo);
+	}
+
+	[Fact]
 	public void Job26_DroidRepairsTheStructureAndWinsTheBuildMission()
 	{
 		Mission(MissionState.BUILD);

@@ -50,9 +50,9 @@ public class MineralNode : MonoBehaviour {
 		for(var i = 0; i < MetalObject.Length; i++)
 			MetalObject[i].SetActive(false);
 		
-		// When amt exceeds MetalObject.Length this runs past the end of the array. An amount of 0
-		// shows no objects.
-		for(var i = 0; i < amt; i++)
+		// When amt exceeds MetalObject.Length every object is shown. An amount of 0 shows no
+		// objects.
+		for(var i = 0; i < amt && i < MetalObject.Length; i++)
 			MetalObject[i].SetActive(true);
 	}
 	
