@@ -384,6 +384,22 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job26_BuildMissionIsWonOnlyOnceEveryStructureIsRepaired()
+	{
+		Mission(MissionState.BUILD);
+		StructureController factory = Structure(LocationType.FACTORY, new Vector3(20, 0, -5));
+		StructureController depot = Structure(LocationType.WEAPONS_DEPOT, new Vector3(-20, 0, -5));
+		EngineHost.Step(30);
+		foreach (StructureController s in new[] { factory, depot })
+		{
+			s.UpdateHealth(20); // a droid's repair tick, as RepairDroid.RepairStructure sends it
+			EngineHost.Step();
+			Assert.Equal(s == depot, PlayerPrefs.GetInt("MissionState1-1-1") == 2);
+			Assert.Equal(s == depot, gc.text_EndTitle.Text == "MISSION COMPLETE");
+		}
+	}
+
+	[Fact]
 	public void Job26_RepairedBaseStartsOnlineAndItsGarageDoorOpensForThePlayerOnFoot()
 	{
 		Mission(MissionState.DESTROY_ALL);

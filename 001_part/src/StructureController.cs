@@ -98,8 +98,12 @@ public class StructureController : MonoBehaviour
 		DamageParticles[1].Stop();
 		DamageParticles[2].Stop();
 
-		// Each repair reports the mission cleared and saves MissionState 2 for the level.
-		AllStructuresRepaired();
+		// The repair that brings the last structure online reports the mission cleared and saves
+		// MissionState 2 for the level.
+		bool allRepaired = true;
+		foreach(StructureController structure in FindObjectsOfType(typeof(StructureController)))
+			if(structure.State != StructureState.ONLINE) allRepaired = false;
+		if(allRepaired) AllStructuresRepaired();
 		GameController.Controller.SendMessage("UpdateStructureMission");
 		
 		PlayerPrefs.SetInt("StructureRepaired"+GameController.LevelID+Id,1);
