@@ -289,6 +289,25 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		Assert.Equal(killed + 1, BaseGlobals.DroidsKilled);
 	}
 
+	[Fact]
+	public void Job25_KilledDroidFreesTheVehicleRepairForTheNextDroid()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		foreach (int round in new[] { 1, 2 })
+		{
+			RepairDroid droid = Droid();
+			EngineHost.Step(30);
+			new MessageBuildLocation("Hovercraft", new Vector3(20, 0, -5), BuildType.REPAIR); // as a wrecked vehicle sends it
+			EngineHost.Step();
+			Levels.Buttons["RepairVehicle"].Click();
+			EngineHost.Step();
+			Assert.Equal(State.PURSUE, droid.state);
+			droid.SendMessage("TakeDamage", new System.Collections.ArrayList { Vector3.zero, Vector3.forward, 500f, "bullet" });
+			EngineHost.Step();
+			Assert.True(droid == null);
+		}
+	}
+
 	// MissionState's order: structures are repaired in BUILD, mines and vents worked in DESTROY_ALL.
 	[Theory]
 	[InlineData(MissionState.INIT, false, false)]

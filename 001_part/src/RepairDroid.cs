@@ -126,6 +126,7 @@ public class RepairDroid : MonoBehaviour
     private bool jobDone = false;
     [NonSerialized]
     static private bool vehicleRepairAssigned = false;
+    private bool holdsVehicleRepair = false;
     public LayerMask dropshipCollisionLayerMask;
     public bool isGettingAttacked = false;
 	
@@ -378,6 +379,7 @@ public class RepairDroid : MonoBehaviour
 
                                 case BuildType.STOP:
                                     nextBuildName = string.Empty;
+                                    if (holdsVehicleRepair) vehicleRepairAssigned = holdsVehicleRepair = false;
                                     state = State.IDLE;
                                     SetHUD(HUDState.IDLE, "Droid " + ID + "\nprogram: AWAIT ORDERS");
                                     return;
@@ -603,11 +605,12 @@ public class RepairDroid : MonoBehaviour
     public virtual void _Build(MessageBuild msg)
     {
         // Only one vehicle repair can be active across all droids. The static flag is set here and
-        // cleared when a repair finishes in Repair.
+        // cleared when a repair finishes in Repair, or when the droid holding it is killed or
+        // recalled to the dropship.
         if (msg.type == BuildType.REPAIR)
         {
             if (vehicleRepairAssigned) return;
-            else vehicleRepairAssigned = true;
+            else vehicleRepairAssigned = holdsVehicleRepair = true;
         }
 
         // The order, with its node, is always stored as the next job. Droids that are idle,
@@ -841,7 +844,7 @@ public class RepairDroid : MonoBehaviour
             if (SparkParticle.isPlaying) SparkParticle.Stop();
 
             // Frees the global vehicle-repair slot so that _Build accepts the next REPAIR order.
-            vehicleRepairAssigned = false;
+            vehicleRepairAssigned = holdsVehicleRepair = false;
         }
     }
 
@@ -1323,6 +1326,7 @@ public class RepairDroid : MonoBehaviour
 	{
 		LevelManager.FXManager.SendMessage("BigBloodHit", list, SendMessageOptions.DontRequireReceiver);
         BaseGlobals.DroidsKilled++;
+        if (holdsVehicleRepair) vehicleRepairAssigned = false;
 		// Removed from the shared list before it is destroyed, so later separation passes do not
 		// come across it.
 		DroidList.Remove(gameObject);
