@@ -260,6 +260,24 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job25_HarvestStoppedOnTheWayBackEndsInTheDropship()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		BaseGlobals.RawGasStorageAvailable = 1000;
+		RepairDroid droid = Droid();
+		GasNode gas = Gas(new Vector3(-20, 0, -5));
+		Trigger("GasVent", BuildType.GAS, gas);
+		EngineHost.Step(30);
+		DriveTo(gas.transform.position);
+		Levels.Buttons["SetToHarvest"].Click();
+		Assert.True(Until(() => droid.state == State.RETURNING, 600));
+		droid.SendMessage("StopHarvesting");
+		Assert.True(Until(() => droid.state != State.RETURNING, 900));
+		Assert.Equal(State.IDLE, droid.state);
+		Assert.Equal("Droid 1\nprogram: AWAIT ORDERS", Marker(droid.HUD).HUDInfo);
+	}
+
+	[Fact]
 	public void Job25_DroidShotWarnsAtLowHealthThenDiesAndLeavesTheList()
 	{
 		Mission(MissionState.DESTROY_ALL);

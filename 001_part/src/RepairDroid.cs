@@ -777,12 +777,12 @@ public class RepairDroid : MonoBehaviour
         {
             gasHeld = 0;
             GasPayload.SetActive(false);
+            buildType = BuildType.STOP;
 
             if (state != State.RETURNING)
             {
                 audioSourceFixing.Stop();
                 state = State.RETURNING;
-                buildType = BuildType.STOP;
                 SetHUD(HUDState.IDLE, "Droid " + ID + "\nprogram: RETURN TO DROPSHIP");
                 SetTargetToBCPNode("ExitDropShip", false, -1);
                 BCPSet = false;
