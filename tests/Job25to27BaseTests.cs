@@ -471,6 +471,16 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 			if (!inside) EngineHost.Step(31);
 			Assert.Equal(inside, door.Garage.activeSelf);
 		}
+
+		GameObject bug = Obj("Beetle", d.transform.position); // passes the door while the player stays inside
+		Add<SphereCollider>(bug);
+		Add<Rigidbody>(bug).isKinematic = true;
+		EngineHost.Step();
+		bug.transform.position = new Vector3(20, 2, 30);
+		EngineHost.Step();
+		Assert.False(anim.IsPlaying("Close"));
+		EngineHost.Step(31);
+		Assert.True(door.Garage.activeSelf);
 	}
 
 	[Fact]

@@ -9,6 +9,7 @@ public class DoorTrigger : MonoBehaviour {
 	public string	CloseAnimation;
 
 	public GameObject	Garage;
+	private bool		playerInside;
 	
 	public void Awake()
 	{
@@ -42,20 +43,26 @@ public class DoorTrigger : MonoBehaviour {
 			audio.Play();
 			
 			Garage.SetActive(true);
+			playerInside = true;
 		}
 	}
 	
 	/// <summary>
-	/// Runs as a coroutine and fires for any collider leaving the zone, with no tag check.
+	/// Runs as a coroutine and fires only for the player leaving the zone.
 	/// </summary>
 	public IEnumerator OnTriggerExit(Collider other)
 	{
+		if(other.tag != "FPSPlayer")
+			yield break;
+		playerInside = false;
+		
 		animation.Play(CloseAnimation);
 		audio.Play();
 		
-		// Waits for the length of the default clip, not the close clip just started, before hiding
-		// the garage.
-		yield return new WaitForSeconds (animation.clip.length);
-		Garage.SetActive(false);
+		// Waits for the length of the close clip just started before hiding the garage, unless the
+		// player has come back in meanwhile.
+		yield return new WaitForSeconds (animation[CloseAnimation].length);
+		if(!playerInside)
+			Garage.SetActive(false);
 	}
 }
