@@ -453,6 +453,7 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		door.CloseAnimation = "Close";
 		door.Garage = Obj("GarageInside", new Vector3(20, 0, -5));
 		d.SetActive(true);
+		Structure(LocationType.FACTORY, new Vector3(-20, 0, -5)); // starts after the garage
 		GameObject walker = Obj("Walker", new Vector3(20, 2, 30));
 		walker.tag = "FPSPlayer";
 		Add<CapsuleCollider>(walker);

@@ -26,6 +26,8 @@ public class StructureController : MonoBehaviour
 	public virtual void Awake()
 	{
 		StructurePosition = transform.position;
+		// Cleared before any structure starts, so only the garage's Start below can set it.
+		DoorTrigger.DoorActivated = false;
 	}
 
 	public virtual void Start()
@@ -47,15 +49,13 @@ public class StructureController : MonoBehaviour
 				DamageParticles[1].Stop();
 				DamageParticles[2].Stop();
 				
-				// DoorActivated is static and every structure writes it here, so the last one to
-				// start decides its value.
+				// DoorActivated is static and cleared in Awake; only the garage sets it here, so the
+				// order the structures start in does not matter.
 				if(Type==LocationType.GARAGE)
 				{
 					DoorTrigger.DoorActivated = true;
 					gameObject.BroadcastMessage("ActivateTrigger");
 				}
-				else
-					DoorTrigger.DoorActivated = false;
 			}
 			break;
 			
