@@ -1314,7 +1314,7 @@ public class RepairDroid : MonoBehaviour
             if (DamageParticles[0].isStopped) { DamageParticles[0].Play(); DamageParticles[1].Play(); }
         }
 
-		if(hitPoints <= 0) Kill(list);
+		if(hitPoints <= 0 && hitPoints + dmg > 0) Kill(list);
     }
 
     public virtual void AttackCleared()
