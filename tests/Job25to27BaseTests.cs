@@ -236,6 +236,48 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job25_OrderForAnotherNodeWaitsUntilTheRunningJobEnds()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		BaseGlobals.RawMetalStorageAvailable = 1000;
+		RepairDroid droid = Droid();
+		droid.mineMaxHold = 1000; // mines on without going back
+		MineralNode a = Metal(new Vector3(20, 0, -5)), b = Metal(new Vector3(-20, 0, -5));
+		Trigger("MetalDeposit", BuildType.MINERAL, a);
+		Trigger("MetalDepositB", BuildType.MINERAL, b);
+		EngineHost.Step(30);
+		DriveTo(a.transform.position);
+		Levels.Buttons["SetToMine"].Click();
+		Assert.True(Until(() => droid.state == State.MINING));
+
+		DriveTo(b.transform.position);
+		Levels.Buttons["SetToMine"].Click();
+		float left = a.RemainingResources;
+		EngineHost.Step(60);
+		Assert.Equal(State.MINING, droid.state);
+		Assert.True(a.RemainingResources < left);
+		Assert.Equal(100, b.RemainingResources);
+	}
+
+	[Fact]
+	public void Job25_HarvestStoppedOnTheWayBackEndsInTheDropship()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		BaseGlobals.RawGasStorageAvailable = 1000;
+		RepairDroid droid = Droid();
+		GasNode gas = Gas(new Vector3(-20, 0, -5));
+		Trigger("GasVent", BuildType.GAS, gas);
+		EngineHost.Step(30);
+		DriveTo(gas.transform.position);
+		Levels.Buttons["SetToHarvest"].Click();
+		Assert.True(Until(() => droid.state == State.RETURNING, 600));
+		droid.SendMessage("StopHarvesting");
+		Assert.True(Until(() => droid.state != State.RETURNING, 900));
+		Assert.Equal(State.IDLE, droid.state);
+		Assert.Equal("Droid 1\nprogram: AWAIT ORDERS", Marker(droid.HUD).HUDInfo);
+	}
+
+	[Fact]
 	public void Job25_DroidShotWarnsAtLowHealthThenDiesAndLeavesTheList()
 	{
 		Mission(MissionState.DESTROY_ALL);
@@ -263,6 +305,25 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		Assert.True(droid == null);
 		Assert.DoesNotContain(g, RepairDroid.DroidList);
 		Assert.Equal(killed + 1, BaseGlobals.DroidsKilled);
+	}
+
+	[Fact]
+	public void Job25_KilledDroidFreesTheVehicleRepairForTheNextDroid()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		foreach (int round in new[] { 1, 2 })
+		{
+			RepairDroid droid = Droid();
+			EngineHost.Step(30);
+			new MessageBuildLocation("Hovercraft", new Vector3(20, 0, -5), BuildType.REPAIR); // as a wrecked vehicle sends it
+			EngineHost.Step();
+			Levels.Buttons["RepairVehicle"].Click();
+			EngineHost.Step();
+			Assert.Equal(State.PURSUE, droid.state);
+			droid.SendMessage("TakeDamage", new System.Collections.ArrayList { Vector3.zero, Vector3.forward, 500f, "bullet" });
+			EngineHost.Step();
+			Assert.True(droid == null);
+		}
 	}
 
 	// MissionState's order: structures are repaired in BUILD, mines and vents worked in DESTROY_ALL.
@@ -322,6 +383,17 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job25_NodeWithMoreMetalThanPiecesShowsThemAllAndItsAmount()
+	{
+		Mission(MissionState.DESTROY_ALL);
+		MineralNode metal = Metal(new Vector3(20, 0, -5));
+		metal.ResourcesPerObject = 10; // 100 left is ten pieces' worth, and the node has four
+		EngineHost.Step();
+		Assert.Equal(4, metal.MetalObject.Count(o => o.activeSelf));
+		Assert.EndsWith("amount: 100", Marker(metal.HUD).HUDInfo);
+	}
+
+	[Fact]
 	public void Job26_DroidRepairsTheStructureAndWinsTheBuildMission()
 	{
 		Mission(MissionState.BUILD);
@@ -349,6 +421,22 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void Job26_BuildMissionIsWonOnlyOnceEveryStructureIsRepaired()
+	{
+		Mission(MissionState.BUILD);
+		StructureController factory = Structure(LocationType.FACTORY, new Vector3(20, 0, -5));
+		StructureController depot = Structure(LocationType.WEAPONS_DEPOT, new Vector3(-20, 0, -5));
+		EngineHost.Step(30);
+		foreach (StructureController s in new[] { factory, depot })
+		{
+			s.UpdateHealth(20); // a droid's repair tick, as RepairDroid.RepairStructure sends it
+			EngineHost.Step();
+			Assert.Equal(s == depot, PlayerPrefs.GetInt("MissionState1-1-1") == 2);
+			Assert.Equal(s == depot, gc.text_EndTitle.Text == "MISSION COMPLETE");
+		}
+	}
+
+	[Fact]
 	public void Job26_RepairedBaseStartsOnlineAndItsGarageDoorOpensForThePlayerOnFoot()
 	{
 		Mission(MissionState.DESTROY_ALL);
@@ -365,6 +453,7 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 		door.CloseAnimation = "Close";
 		door.Garage = Obj("GarageInside", new Vector3(20, 0, -5));
 		d.SetActive(true);
+		Structure(LocationType.FACTORY, new Vector3(-20, 0, -5)); // starts after the garage
 		GameObject walker = Obj("Walker", new Vector3(20, 2, 30));
 		walker.tag = "FPSPlayer";
 		Add<CapsuleCollider>(walker);
@@ -383,6 +472,16 @@ public class Job25to27BaseTests : SceneTest, IDisposable
 			if (!inside) EngineHost.Step(31);
 			Assert.Equal(inside, door.Garage.activeSelf);
 		}
+
+		GameObject bug = Obj("Beetle", d.transform.position); // passes the door while the player stays inside
+		Add<SphereCollider>(bug);
+		Add<Rigidbody>(bug).isKinematic = true;
+		EngineHost.Step();
+		bug.transform.position = new Vector3(20, 2, 30);
+		EngineHost.Step();
+		Assert.False(anim.IsPlaying("Close"));
+		EngineHost.Step(31);
+		Assert.True(door.Garage.activeSelf);
 	}
 
 	[Fact]

@@ -116,6 +116,7 @@ public class RepairDroid : MonoBehaviour
     private Vector3 buildPosition;
     private string nextBuildName;
     private Vector3 nextBuildPosition;
+    private GameObject nextResourceNode;
     private float nextMine;
     private float nextHarvest;
     private float nextRepair;
@@ -125,6 +126,7 @@ public class RepairDroid : MonoBehaviour
     private bool jobDone = false;
     [NonSerialized]
     static private bool vehicleRepairAssigned = false;
+    private bool holdsVehicleRepair = false;
     public LayerMask dropshipCollisionLayerMask;
     public bool isGettingAttacked = false;
 	
@@ -377,6 +379,7 @@ public class RepairDroid : MonoBehaviour
 
                                 case BuildType.STOP:
                                     nextBuildName = string.Empty;
+                                    if (holdsVehicleRepair) vehicleRepairAssigned = holdsVehicleRepair = false;
                                     state = State.IDLE;
                                     SetHUD(HUDState.IDLE, "Droid " + ID + "\nprogram: AWAIT ORDERS");
                                     return;
@@ -397,6 +400,7 @@ public class RepairDroid : MonoBehaviour
                                 buildName = nextBuildName;                              //New assignment is different, keep / do next task
                                 buildPosition = nextBuildPosition;
                                 buildType = nextBuildType;
+                                CurrentResourceNode = nextResourceNode;
                                 
                                 // ChangeState(PURSUE) re-reads the dropship trigger, so a droid
                                 // inside the dropship first walks the exit path forwards.
@@ -601,20 +605,21 @@ public class RepairDroid : MonoBehaviour
     public virtual void _Build(MessageBuild msg)
     {
         // Only one vehicle repair can be active across all droids. The static flag is set here and
-        // cleared when a repair finishes in Repair.
+        // cleared when a repair finishes in Repair, or when the droid holding it is killed or
+        // recalled to the dropship.
         if (msg.type == BuildType.REPAIR)
         {
             if (vehicleRepairAssigned) return;
-            else vehicleRepairAssigned = true;
+            else vehicleRepairAssigned = holdsVehicleRepair = true;
         }
 
-        // The order is always stored as the next job. Droids that are idle, following, moving or
-        // pursuing switch to it now; droids that are busy or returning pick it up when they reach
-        // the dropship or finish a repair.
+        // The order, with its node, is always stored as the next job. Droids that are idle,
+        // following, moving or pursuing switch to it now; droids that are busy or returning pick it
+        // up when they reach the dropship or finish a repair.
         nextBuildName = msg.name;
         nextBuildPosition = msg.position;
         nextBuildType = msg.type;
-        CurrentResourceNode = msg.node;
+        nextResourceNode = msg.node;
 
         print("BUILD!!!");
         switch (state)
@@ -653,6 +658,7 @@ public class RepairDroid : MonoBehaviour
         buildName = nextBuildName;
         buildPosition = nextBuildPosition;
         buildType = nextBuildType;
+        CurrentResourceNode = nextResourceNode;
 
         switch(buildType)
         {
@@ -771,12 +777,12 @@ public class RepairDroid : MonoBehaviour
         {
             gasHeld = 0;
             GasPayload.SetActive(false);
+            buildType = BuildType.STOP;
 
             if (state != State.RETURNING)
             {
                 audioSourceFixing.Stop();
                 state = State.RETURNING;
-                buildType = BuildType.STOP;
                 SetHUD(HUDState.IDLE, "Droid " + ID + "\nprogram: RETURN TO DROPSHIP");
                 SetTargetToBCPNode("ExitDropShip", false, -1);
                 BCPSet = false;
@@ -809,6 +815,7 @@ public class RepairDroid : MonoBehaviour
                 buildName = nextBuildName;
                 buildPosition = nextBuildPosition;
                 buildType = nextBuildType;
+                CurrentResourceNode = nextResourceNode;
                 ChangeState(State.PURSUE);
                 SetHUD(HUDState.SUCCESS, "Droid " + ID + "\nprogram: FIND TARGET");
                 m_target = GetGroundY(buildPosition);
@@ -837,7 +844,7 @@ public class RepairDroid : MonoBehaviour
             if (SparkParticle.isPlaying) SparkParticle.Stop();
 
             // Frees the global vehicle-repair slot so that _Build accepts the next REPAIR order.
-            vehicleRepairAssigned = false;
+            vehicleRepairAssigned = holdsVehicleRepair = false;
         }
     }
 
@@ -1307,7 +1314,7 @@ public class RepairDroid : MonoBehaviour
             if (DamageParticles[0].isStopped) { DamageParticles[0].Play(); DamageParticles[1].Play(); }
         }
 
-		if(hitPoints <= 0) Kill(list);
+		if(hitPoints <= 0 && hitPoints + dmg > 0) Kill(list);
     }
 
     public virtual void AttackCleared()
@@ -1319,6 +1326,7 @@ public class RepairDroid : MonoBehaviour
 	{
 		LevelManager.FXManager.SendMessage("BigBloodHit", list, SendMessageOptions.DontRequireReceiver);
         BaseGlobals.DroidsKilled++;
+        if (holdsVehicleRepair) vehicleRepairAssigned = false;
 		// Removed from the shared list before it is destroyed, so later separation passes do not
 		// come across it.
 		DroidList.Remove(gameObject);

@@ -26,6 +26,8 @@ public class StructureController : MonoBehaviour
 	public virtual void Awake()
 	{
 		StructurePosition = transform.position;
+		// Cleared before any structure starts, so only the garage's Start below can set it.
+		DoorTrigger.DoorActivated = false;
 	}
 
 	public virtual void Start()
@@ -47,15 +49,13 @@ public class StructureController : MonoBehaviour
 				DamageParticles[1].Stop();
 				DamageParticles[2].Stop();
 				
-				// DoorActivated is static and every structure writes it here, so the last one to
-				// start decides its value.
+				// DoorActivated is static and cleared in Awake; only the garage sets it here, so the
+				// order the structures start in does not matter.
 				if(Type==LocationType.GARAGE)
 				{
 					DoorTrigger.DoorActivated = true;
 					gameObject.BroadcastMessage("ActivateTrigger");
 				}
-				else
-					DoorTrigger.DoorActivated = false;
 			}
 			break;
 			
@@ -98,8 +98,12 @@ public class StructureController : MonoBehaviour
 		DamageParticles[1].Stop();
 		DamageParticles[2].Stop();
 
-		// Each repair reports the mission cleared and saves MissionState 2 for the level.
-		AllStructuresRepaired();
+		// The repair that brings the last structure online reports the mission cleared and saves
+		// MissionState 2 for the level.
+		bool allRepaired = true;
+		foreach(StructureController structure in FindObjectsOfType(typeof(StructureController)))
+			if(structure.State != StructureState.ONLINE) allRepaired = false;
+		if(allRepaired) AllStructuresRepaired();
 		GameController.Controller.SendMessage("UpdateStructureMission");
 		
 		PlayerPrefs.SetInt("StructureRepaired"+GameController.LevelID+Id,1);
