@@ -902,9 +902,9 @@ public class Beetle : MonoBehaviour {
         tempList.Clear();
         tempList.Add(position);
         tempList.Add(heading);
-        // SpawnController is only set through AssignSpawner; a beetle killed without a spawner
-        // reaches this SendMessage with a null reference.
-        SpawnController.SendMessage("RemoveBeetle", this);
+        // SpawnController is only set through AssignSpawner; a beetle without a spawner has no
+        // list to leave.
+        if (SpawnController) SpawnController.SendMessage("RemoveBeetle", this);
         LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);
         int length = Gore.Length;
         for (int i = 0; i < length; i++) {

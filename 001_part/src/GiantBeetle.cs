@@ -753,9 +753,9 @@ public class GiantBeetle : MonoBehaviour {
 
 	//DESTROY settings
 	public virtual void KillEnemy() {
-		// SpawnController must have been assigned through AssignSpawner before death. The spawner
-		// is told before the object is destroyed.
-		SpawnController.SendMessage("RemoveGiantBeetle", this);
+		// SpawnController is only set through AssignSpawner. The spawner is told before the object
+		// is destroyed.
+		if (SpawnController) SpawnController.SendMessage("RemoveGiantBeetle", this);
 		tempList.Add(transform.position);
 		tempList.Add(Vector3.up);
 		LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);

@@ -716,7 +716,7 @@ public class Mosquito : MonoBehaviour
 		tempList.Add(position);
 		tempList.Add(heading);
 		// The spawner is told before Destroy so its count drops at once.
-		SpawnController.SendMessage("RemoveMosquito", this);
+		if (SpawnController) SpawnController.SendMessage("RemoveMosquito", this);
 		LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);
 
 		for (int i = 0; i < Gore.Length; i++)
