@@ -885,9 +885,9 @@ public class Beetle : MonoBehaviour {
             dammsg.Add("enemy");
             dammsg.Add("bomb");
             dammsg.Add(heading);
-            // Explosion damage is 500 times distance over radius, so it rises toward the edge: 0
-            // at the centre and 250 at half the radius.
-            dammsg.Add(500 * distance / msg.radius);
+            // Explosion damage is 500 times the distance left to the edge over radius, so it falls
+            // toward the edge: 500 at the centre and 250 at half the radius.
+            dammsg.Add(500 * (msg.radius - distance) / msg.radius);
             TakeDamage(dammsg);
         }
     }

@@ -905,9 +905,9 @@ public class Mosquito : MonoBehaviour
 		packVal.Add("enemy");
 		packVal.Add("bomb");
 		packVal.Add(normHit);
-		// Damage is 500 times dist / radius. At dist 2 and radius 10 that is 100; at the centre it
-		// is 0.
-		packVal.Add((500f * dist / msg.radius));
+		// Damage is 500 times (radius - dist) / radius. At dist 2 and radius 10 that is 400; at the
+		// centre it is 500.
+		packVal.Add((500f * (msg.radius - dist) / msg.radius));
 		TakeDamage(packVal);
 	}
 
