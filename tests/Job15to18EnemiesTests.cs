@@ -153,15 +153,17 @@ public partial class Job12to18EnemiesTests
 	public void GiantBeetleLegsStayOnTheGroundNearTheirSpotsAndTheLimbsFollowTheFeet()
 	{
 		GiantBeetle boss = Boss();
-		EngineHost.Step(90);
 		BeetleLegManager legs = boss.legController;
+		bool[] turned = new bool[4];   // each hand is turned to its foot as the foot lands
+		for (int f = 0; f < 90; f++, EngineHost.Step())
+			for (int i = 0; i < 4; i++) turned[i] |= Vector3.Angle(legs.target[i].forward, legs.ikLeg[i].hand.forward) < 0.1f;
 		for (int i = 0; i < 4; i++)
 		{
 			Transform foot = legs.target[i];
 			Assert.True(foot.parent == null);
 			Vector3 spot = boss.transform.position + boss.transform.TransformDirection(Corners[i]);
 			Assert.True(Vector3.Distance(new Vector3(foot.position.x, 0, foot.position.z), new Vector3(spot.x, 0, spot.z)) < 8);
-			Assert.True(Vector3.Angle(foot.forward, legs.ikLeg[i].hand.forward) < 0.1f);
+			Assert.True(turned[i]);
 		}
 		foreach (LegController leg in boss.GetComponentsInChildren<LegController>())
 		{

@@ -52,6 +52,7 @@ public class BeetleLegManager : MonoBehaviour
 	float StompTimeAmount;
 	
 	bool[] LimbsActive; // holds true or false for each limb
+	bool[] LimbsStepping = new bool[4]; // true while a leg's Step runs
 	
 	bool m_RunningForward;
 	Vector3[] m_Offset = new Vector3[4];
@@ -152,8 +153,8 @@ public class BeetleLegManager : MonoBehaviour
 		
 		
 		// A new step starts whenever the foot is too far from its ideal spot, and in ragdoll on
-		// every visit, so several steps for one leg can overlap.
-		if (distance > currentDistance[currentLeg] || aiController.state == State.RAGDOLL)
+		// every visit, once the leg's last step has landed.
+		if (!LimbsStepping[currentLeg] && (distance > currentDistance[currentLeg] || aiController.state == State.RAGDOLL))
 			StartCoroutine(Step(target[currentLeg], idealPosition[currentLeg],false,false,currentLeg));
 		
 		aiController.stepOffsetNormal = tiltWeight[0]+tiltWeight[1]+tiltWeight[2]+tiltWeight[3];
@@ -183,6 +184,7 @@ public class BeetleLegManager : MonoBehaviour
 	public virtual IEnumerator Step (Transform target, Vector3 idealPosition, bool  isStrike, bool  microDelay, int currentLeg){
 
 		float stepProgress = 0;
+		LimbsStepping[currentLeg] = true;
 		
 		Vector3 startPos = target.position;
 		
@@ -207,6 +209,7 @@ public class BeetleLegManager : MonoBehaviour
 			
 			yield return null;
 		}
+		LimbsStepping[currentLeg] = false;
 		
 		//make ground dirt spawner	
 		RaycastHit hit = new RaycastHit();
@@ -237,6 +240,7 @@ public class BeetleLegManager : MonoBehaviour
 		StrikeTargetPos = strikePos + randomOffset;
 		// Halts every running coroutine on this component, so legs mid-step freeze where they are.
 		StopAllCoroutines(); // stop any previous steps.
+		LimbsStepping = new bool[4];
 	}
 	
 	public virtual void DeactivateLimb (int  id){
@@ -245,6 +249,7 @@ public class BeetleLegManager : MonoBehaviour
 	
 	public virtual void StartStomp ( float time){
 		isStomping = true;
+		StompTimeAmount = time;
 		stepHeight = 8.0f;
 		
 	}
