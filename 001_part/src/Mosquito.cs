@@ -211,10 +211,9 @@ public class Mosquito : MonoBehaviour
 			return;
 		}
 		rigidbody.AddForce(Gravity * GravityAmount);
-		Hover();
 
 		// If the target has been destroyed, pick a new one by the same rules as Start, so the
-		// pursue and attack code below has a transform to read.
+		// hive hover and the pursue and attack code below have a transform to read.
 		if (targetTransform == null) {
 			if (GameController.CurrentMission != MissionState.None) {
 				DroidPursue();
@@ -224,6 +223,7 @@ public class Mosquito : MonoBehaviour
 				state = State.WANDER;
 			}
 		}
+		Hover();
 
 		// During the tell and the shot the pitch is set by PerformTell, so re-aligning here would
 		// cancel the warning tilt.
