@@ -520,7 +520,7 @@ public class Beetle : MonoBehaviour {
             // Only the sign and size of the sideways component drive the turn, giving a
             // side-to-side shake rather than a fixed turn toward the rotated vector.
             float sign = Vector3.Dot(this.transform.right, tellVec);
-            this.transform.Rotate(this.transform.up * sign, Space.Self);
+            this.transform.Rotate(this.transform.up * sign, Space.World);
         } else if(elapsedTime < 1.0f){ //correct the angle while past the tell sec
             SteerToTarget();
         } else {
@@ -691,7 +691,7 @@ public class Beetle : MonoBehaviour {
         // The turn rate is the sideways offset of the target, not a normalized angle, so farther
         // targets to the side turn the beetle faster.
         float dir = Vector3.Dot(this.transform.right, toTarget);
-        transform.Rotate(this.transform.up * dir * RotationSmooth * Time.deltaTime, Space.Self);
+        transform.Rotate(this.transform.up * dir * RotationSmooth * Time.deltaTime, Space.World);
     }
     public virtual void UpdateDesiredVelocity(Vector3 force) {
         DesiredVelocity = force;

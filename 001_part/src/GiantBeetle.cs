@@ -575,7 +575,7 @@ public class GiantBeetle : MonoBehaviour {
 		// The dot with right gives a signed lateral offset. Positive turns right, and the turn
 		// rate grows with distance to the target.
 		float dot = Vector3.Dot(transform.right, vectorToTarget);
-		transform.Rotate(transform.up * dot * RotationSmooth * Time.deltaTime, Space.Self);
+		transform.Rotate(transform.up * dot * RotationSmooth * Time.deltaTime, Space.World);
 	}
 
 	public virtual void Strafe() {
