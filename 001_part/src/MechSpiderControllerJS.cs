@@ -916,7 +916,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 			HitRecover = Time.time + HitDuration;
 			StepBack(pos, dir);
 		}
-		if (state != State.RAGDOLL)
+		else if (state != State.RAGDOLL)
 		{
 			StepBack(pos, dir);
 		}
