@@ -17,6 +17,7 @@ public class MessageLog : MonoBehaviour
 	public List<object> got = new List<object>();
 	public void UpdateDesiredVelocity(Vector3 v) { got.Add(v); }
 	public void TakeDamage(ArrayList val) { got.Add(val); }
+	public void DirtHitCrab(ArrayList val) { got.Add(val); }
 }
 
 // Jobs 12-14 (spawning, beetle, mosquito) and the level the enemy tests share; 15-18 in Job15to18EnemiesTests.cs.
@@ -404,6 +405,34 @@ public partial class Job12to18EnemiesTests : SceneTest
 	}
 
 	[Fact]
+	public void BeetleWithoutASpawnerDiesAndGivesItsXp()
+	{
+		Level(MissionType.CLEAR_AREA);
+		spawner.enabled = false;
+		Transform beetle = (Transform)Object.Instantiate(spawner.prefab_normalBeetle, new Vector3(0, 0, 100), Quaternion.identity);
+		EngineHost.Step();
+		Hit(beetle, 1000);
+		EngineHost.Step();
+		Assert.True(beetle == null);
+		Assert.Equal(50, GameController.XPGained);
+	}
+
+	// An explosion hurts most at its centre: the beetle it goes off on dies, one near the edge lives.
+	[Fact]
+	public void ExplosionKillsTheBeetleAtItsCentreAndSparesOneAtItsEdge()
+	{
+		Level(MissionType.CLEAR_AREA);
+		spawner.surfaceBeetleLimit = 2;
+		Assert.True(StepUntil(() => spawner.EnemyListBeetle.Count > 0));
+		Transform near = spawner.EnemyListBeetle[0];
+		Transform far = (Transform)Object.Instantiate(spawner.prefab_normalBeetle, near.position + new Vector3(490, 0, 0), Quaternion.identity);
+		new MessageExplosion(near.position, 500);
+		EngineHost.Step();
+		Assert.True(near == null);
+		Assert.True(far != null);
+	}
+
+	[Fact]
 	public void BeetleSizingUpStrafesBothWays()
 	{
 		Level(MissionType.SURVIVE_HIVE, true, false, new Vector3(20, 0, 0));
@@ -440,6 +469,34 @@ public partial class Job12to18EnemiesTests : SceneTest
 		Assert.True(leg.target.parent == null);
 	}
 
+	// The stomp of the boss's charge lifts the feet higher for its given time, not for one frame.
+	[Fact]
+	public void GiantBeetleStompLastsItsGivenTime()
+	{
+		BeetleLegManager legs = Boss().legController;
+		Assert.True(StepUntil(() => legs.stepHeight == 8));
+		EngineHost.Step(15);
+		Assert.Equal(8f, legs.stepHeight);
+		EngineHost.Step(15);   // 1.5 on the stomp clock, which runs at twice real time
+		Assert.Equal(6f, legs.stepHeight);
+	}
+
+	// Moved off its feet, the idle boss takes one step with each leg: one landing each.
+	[Fact]
+	public void GiantBeetleLegTakesOneStepAtATime()
+	{
+		Level(MissionType.BOSS_SURFACE);
+		player.position = new Vector3(0, 1, 2000);   // straight ahead, out of its alert range
+		Assert.True(StepUntil(() => spawner.EnemyListGiantBeetle.Count > 0));
+		Transform boss = spawner.EnemyListGiantBeetle[0];
+		MessageLog landings = fx.gameObject.AddComponent<MessageLog>();
+		EngineHost.Step(30);
+		landings.got.Clear();
+		boss.position += new Vector3(0, 0, 10);
+		EngineHost.Step(60);
+		Assert.Equal(4, landings.got.Count);
+	}
+
 	[Fact]
 	public void Job14_MosquitoFliesInShootsThePlayerAndDies()
 	{
@@ -457,6 +514,20 @@ public partial class Job12to18EnemiesTests : SceneTest
 		EngineHost.Step();
 		Assert.True(m == null);
 		Assert.False(spawner.EnemyListMosquito.Contains(t));
+	}
+
+	[Fact]
+	public void ExplosionKillsTheMosquitoAtItsCentreAndSparesOneAtItsEdge()
+	{
+		Level(MissionType.SURVIVE_HIVE, true, false, new Vector3(0, 0, 20));
+		spawner.hiveMosquitoLimit = 2;
+		Assert.True(StepUntil(() => spawner.EnemyListMosquito.Count > 0));
+		Transform near = spawner.EnemyListMosquito[0];
+		Transform far = (Transform)Object.Instantiate(spawner.prefab_normalMosquito, near.position + new Vector3(499, 0, 0), Quaternion.identity);
+		new MessageExplosion(near.position, 500);
+		EngineHost.Step();
+		Assert.True(near == null);
+		Assert.True(far != null);
 	}
 
 	[Fact]
