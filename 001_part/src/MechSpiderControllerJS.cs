@@ -664,7 +664,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 		// The turn rate grows with how far the player lies to the side. A positive dot turns right
 		// and a negative one turns left.
 		float side = Vector3.Dot(base.transform.right, toTarget);
-		base.transform.Rotate(base.transform.up * side * turnSpeed * Time.deltaTime, Space.Self);
+		base.transform.Rotate(base.transform.up * side * turnSpeed * Time.deltaTime, Space.World);
 	}
 
 	public void SetTarget()
