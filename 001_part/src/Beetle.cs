@@ -520,7 +520,7 @@ public class Beetle : MonoBehaviour {
             // Only the sign and size of the sideways component drive the turn, giving a
             // side-to-side shake rather than a fixed turn toward the rotated vector.
             float sign = Vector3.Dot(this.transform.right, tellVec);
-            this.transform.Rotate(this.transform.up * sign, Space.Self);
+            this.transform.Rotate(this.transform.up * sign, Space.World);
         } else if(elapsedTime < 1.0f){ //correct the angle while past the tell sec
             SteerToTarget();
         } else {
@@ -691,7 +691,7 @@ public class Beetle : MonoBehaviour {
         // The turn rate is the sideways offset of the target, not a normalized angle, so farther
         // targets to the side turn the beetle faster.
         float dir = Vector3.Dot(this.transform.right, toTarget);
-        transform.Rotate(this.transform.up * dir * RotationSmooth * Time.deltaTime, Space.Self);
+        transform.Rotate(this.transform.up * dir * RotationSmooth * Time.deltaTime, Space.World);
     }
     public virtual void UpdateDesiredVelocity(Vector3 force) {
         DesiredVelocity = force;
@@ -885,9 +885,9 @@ public class Beetle : MonoBehaviour {
             dammsg.Add("enemy");
             dammsg.Add("bomb");
             dammsg.Add(heading);
-            // Explosion damage is 500 times distance over radius, so it rises toward the edge: 0
-            // at the centre and 250 at half the radius.
-            dammsg.Add(500 * distance / msg.radius);
+            // Explosion damage is 500 times the distance left to the edge over radius, so it falls
+            // toward the edge: 500 at the centre and 250 at half the radius.
+            dammsg.Add(500 * (msg.radius - distance) / msg.radius);
             TakeDamage(dammsg);
         }
     }
@@ -902,9 +902,9 @@ public class Beetle : MonoBehaviour {
         tempList.Clear();
         tempList.Add(position);
         tempList.Add(heading);
-        // SpawnController is only set through AssignSpawner; a beetle killed without a spawner
-        // reaches this SendMessage with a null reference.
-        SpawnController.SendMessage("RemoveBeetle", this);
+        // SpawnController is only set through AssignSpawner; a beetle without a spawner has no
+        // list to leave.
+        if (SpawnController) SpawnController.SendMessage("RemoveBeetle", this);
         LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);
         int length = Gore.Length;
         for (int i = 0; i < length; i++) {

@@ -575,7 +575,7 @@ public class GiantBeetle : MonoBehaviour {
 		// The dot with right gives a signed lateral offset. Positive turns right, and the turn
 		// rate grows with distance to the target.
 		float dot = Vector3.Dot(transform.right, vectorToTarget);
-		transform.Rotate(transform.up * dot * RotationSmooth * Time.deltaTime, Space.Self);
+		transform.Rotate(transform.up * dot * RotationSmooth * Time.deltaTime, Space.World);
 	}
 
 	public virtual void Strafe() {
@@ -753,9 +753,9 @@ public class GiantBeetle : MonoBehaviour {
 
 	//DESTROY settings
 	public virtual void KillEnemy() {
-		// SpawnController must have been assigned through AssignSpawner before death. The spawner
-		// is told before the object is destroyed.
-		SpawnController.SendMessage("RemoveGiantBeetle", this);
+		// SpawnController is only set through AssignSpawner. The spawner is told before the object
+		// is destroyed.
+		if (SpawnController) SpawnController.SendMessage("RemoveGiantBeetle", this);
 		tempList.Add(transform.position);
 		tempList.Add(Vector3.up);
 		LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);

@@ -211,10 +211,9 @@ public class Mosquito : MonoBehaviour
 			return;
 		}
 		rigidbody.AddForce(Gravity * GravityAmount);
-		Hover();
 
 		// If the target has been destroyed, pick a new one by the same rules as Start, so the
-		// pursue and attack code below has a transform to read.
+		// hive hover and the pursue and attack code below have a transform to read.
 		if (targetTransform == null) {
 			if (GameController.CurrentMission != MissionState.None) {
 				DroidPursue();
@@ -224,6 +223,7 @@ public class Mosquito : MonoBehaviour
 				state = State.WANDER;
 			}
 		}
+		Hover();
 
 		// During the tell and the shot the pitch is set by PerformTell, so re-aligning here would
 		// cancel the warning tilt.
@@ -716,7 +716,7 @@ public class Mosquito : MonoBehaviour
 		tempList.Add(position);
 		tempList.Add(heading);
 		// The spawner is told before Destroy so its count drops at once.
-		SpawnController.SendMessage("RemoveMosquito", this);
+		if (SpawnController) SpawnController.SendMessage("RemoveMosquito", this);
 		LevelManager.FXManager.SendMessage("BigBloodHit", tempList, SendMessageOptions.DontRequireReceiver);
 
 		for (int i = 0; i < Gore.Length; i++)
@@ -905,9 +905,9 @@ public class Mosquito : MonoBehaviour
 		packVal.Add("enemy");
 		packVal.Add("bomb");
 		packVal.Add(normHit);
-		// Damage is 500 times dist / radius. At dist 2 and radius 10 that is 100; at the centre it
-		// is 0.
-		packVal.Add((500f * dist / msg.radius));
+		// Damage is 500 times (radius - dist) / radius. At dist 2 and radius 10 that is 400; at the
+		// centre it is 500.
+		packVal.Add((500f * (msg.radius - dist) / msg.radius));
 		TakeDamage(packVal);
 	}
 
