@@ -1609,11 +1609,11 @@ public partial class GameController : MonoBehaviour
 		if(m_cameraEnabled)
 		{
 			m_cameraEnabled = false;
-			((MonoBehaviour)((MonoBehaviour)Camera.main.GetComponent(typeof(MonoBehaviour)))).enabled = true;
+			((MonoBehaviour)Camera.main.GetComponent(typeof(MonoBehaviour))).enabled = true;
 		}
 		else
 		{
-			((MonoBehaviour)((MonoBehaviour)Camera.main.GetComponent(typeof(MonoBehaviour)))).enabled = false;
+			((MonoBehaviour)Camera.main.GetComponent(typeof(MonoBehaviour))).enabled = false;
 			m_cameraEnabled = true;
 		}
 	}
