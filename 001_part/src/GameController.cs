@@ -525,19 +525,19 @@ public partial class GameController : MonoBehaviour
 		
 		iTween.FadeTo(FadeObj, 0, 2f);
 	}
-	public virtual void ToggleStats(bool @bool)
+	public virtual void ToggleStats(bool active)
 	{
 		for(int i = 0; i < StatsContainers.Length; i++)
-			StatsContainers[i].SetActive(@bool);
+			StatsContainers[i].SetActive(active);
 	}
-	public virtual void SetActiveWaveText(bool @bool)
+	public virtual void SetActiveWaveText(bool active)
 	{
 		if(text_WaveFPS)
-			text_WaveFPS.gameObject.SetActive(@bool);
+			text_WaveFPS.gameObject.SetActive(active);
 		if(text_WaveHover)
-			text_WaveHover.gameObject.SetActive(@bool);
+			text_WaveHover.gameObject.SetActive(active);
 		if(text_WaveGAV)
-			text_WaveGAV.gameObject.SetActive(@bool);
+			text_WaveGAV.gameObject.SetActive(active);
 	}
 	/// <summary>
 	/// Boarding waits 0.5 s after spawning so the new vehicle has initialised before the player is
@@ -1660,15 +1660,15 @@ public partial class GameController : MonoBehaviour
 		{
 			Debug.Log("PlayerOsiris leveled up.");
 			
-			int temp = (1+playerLevel);
-			PlayerPrefs.SetInt("PlayerOsiris:Level", temp);
-			playerLevel = PlayerPrefs.GetInt("PlayerOsiris:Level", temp);
+			int nextLevel = (1+playerLevel);
+			PlayerPrefs.SetInt("PlayerOsiris:Level", nextLevel);
+			playerLevel = PlayerPrefs.GetInt("PlayerOsiris:Level", nextLevel);
 			
 			PlayerPrefs.SetInt("PlayerOsiris:KillCount", 0);
 			loggedKills = 0;
 			
 			//EFFECT HERE
-			StartCoroutine(ShowWarning("LEVEL "+temp+"!"));
+			StartCoroutine(ShowWarning("LEVEL "+nextLevel+"!"));
 			
 			// Must run after playerLevel is updated, or the next threshold would use the old
 			// level.
@@ -1980,10 +1980,10 @@ public partial class GameController : MonoBehaviour
 	#endregion
 	
 	#region UPDATE FUNCTION
-	public virtual IEnumerator AwakenObject(GameObject g_Gameobject)
+	public virtual IEnumerator AwakenObject(GameObject target)
 	{
 		yield return new WaitForSeconds(0.2f);
-		g_Gameobject.SetActive(true);
+		target.SetActive(true);
 	}
 	#region UPDATE + OLD FPS
 	/// <summary>
@@ -2081,9 +2081,9 @@ public partial class GameController : MonoBehaviour
 						{
 							CheckSpecial(4);
 							FPS_Slider_Oxygen.Color						= RedicleOverheatColor;
-							var tof										= FPS_Slider_Oxygen.Color;
-							tof.a										= 0.45f;
-							FPS_Slider_Oxygen.Color						= tof;
+							var emptyColor								= FPS_Slider_Oxygen.Color;
+							emptyColor.a								= 0.45f;
+							FPS_Slider_Oxygen.Color						= emptyColor;
 							FPS_Slider_Oxygen.spriteText.Color			= TextNormalColor;
 							FPS_Slider_Oxygen.gameObject.SendMessage("DeactivatePulse");
 							FPS_Slider_Oxygen.spriteText.gameObject.SendMessage("ActivatePulse");
@@ -2183,9 +2183,9 @@ public partial class GameController : MonoBehaviour
 					if(Hover_Slider_Fuel.Value <= 0)
 					{
 						Hover_Slider_Fuel.Color						= RedicleOverheatColor;
-						var tof										= Hover_Slider_Fuel.Color;
-						tof.a										= 0.45f;
-						Hover_Slider_Fuel.Color						= tof;
+						var emptyColor								= Hover_Slider_Fuel.Color;
+						emptyColor.a								= 0.45f;
+						Hover_Slider_Fuel.Color						= emptyColor;
 						Hover_Slider_Fuel.spriteText.Color			= TextNormalColor;
 						Hover_Slider_Fuel.gameObject.SendMessage("DeactivatePulse");
 						Hover_Slider_Fuel.spriteText.gameObject.SendMessage("ActivatePulse");
@@ -2277,9 +2277,9 @@ public partial class GameController : MonoBehaviour
 					{
 						GAV_Slider_Fuel.Color						= RedicleOverheatColor;
 						GAV_Slider_Fuel.spriteText.Color			= RedicleOverheatColor;
-						var tof										= GAV_Slider_Fuel.Color;
-						tof.a										= 0.45f;
-						GAV_Slider_Fuel.Color						= tof;
+						var emptyColor								= GAV_Slider_Fuel.Color;
+						emptyColor.a								= 0.45f;
+						GAV_Slider_Fuel.Color						= emptyColor;
 						GAV_Slider_Fuel.gameObject.SendMessage("DeactivatePulse");
 						GAV_Slider_Fuel.spriteText.gameObject.SendMessage("ActivatePulse");
 						GAV_LowFuel_Warning.SetActive(true);
@@ -2402,9 +2402,9 @@ public partial class GameController : MonoBehaviour
 		if(survivalTimer <= 0 && !oneOffTimer)
 		{
 			oneOffTimer = true;
-			int newVal = Random.Range(0,3);
+			int titleIndex = Random.Range(0,3);
 			Debug.Log("OUT OF TIME");
-			Survivaltitle										= SurvivalTimerLost[newVal];
+			Survivaltitle										= SurvivalTimerLost[titleIndex];
 			survivalTimer = 0;
 			SurvivalEndEvent();
 		}
@@ -3187,13 +3187,13 @@ public partial class GameController : MonoBehaviour
 		}
 		// The vehicle panel's shoot and missile buttons are rewired to this vehicle's gun script.
 		Transform shootButton = VehicleManager.CurrentPanel.transform.Find("Button_Shoot");
-		Transform ReloadButton = VehicleManager.CurrentPanel.transform.Find("Button_Missile");
+		Transform missileButton = VehicleManager.CurrentPanel.transform.Find("Button_Missile");
 		
 		if(shootButton)
 			((UIButton)shootButton.gameObject.GetComponent(typeof(UIButton))).scriptWithMethodToInvoke = ((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).GunScript;
 		
-		if(ReloadButton)
-			((UIButton)ReloadButton.gameObject.GetComponent(typeof(UIButton))).scriptWithMethodToInvoke = ((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).GunScript;
+		if(missileButton)
+			((UIButton)missileButton.gameObject.GetComponent(typeof(UIButton))).scriptWithMethodToInvoke = ((VehicleController)NewVehicle.gameObject.GetComponent(typeof(VehicleController))).GunScript;
 		
 		
 		InputManager.SetPrevPos();
@@ -3204,108 +3204,108 @@ public partial class GameController : MonoBehaviour
 	#endregion
 	#region SPAWN VEHICLE
 	/// <summary>
-	/// Instantiates the chosen vehicle at the player spawn. An id with no case leaves g_Gameobject
+	/// Instantiates the chosen vehicle at the player spawn. An id with no case leaves vehicle
 	/// null, and reading its transform then fails.
 	/// </summary>
 	public virtual void SpawnVehicles (EVehicle type)
 	{
-		GameObject g_Gameobject = null;
+		GameObject vehicle = null;
 		
 		switch(type)
 		{
 #region Hover
 			case EVehicle.HOVER_BUZZRO:
-				g_Gameobject = ((Transform)Instantiate(HoverPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(HoverPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_BUZZARD:
-				g_Gameobject = ((Transform)Instantiate(BuzzardPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(BuzzardPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_FLOATING_FORTRESS:
-				g_Gameobject = ((Transform)Instantiate(FloatingFortressPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(FloatingFortressPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_LIGHTSPEEDER:
-				g_Gameobject = ((Transform)Instantiate(LightSpeederPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(LightSpeederPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_MERCURY:
-				g_Gameobject = ((Transform)Instantiate(MercuryPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(MercuryPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_NEEDLE:
-				g_Gameobject = ((Transform)Instantiate(NeedlePrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(NeedlePrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_OFFROAD:
-				g_Gameobject = ((Transform)Instantiate(OffRoadPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(OffRoadPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_SEEKER:
-				g_Gameobject = ((Transform)Instantiate(SeekerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(SeekerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_SPIKER:
-				g_Gameobject = ((Transform)Instantiate(SpikerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(SpikerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.HOVER_WARRIOR:
-				g_Gameobject = ((Transform)Instantiate(WarriorPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(WarriorPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 #endregion
 #region GAV
 			case EVehicle.GAV:
-				g_Gameobject = ((Transform)Instantiate(GAVPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(GAVPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_BOSS_BREAKER:
-				g_Gameobject = ((Transform)Instantiate(BossBreakerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(BossBreakerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_FRONTAL_ASSAULT:
-				g_Gameobject = ((Transform)Instantiate(FrontalAssaultPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(FrontalAssaultPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_GATOR:
-				g_Gameobject = ((Transform)Instantiate(GatorPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(GatorPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_PULSAR_CARRIER:
-				g_Gameobject = ((Transform)Instantiate(PulsarCarrierPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(PulsarCarrierPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_RAIDER:
-				g_Gameobject = ((Transform)Instantiate(RaiderPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(RaiderPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_ROAD_WARRIOR:
-				g_Gameobject = ((Transform)Instantiate(RoadWarriorPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(RoadWarriorPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_SPACER:
-				g_Gameobject = ((Transform)Instantiate(SpacerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(SpacerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_SPACE_STINGER:
-				g_Gameobject = ((Transform)Instantiate(SpaceStingerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(SpaceStingerPrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			
 			case EVehicle.GAV_TORTOISE:
-				g_Gameobject = ((Transform)Instantiate(TortoisePrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
+				vehicle = ((Transform)Instantiate(TortoisePrefab, PlayerSpawnPoint.position, PlayerSpawnPoint.rotation)).gameObject;
 			break;
 #endregion
 #region Walker
 			case EVehicle.WALKER_TANK:
-				g_Gameobject 			= ((Transform)Instantiate(TankPrefab,PlayerSpawnPoint.position,PlayerSpawnPoint.rotation)).gameObject;
+				vehicle 			= ((Transform)Instantiate(TankPrefab,PlayerSpawnPoint.position,PlayerSpawnPoint.rotation)).gameObject;
 			break;
 			case EVehicle.WALKER_MECH:
-				g_Gameobject 			= ((Transform)Instantiate(MechPrefab,PlayerSpawnPoint.position,PlayerSpawnPoint.rotation)).gameObject;
+				vehicle 			= ((Transform)Instantiate(MechPrefab,PlayerSpawnPoint.position,PlayerSpawnPoint.rotation)).gameObject;
 				break;
 #endregion
 		}
 		
-		NewVehicle 				= g_Gameobject.transform;
+		NewVehicle 				= vehicle.transform;
 		VehiclesLoaded			= true;
 	}
 	#endregion
@@ -3470,8 +3470,8 @@ public partial class GameController : MonoBehaviour
 		{
 			Text_GemsGathered[i].Text = string.Empty+LevelGems;
 		}
-		Transform newLevel	= (Transform)Instantiate (Gemfx, PlayerOsiris.transform.position, Quaternion.identity);
-		newLevel.gameObject.SendMessage("FollowPlayer",PlayerOsiris.transform);
+		Transform gemFx	= (Transform)Instantiate (Gemfx, PlayerOsiris.transform.position, Quaternion.identity);
+		gemFx.gameObject.SendMessage("FollowPlayer",PlayerOsiris.transform);
 	}
 	
 	#region BUILD SYSTEM
