@@ -47,21 +47,21 @@ public class SpawnTrigger : MonoBehaviour
 	{
 		// Cleared before parsing, so the trigger is marked used even if a row fails.
 		TriggerActive = false;
-		int num = UnityEngine.Random.Range(0, myTextFile.Length);
+		int fileIndex = UnityEngine.Random.Range(0, myTextFile.Length);
 		char separator = "\n"[0];
-		string[] array = myTextFile[num].text.TrimEnd().Split(separator);
+		string[] lines = myTextFile[fileIndex].text.TrimEnd().Split(separator);
 		// The first line of the file is skipped; trailing line ends are trimmed first, so no blank
 		// last line is read, and every later line must hold at least six comma-separated fields.
-		for (int i = 1; i < array.Length; i++)
+		for (int i = 1; i < lines.Length; i++)
 		{
-			char separator2 = ","[0];
-			string[] array2 = array[i].Split(separator2);
-			SpawnTime.Push(array2[0]);
-			SpawnType.Push(array2[1]);
-			SpawnAmount.Push(array2[2]);
-			SpawnLocation.Push(array2[3]);
-			SpawnColor.Push(array2[4]);
-			SpawnDirection.Push(array2[5]);
+			char fieldSeparator = ","[0];
+			string[] fields = lines[i].Split(fieldSeparator);
+			SpawnTime.Push(fields[0]);
+			SpawnType.Push(fields[1]);
+			SpawnAmount.Push(fields[2]);
+			SpawnLocation.Push(fields[3]);
+			SpawnColor.Push(fields[4]);
+			SpawnDirection.Push(fields[5]);
 			Transform spawned = (Transform)UnityEngine.Object.Instantiate(SpawnPrefab, transform.position, Quaternion.identity);
 			SpawnEvent spawnEvent = (SpawnEvent)spawned.gameObject.GetComponent(typeof(SpawnEvent));
 		}
