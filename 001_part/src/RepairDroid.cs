@@ -1009,10 +1009,10 @@ public class RepairDroid : MonoBehaviour
             Vector3 vehicleToDroidOnHeading = Vector3.Project(vehicleToDroid, vehicleHeading);
             Vector3 vehicleToDroidOffHeading = vehicleToDroid - vehicleToDroidOnHeading;
             
-            float vehicleToDroidOffHeadingSqrLength = vehicleToDroidOffHeading.magnitude;
+            float vehicleToDroidOffHeadingLength = vehicleToDroidOffHeading.magnitude;
 
-            if (vehicleToDroidOffHeadingSqrLength < 10)
-                moveForce += ((Vector3.Normalize(vehicleToDroidOffHeading)) * (20 / vehicleToDroidOffHeadingSqrLength));
+            if (vehicleToDroidOffHeadingLength < 10)
+                moveForce += ((Vector3.Normalize(vehicleToDroidOffHeading)) * (20 / vehicleToDroidOffHeadingLength));
         }
 
         moveForce.Normalize();
