@@ -8,7 +8,7 @@ public class Spit : MonoBehaviour {
 	public virtual void OnParticleCollision(GameObject other) {
 		if (other.CompareTag("Player")) {
 			// Integer Random.Range excludes the upper bound, so this passes 2, 3 or 4.
-			new MessagePlayerHit(((Component)this).transform.position, UnityEngine.Random.Range(2, 5), "Spit", 20);
+			new MessagePlayerHit(transform.position, UnityEngine.Random.Range(2, 5), "Spit", 20);
 		}
 	}
 }
