@@ -204,9 +204,9 @@ public class Beetle : MonoBehaviour {
         // While lunging, ground alignment is skipped so the unconstrained rigidbody can tumble
         // freely through the air.
         if (state == State.ATTACK && attackState == AttackState.ATTACKING) return;
-        Quaternion r = Quaternion.FromToRotation(this.transform.up, groundNormal);
-        r *= this.transform.rotation;
-        transform.rotation = Quaternion.Lerp(this.transform.rotation, r, Time.deltaTime * GroundRotationSpeed);
+        Quaternion toRot = Quaternion.FromToRotation(this.transform.up, groundNormal);
+        toRot *= this.transform.rotation;
+        transform.rotation = Quaternion.Lerp(this.transform.rotation, toRot, Time.deltaTime * GroundRotationSpeed);
     }
     Quaternion groundRotation;
     Vector3 groundNormal;
@@ -321,8 +321,8 @@ public class Beetle : MonoBehaviour {
         }
     }
     GameObject SpawnController;
-    public virtual void AssignSpawner(GameObject obj) {
-        SpawnController = obj;
+    public virtual void AssignSpawner(GameObject spawner) {
+        SpawnController = spawner;
     }
 
     /// <summary>
@@ -613,30 +613,30 @@ public class Beetle : MonoBehaviour {
         Vector3 pos = transform.position;
         pos.y += wallAvoidanceOriginHeight;
         nextWallAvoidance = Time.time + WallAvoidanceRate;
-        Vector3 n = Vector3.zero;
-        RaycastHit hint;
-        hint = new RaycastHit();
+        Vector3 push = Vector3.zero;
+        RaycastHit hit;
+        hit = new RaycastHit();
         Debug.DrawRay(pos, this.transform.forward * WallDistance * 0.5f, Color.green);
         Debug.DrawRay(pos, this.transform.TransformDirection(new Vector3(-0.5f, 0, 0.5f)) * WallDistance, Color.green);
         Debug.DrawRay(pos, this.transform.TransformDirection(new Vector3(0.5f, 0, 0.5f)) * WallDistance, Color.green);
         // Three feelers cast from above the body: a short one ahead at half WallDistance and two
         // diagonals at 45 degrees each side at full length.
-        if (Physics.Raycast(pos, this.transform.forward, out hint, WallDistance * 0.5f, WallLayermask)) {
+        if (Physics.Raycast(pos, this.transform.forward, out hit, WallDistance * 0.5f, WallLayermask)) {
             // Each hit pushes away from the wall with weight 1 / distance, so a wall at 2 units
             // pushes five times harder than one at 10.
-            n += - this.transform.forward / hint.distance;
+            push += - this.transform.forward / hit.distance;
         }
-        if (Physics.Raycast(pos, this.transform.TransformDirection(new Vector3(-0.5f, 0, 0.5f)), out hint, WallDistance, WallLayermask)) {
+        if (Physics.Raycast(pos, this.transform.TransformDirection(new Vector3(-0.5f, 0, 0.5f)), out hit, WallDistance, WallLayermask)) {
             // The left feeler pushing right and the right feeler pushing left steer the beetle
             // toward the open side.
-            n += transform.right / hint.distance;
+            push += transform.right / hit.distance;
         }
-        if (Physics.Raycast(pos, this.transform.TransformDirection(new Vector3(0.5f, 0, 0.5f)), out hint, WallDistance, WallLayermask)) {
-            n += -transform.right / hint.distance;
+        if (Physics.Raycast(pos, this.transform.TransformDirection(new Vector3(0.5f, 0, 0.5f)), out hit, WallDistance, WallLayermask)) {
+            push += -transform.right / hit.distance;
         }
         // The summed push is scaled and added to the direction toward the target in
         // SimpleMoveToTarget and MoveToTarget.
-        DesiredVelocity = n * wallAvoidanceStrength;
+        DesiredVelocity = push * wallAvoidanceStrength;
         Debug.DrawRay(pos, DesiredVelocity, Color.yellow);
         GetGroundY();
     }
@@ -690,8 +690,8 @@ public class Beetle : MonoBehaviour {
         Vector3 toTarget = targetPosition - this.transform.position;
         // The turn rate is the sideways offset of the target, not a normalized angle, so farther
         // targets to the side turn the beetle faster.
-        float dir = Vector3.Dot(this.transform.right, toTarget);
-        transform.Rotate(this.transform.up * dir * RotationSmooth * Time.deltaTime, Space.World);
+        float sideOffset = Vector3.Dot(this.transform.right, toTarget);
+        transform.Rotate(this.transform.up * sideOffset * RotationSmooth * Time.deltaTime, Space.World);
     }
     public virtual void UpdateDesiredVelocity(Vector3 force) {
         DesiredVelocity = force;
@@ -721,26 +721,26 @@ public class Beetle : MonoBehaviour {
         HidingPositionList.Clear();
         for(int i = 0; i < ObstacleSet.ObstacleList.Count; i++) {
             Transform tempObStransform = ObstacleSet.ObstacleList[i] as Transform;
-            float value = tempObStransform.renderer.bounds.extents.magnitude + HideDistance;
+            float hideOffset = tempObStransform.renderer.bounds.extents.magnitude + HideDistance;
             Vector3 toObStNorm = Vector3.Normalize(tempObStransform.position - playerTarget.position);
-            HidingPositionList.Add(tempObStransform.position + toObStNorm * value);
+            HidingPositionList.Add(tempObStransform.position + toObStNorm * hideOffset);
         }
         // Hiding spots beyond 300 units are ignored; if none are nearer the beetle evades instead
         // of hiding.
         float closestDist = 300f;
-        int x = new int();
+        int closestIndex = new int();
         for (int h = 0; h < HidingPositionList.Count; h++) {
             float tempDist = Vector3.Distance((Vector3)HidingPositionList[h], transform.position);
             if (tempDist < closestDist) {
                 closestDist = tempDist;
-                x = h;
+                closestIndex = h;
             }
         }
         if (closestDist == 300f) {
             ChangeState(State.EVADE);
             NewSpeed = WanderSpeed;
         } else {
-            targetPosition = (Vector3)HidingPositionList[x];
+            targetPosition = (Vector3)HidingPositionList[closestIndex];
             GetGroundY();
             NewSpeed = HideSpeed;
         }
@@ -752,22 +752,22 @@ public class Beetle : MonoBehaviour {
             StructurePositionList.Add(tempstructransform.position);
         }
         float closestStruct = 150.0f;
-        int x = new int();
+        int closestIndex = new int();
         for (int h = 0; h < StructurePositionList.Count; h++) {
             float tempstructdist = Vector3.Distance((Vector3)StructurePositionList[h], transform.position);
             Debug.DrawLine(transform.position, (Vector3)StructurePositionList[h], Color.cyan);
             if (tempstructdist < closestStruct) {
                 closestStruct = tempstructdist;
-                x = h;
+                closestIndex = h;
             }
         }
         // Only structures within 150 units are targeted, and one within 10 units is damaged by 4
         // per call.
         if (closestStruct < 150.0f) {
-            targetPosition = (Vector3)StructurePositionList[x];
+            targetPosition = (Vector3)StructurePositionList[closestIndex];
             GetGroundY();
             if (closestStruct < 10) {
-                Transform tmpTransform = (Transform)StructureSet.StructureList[x];
+                Transform tmpTransform = (Transform)StructureSet.StructureList[closestIndex];
                 tmpTransform.gameObject.SendMessage("TakeDamage", 4f);
             }
         }
@@ -792,13 +792,13 @@ public class Beetle : MonoBehaviour {
     }
     Transform testTarget;
     public virtual void ApplySteering() {
-        Quaternion dir = Quaternion.LookRotation(targetPosition - this.transform.position);
-        groundRotation *= dir;
+        Quaternion lookRot = Quaternion.LookRotation(targetPosition - this.transform.position);
+        groundRotation *= lookRot;
         transform.rotation = Quaternion.Slerp(this.transform.rotation, groundRotation, Time.deltaTime * turnSpeed);
     }
     public virtual void ApplySteeringStrafe(Vector3 lookTargetPos) {
-        Quaternion dir = Quaternion.LookRotation(lookTargetPos - this.transform.position);
-        groundRotation *= dir;
+        Quaternion lookRot = Quaternion.LookRotation(lookTargetPos - this.transform.position);
+        groundRotation *= lookRot;
         transform.rotation = Quaternion.Slerp(this.transform.rotation, groundRotation, Time.deltaTime * turnSpeed);
     }
     public virtual void OnCollisionEnter(Collision col) {
@@ -834,17 +834,17 @@ public class Beetle : MonoBehaviour {
     }
     public virtual void TakeDamage(ArrayList val) {
         Vector3 pos = (Vector3)val[0];
-        Vector3 dir = (Vector3)val[1];
+        Vector3 heading = (Vector3)val[1];
         Vector3 normal = (Vector3)val[4];
-        float value = Convert.ToSingle(val[5]);
-        dir.y = 0;
-        Quaternion quat = Quaternion.FromToRotation(Vector3.forward, dir);
+        float damage = Convert.ToSingle(val[5]);
+        heading.y = 0;
+        Quaternion quat = Quaternion.FromToRotation(Vector3.forward, heading);
         LevelManager.FXManager.SendMessage("BloodHit", val, SendMessageOptions.DontRequireReceiver);
         if (state != State.RECOIL) Sound.PlayOneShot(Clip_Scream);
-        string type = val[3] as string;
+        string weaponName = val[3] as string;
         // A missile kills outright regardless of remaining hit points.
-        if (type == "missile") HitPoints = 0;
-        else HitPoints = (int)(HitPoints - value);
+        if (weaponName == "missile") HitPoints = 0;
+        else HitPoints = (int)(HitPoints - damage);
         ChangeState(State.RECOIL);
         HitRecover = Time.time + HitDuration;
         new MessageAlertNeighbors(this.transform.position);
@@ -853,18 +853,18 @@ public class Beetle : MonoBehaviour {
     }
     public virtual void MonsterHit(ArrayList val) {
         Vector3 pos = (Vector3)val[0];
-        Vector3 dir = (Vector3)val[1];
+        Vector3 heading = (Vector3)val[1];
         Vector3 normal = (Vector3)val[4];
-        float value = Convert.ToSingle(val[5]);
-        dir.y = 0;
-        Quaternion quat = Quaternion.FromToRotation(Vector3.forward, dir);
+        float damage = Convert.ToSingle(val[5]);
+        heading.y = 0;
+        Quaternion quat = Quaternion.FromToRotation(Vector3.forward, heading);
         LevelManager.FXManager.SendMessage("BloodHit", val, SendMessageOptions.DontRequireReceiver);
         // A beetle still spawning keeps its SPAWN state and takes no knockback, but damage still
         // applies and can kill it.
         if (state != State.SPAWN && state != State.RECOIL) Sound.PlayOneShot(Clip_Scream);
-        string type = val[3] as string;
-        if (type == "missile") HitPoints = 0;
-        else HitPoints = (int)(HitPoints - value);
+        string weaponName = val[3] as string;
+        if (weaponName == "missile") HitPoints = 0;
+        else HitPoints = (int)(HitPoints - damage);
         if (state != State.SPAWN) {
             ChangeState(State.RECOIL);
             HitRecover = Time.time + HitDuration;
@@ -910,16 +910,16 @@ public class Beetle : MonoBehaviour {
         for (int i = 0; i < length; i++) {
             Transform gore = Instantiate(Gore[i], this.transform.position + UnityEngine.Random.insideUnitSphere * 2, Quaternion.identity) as Transform;
             gore.localScale = Vector3.one * this.transform.localScale.x;
-            Vector3 dir = (heading + new Vector3(0, 0.5f, 0)) * UnityEngine.Random.Range(2000, 7000);
-            gore.rigidbody.AddForce(dir);
+            Vector3 force = (heading + new Vector3(0, 0.5f, 0)) * UnityEngine.Random.Range(2000, 7000);
+            gore.rigidbody.AddForce(force);
             gore.rigidbody.AddExplosionForce(1000, position, 0, 2);
             gore.rigidbody.AddTorque(UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(-100, 100));
         }
-        float value = UnityEngine.Random.value;
+        float randVal = UnityEngine.Random.value;
         // Drop chance comes from the mode: with gemDropChanceHive = 0.14 the bound is 0.86, so a
         // Random.value above 0.86 drops a gem, roughly 14 percent of kills.
         float bound = 1 - (GameController.mode == ActionMode.Hive ? gemDropChanceHive : gemDropChanceTerrain);
-        if (value > bound) {
+        if (randVal > bound) {
             Transform gem = Instantiate(GemPrefab, this.transform.position + Vector3.up * 3, Quaternion.identity) as Transform;
             gem.rigidbody.AddForce(Vector3.up * 300);
             gem.rigidbody.AddTorque(UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(-5000, 5000));
