@@ -197,13 +197,12 @@ public class Mosquito : MonoBehaviour
 		inHive = true;
 	}
 
-	public virtual void AssignSpawner(GameObject obj) {
-		SpawnController = obj;
+	public virtual void AssignSpawner(GameObject spawner) {
+		SpawnController = spawner;
 	}
 
 	public virtual void FixedUpdate() {
-		int w;
-		Vector3 x;
+		Vector3 localAngles;
 
 		// Outside gameplay the body is held still and no AI or hover runs.
 		if (GameController.State != GameState.GAME) {
@@ -253,14 +252,13 @@ public class Mosquito : MonoBehaviour
 				targetNormal = groundNormal;
 			}
 
-			Quaternion r = Quaternion.FromToRotation(transform.up, targetNormal);
-			r *= transform.rotation;
-			transform.rotation = Quaternion.Lerp(transform.rotation, r, Time.deltaTime * OrientationSmooth);
-			w = 0;
-			x = transform.localEulerAngles;
+			Quaternion toRot = Quaternion.FromToRotation(transform.up, targetNormal);
+			toRot *= transform.rotation;
+			transform.rotation = Quaternion.Lerp(transform.rotation, toRot, Time.deltaTime * OrientationSmooth);
+			localAngles = transform.localEulerAngles;
 			// Roll is forced to zero so the body never banks sideways.
-			x.z = w;
-			transform.localEulerAngles = x;
+			localAngles.z = 0;
+			transform.localEulerAngles = localAngles;
 		}
 
 		switch (state)
@@ -384,13 +382,13 @@ public class Mosquito : MonoBehaviour
 
 	public virtual void ScootBack() {
 		// Heights are zeroed so the push stays horizontal.
-		Vector3 playerPos = new Vector3(transform.position.x, 0, transform.position.z);
+		Vector3 selfPos = new Vector3(transform.position.x, 0, transform.position.z);
 		Vector3 targetPos = new Vector3(targetTransform.position.x, 0, targetTransform.position.z);
 		Vector3 posOffset = UnityEngine.Random.insideUnitSphere * 2;
 		posOffset.y = 0;
 		// Points away from the target. The up-to-2-unit random offset keeps several mosquitoes
 		// from backing off along the same line.
-		Vector3 dir = (playerPos + posOffset - targetPos).normalized;
+		Vector3 dir = (selfPos + posOffset - targetPos).normalized;
 		rigidbody.AddForce(dir * speed);
 	}
 
@@ -461,10 +459,10 @@ public class Mosquito : MonoBehaviour
 		}
 		// DesiredVelocity from wall avoidance or UpdateDesiredVelocity is added before
 		// normalising, so it bends the heading but not the force size.
-		Vector3 d = currNode - transform.position + DesiredVelocity;
-		d.Normalize();
+		Vector3 targetDir = currNode - transform.position + DesiredVelocity;
+		targetDir.Normalize();
 		// Lerping the direction smooths turns. Higher MovementSmooth turns faster.
-		dir = Vector3.Lerp(dir, d, Time.deltaTime * MovementSmooth);
+		dir = Vector3.Lerp(dir, targetDir, Time.deltaTime * MovementSmooth);
 		rigidbody.AddForce(dir * speed);
 	}
 
@@ -480,9 +478,9 @@ public class Mosquito : MonoBehaviour
 
 	public virtual void SimpleMoveToTarget()
 	{
-		Vector3 d = targetTransform.position - transform.position + DesiredVelocity;
-		d.Normalize();
-		dir = Vector3.Lerp(dir, d, Time.deltaTime * MovementSmooth);
+		Vector3 targetDir = targetTransform.position - transform.position + DesiredVelocity;
+		targetDir.Normalize();
+		dir = Vector3.Lerp(dir, targetDir, Time.deltaTime * MovementSmooth);
 		Debug.DrawRay(transform.position, dir * speed, new Color(1.0f, 0.0f, 1.0f, 1.0f));
 		rigidbody.AddForce(dir * speed);
 
@@ -598,16 +596,16 @@ public class Mosquito : MonoBehaviour
 		// firing.
 		if (rotation <= 0 && timeCheck > 0) {
 			attackState = AttackState.ATTACK;
-			Vector3 ver = transform.localEulerAngles;
-			ver.x = tellStartPitch;
-			transform.localEulerAngles = ver;
+			Vector3 restoredAngles = transform.localEulerAngles;
+			restoredAngles.x = tellStartPitch;
+			transform.localEulerAngles = restoredAngles;
 			return;
 		}
 
-		Vector3 v = transform.localEulerAngles;
+		Vector3 angles = transform.localEulerAngles;
 		// Subtracting from pitch lifts the nose by up to tellRotationAmount degrees.
-		v.x = tellStartPitch - rotation;
-		transform.localEulerAngles = v;
+		angles.x = tellStartPitch - rotation;
+		transform.localEulerAngles = angles;
 	}
 
 	public virtual void Attack()
@@ -773,31 +771,29 @@ public class Mosquito : MonoBehaviour
 	}
 
 	public virtual Transform GetRandomDroidTarget() {
-		Transform t;
 		// With no droids it returns null, and DroidPursue then targets the player.
 		if (RepairDroid.DroidList == null || RepairDroid.DroidList.Count <= 0) {
 			return null;
 		}
 
 		int randInt = UnityEngine.Random.Range(0, RepairDroid.DroidList.Count);
-		t = RepairDroid.DroidList[randInt].transform;
-		return t;
+		return RepairDroid.DroidList[randInt].transform;
 	}
 
 	public virtual void SteerToTarget()
 	{                             // Turn head towards target instead of just normal vector
 		Vector3 relative = targetPosition - transform.position;
-		float x = (Vector3.Dot(transform.right, relative));
+		float sideOffset = (Vector3.Dot(transform.right, relative));
 
 		// Turn speed grows with how far the target sits to the side, and the sign picks left or
 		// right.
-		transform.Rotate(transform.up * x * RotationSmooth * Time.deltaTime, Space.World);
+		transform.Rotate(transform.up * sideOffset * RotationSmooth * Time.deltaTime, Space.World);
 	}
 
 	public virtual void SteerToPrey()
 	{                             // Turn head towards target instead of just normal vector
 		Vector3 relative = targetTransform.position - transform.position;
-		float x = (Vector3.Dot(transform.right, relative));
+		float sideOffset = (Vector3.Dot(transform.right, relative));
 	}
 
 	public virtual void PlayerCheck()
@@ -861,11 +857,11 @@ public class Mosquito : MonoBehaviour
 				// Below the target height the result is positive and pushes up; above it, the push
 				// is down. At height 20 with target 30: 10/30 gives about 0.33.
 				float dampAmount = -(height - floatHeight) / floatHeight;                                   // bounce different amounts for each time it jumps off the ground
-				Vector3 flInv = transform.InverseTransformDirection(rigidbody.velocity);          // Get the velocity of the RB and convert it to a local position based on the rotation
+				Vector3 localVelocity = transform.InverseTransformDirection(rigidbody.velocity);          // Get the velocity of the RB and convert it to a local position based on the rotation
 				// -Gravity is world up, so this lifts against the constant gravity force added in
 				// FixedUpdate.
-				Vector3 f = -Gravity * GravityAmount * (dampAmount * (bounceDamp));
-				rigidbody.AddForce(f);
+				Vector3 hoverForce = -Gravity * GravityAmount * (dampAmount * (bounceDamp));
+				rigidbody.AddForce(hoverForce);
 				Debug.DrawLine(transform.position, GroundRay.point, Color.red);
 				groundNormal = GroundRay.normal;
 			}
@@ -880,11 +876,11 @@ public class Mosquito : MonoBehaviour
 			groundPos.y = targetTransform.position.y;
 			floatHeight = Mathf.Lerp(floatHeight, maxFloatHeight, Time.deltaTime * TakeOffRate);
 			float dampAmount = 1 - (height - (floatHeight - offset)) / 1;                                   // bounce different amounts for each time it jumps off the ground
-			Vector3 flInv = transform.InverseTransformDirection(rigidbody.velocity);          // Get the velocity of the RB and convert it to a local position based on the rotation
+			Vector3 localVelocity = transform.InverseTransformDirection(rigidbody.velocity);          // Get the velocity of the RB and convert it to a local position based on the rotation
 			// Subtracting local up velocity times bounceDamp damps bobbing around the hover
 			// height.
-			Vector3 f = -Gravity * GravityAmount * ( (dampAmount) - flInv.y * bounceDamp);
-			rigidbody.AddForce(f);
+			Vector3 hoverForce = -Gravity * GravityAmount * ( (dampAmount) - localVelocity.y * bounceDamp);
+			rigidbody.AddForce(hoverForce);
 			groundNormal = Vector3.up;
 		}
 	}
