@@ -215,9 +215,9 @@ public class GiantBeetle : MonoBehaviour {
 			case State.IDLE:
 				targetPosition = DebugMode == false ? PlayerOsiris.transform.position : debugTarget.position;
 				SteerToTarget();
-				var hd = targetPosition - headBone.position;
-				var hr = Quaternion.LookRotation(hd);
-				headBone.rotation = Quaternion.Lerp(headBone.rotation, hr, Time.deltaTime * 4);
+				var headDir = targetPosition - headBone.position;
+				var headRot = Quaternion.LookRotation(headDir);
+				headBone.rotation = Quaternion.Lerp(headBone.rotation, headRot, Time.deltaTime * 4);
 
 			// Only distance is checked here, with no line of sight. With AlertRange 25 the beetle
 			// starts pursuing inside 25 units.
@@ -226,9 +226,9 @@ public class GiantBeetle : MonoBehaviour {
 			break;
 
 		case State.PURSUE:
-			hd = targetPosition - headBone.position;
-			hr = Quaternion.LookRotation(hd);
-			headBone.rotation = Quaternion.Lerp(headBone.rotation, hr, Time.deltaTime * 4);
+			headDir = targetPosition - headBone.position;
+			headRot = Quaternion.LookRotation(headDir);
+			headBone.rotation = Quaternion.Lerp(headBone.rotation, headRot, Time.deltaTime * 4);
 
 			Pursue();
 			if (Vector3.Distance(transform.position, DebugMode == false ? PlayerOsiris.transform.position : debugTarget.position) < AttackRange)
@@ -253,8 +253,8 @@ public class GiantBeetle : MonoBehaviour {
 		case State.ATTACK:
 			targetPosition = DebugMode == false ? PlayerOsiris.transform.position : debugTarget.position;
 
-			hd = targetPosition - headBone.position;
-			hr = Quaternion.LookRotation(hd);
+			headDir = targetPosition - headBone.position;
+			headRot = Quaternion.LookRotation(headDir);
 
 			if (attackType != KingBeetleAttackState.STOMP) {
 				SteerToTarget();
@@ -262,7 +262,7 @@ public class GiantBeetle : MonoBehaviour {
 			switch (attackState) {
 
 			case AttackState.SIZEUP:
-					headBone.rotation = Quaternion.Lerp(headBone.rotation, hr, Time.deltaTime * 4);
+					headBone.rotation = Quaternion.Lerp(headBone.rotation, headRot, Time.deltaTime * 4);
 					Strafe();
 
 					// Hysteresis: ATTACK is entered under AttackRange but only left beyond 1.5
@@ -292,13 +292,13 @@ public class GiantBeetle : MonoBehaviour {
 					// amplitude shrinks from 15 to 5 degrees.
 					float rSpeed = Mathf.SmoothStep(3.0f, 10.0f, (Time.time - m_tellStartTime) / 0.75f);
 					float mag = Mathf.SmoothStep(15.0f, 5.0f, (Time.time - m_tellStartTime) / 0.75f);
-					float res = Mathf.Sin((Time.time - m_tellStartTime) * rSpeed) * mag;
+					float wobble = Mathf.Sin((Time.time - m_tellStartTime) * rSpeed) * mag;
 					// Only the delta is applied, so the total yaw added by the tell equals the
 					// current sine value rather than accumulating it.
-					float relVal = res - m_lastValue;
-					m_lastValue = res;
+					float wobbleDelta = wobble - m_lastValue;
+					m_lastValue = wobble;
 
-					transform.Rotate(Vector3.up * relVal);
+					transform.Rotate(Vector3.up * wobbleDelta);
 
 					if (Time.time >= (m_tellStartTime + 0.75f)) {
 						// Attack sets attackState to ATTACKING on its first line, so this branch
@@ -323,8 +323,8 @@ public class GiantBeetle : MonoBehaviour {
 		}
 	}
 
-	public virtual void AssignSpawner(GameObject obj) {
-		SpawnController = obj;
+	public virtual void AssignSpawner(GameObject spawner) {
+		SpawnController = spawner;
 	}
 
 	/// <summary>
@@ -389,9 +389,9 @@ public class GiantBeetle : MonoBehaviour {
 		yield break;
 	}
 
-	public virtual void ToggleAttackTriggers(bool @bool) {
+	public virtual void ToggleAttackTriggers(bool active) {
 		for (int i = 0; i < AttackColliders.Length; i++) {
-			AttackColliders[i].enabled = @bool;
+			AttackColliders[i].enabled = active;
 		}
 	}
 
@@ -632,8 +632,8 @@ public class GiantBeetle : MonoBehaviour {
 	public virtual void GetPlayerPosition() {
 		// Forward speed along the player's own facing. The predicted position is one second ahead
 		// at that speed.
-		float speed = playerTarget.InverseTransformDirection(playerTarget.GetComponent<Rigidbody>().velocity).z;
-		playerFuturePosition = playerTarget.position + playerTarget.forward * speed;
+		float forwardSpeed = playerTarget.InverseTransformDirection(playerTarget.GetComponent<Rigidbody>().velocity).z;
+		playerFuturePosition = playerTarget.position + playerTarget.forward * forwardSpeed;
 		targetPosition = playerTarget.position;
 		m_TargetPlayer = DebugMode == false ? PlayerOsiris.transform : debugTarget;
 		NewSpeed = AttackSpeed;
@@ -678,9 +678,9 @@ public class GiantBeetle : MonoBehaviour {
 
 	public virtual void StepBack(Vector3 pos, Vector3 dir) {
 		// Picks left or right diagonal with even odds.
-		float smooth = UnityEngine.Random.value * 100;
+		float roll = UnityEngine.Random.value * 100;
 		Vector3 backVector;
-		if (smooth <= 50)
+		if (roll <= 50)
 			backVector = transform.TransformDirection(new Vector3(0.005f, 0, 0.005f));
 		else
 			backVector = transform.TransformDirection(new Vector3(-0.005f, 0, 0.005f));
@@ -762,8 +762,8 @@ public class GiantBeetle : MonoBehaviour {
 		for(int i = 0; i < Gore.Length; i++) {
 			// Gore spawns within 5 units of the body. Integer Random.Range gives a force of 2000
 			// to 4999 with radius 20.
-			Transform _gore = (Transform)Instantiate(Gore[i], transform.position + UnityEngine.Random.insideUnitSphere * 5, Quaternion.identity);
-			_gore.rigidbody.AddExplosionForce(UnityEngine.Random.Range(2000, 5000), transform.position, 0, 20.0f);
+			Transform gore = (Transform)Instantiate(Gore[i], transform.position + UnityEngine.Random.insideUnitSphere * 5, Quaternion.identity);
+			gore.rigidbody.AddExplosionForce(UnityEngine.Random.Range(2000, 5000), transform.position, 0, 20.0f);
 		}
 		// Destroying the object also stops any running charge coroutine.
 		Destroy(gameObject);
