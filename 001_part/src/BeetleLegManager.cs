@@ -74,9 +74,9 @@ public class BeetleLegManager : MonoBehaviour
 		layermask = hiveLayerMask;	
 	}
 	
-	public virtual void RunningForward (bool  @bool)
+	public virtual void RunningForward (bool  running)
 	{
-		m_RunningForward = @bool;	
+		m_RunningForward = running;	
 	}
 
 	public virtual void Start ()
