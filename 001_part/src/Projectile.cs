@@ -75,8 +75,8 @@ public class Projectile : MonoBehaviour
 			TurnRate = Mathf.Lerp(minTurnRate, maxTurnRate, (Time.time - m_startTime) / 0.65f);
 			var targetDir = new Vector3();
 			var toRotation = new Quaternion();
-			var val = m_eMissileMove;
-			if (val == EMissileMove.SEEK_ENEMY && m_enemyTarget != null)
+			var moveMode = m_eMissileMove;
+			if (moveMode == EMissileMove.SEEK_ENEMY && m_enemyTarget != null)
 			{
 				targetDir = m_enemyTarget.position - this.transform.position; 
 				targetDir.Normalize();
@@ -84,7 +84,7 @@ public class Projectile : MonoBehaviour
 				// Each step turns a fraction of the remaining angle, scaled by TurnRate.
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, toRotation, Time.deltaTime * TurnRate);
 			}
-			else if (val == EMissileMove.TARGET_POINT)
+			else if (moveMode == EMissileMove.TARGET_POINT)
 			{
 				targetDir = m_targetPoint - this.transform.position;
 				targetDir.Normalize();
@@ -108,7 +108,7 @@ public class Projectile : MonoBehaviour
 	public virtual void CheckEnemy(List<Transform> enemies)
 	{
 		var distance = 0E+00f;
-		var collider = new RaycastHit();
+		var hit = new RaycastHit();
 		var startPoint = this.transform.position;
 		var monsterdirection = new Vector3();
 		for (int i = 0; i < enemies.Count; i++)
@@ -119,13 +119,13 @@ public class Projectile : MonoBehaviour
 			if (distance >= blastRadius)
 				continue;
 			print("stuff");
-			if (Physics.Raycast(startPoint, enemies[i].position - startPoint, out collider, Mathf.Infinity) && collider.transform.IsChildOf(enemies[i]))
+			if (Physics.Raycast(startPoint, enemies[i].position - startPoint, out hit, Mathf.Infinity) && hit.transform.IsChildOf(enemies[i]))
 			{
 				Debug.DrawLine(startPoint, enemies[i].position, Color.white, 10);
 				monsterdirection = enemies[i].transform.position - startPoint;
 				var vals = new ArrayList();
-				vals.Add(collider.point);
-				vals.Add(collider.normal);
+				vals.Add(hit.point);
+				vals.Add(hit.normal);
 				vals.Add("enemy");
 				vals.Add("bomb");
 				vals.Add(monsterdirection.normalized);
