@@ -29,33 +29,33 @@ public class EnemyRedicle : MonoBehaviour {
 	public virtual void Start() {
 		playerTarget = GameObject.Find("Player");
 		playerGun = GameObject.Find("PlayerGun");
-		((Component)this).transform.parent = ((Component)CameraGUI).transform;
-		((Component)this).transform.position = Vector3.zero;
-		((Component)this).transform.localEulerAngles = Vector3.zero;
+		transform.parent = CameraGUI.transform;
+		transform.position = Vector3.zero;
+		transform.localEulerAngles = Vector3.zero;
 	}
 	
 	public virtual void Update() {
 		if (Target == null) {
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		} else {
-			Vector3 lhs = Vector3.Normalize(playerGun.transform.TransformDirection(Vector3.forward));
-			Vector3 position = playerTarget.transform.position;
-			Vector3 rhs = Vector3.Normalize(position - ((Component)Target).transform.position);
-			float num = Vector3.Dot(lhs, rhs);
-			// rhs points from the target to the player, so aiming at the target gives a dot near
-			// -1. Below -0.9 is within about 26 degrees.
-			if (!(num >= -0.9f)) {
-				((Component)this).renderer.enabled = true;
+			Vector3 gunForward = Vector3.Normalize(playerGun.transform.TransformDirection(Vector3.forward));
+			Vector3 playerPosition = playerTarget.transform.position;
+			Vector3 targetToPlayer = Vector3.Normalize(playerPosition - Target.transform.position);
+			float aimDot = Vector3.Dot(gunForward, targetToPlayer);
+			// targetToPlayer points from the target to the player, so aiming at the target gives a
+			// dot near -1. Below -0.9 is within about 26 degrees.
+			if (!(aimDot >= -0.9f)) {
+				renderer.enabled = true;
 			} else {
-				((Component)this).renderer.enabled = false;
+				renderer.enabled = false;
 			}
-			Vector3 vector = CameraMain.WorldToScreenPoint(((Component)Target).transform.position);
+			Vector3 screenPoint = CameraMain.WorldToScreenPoint(Target.transform.position);
 			// The target is projected to screen space with the main camera, then back to world
 			// space at depth 20 in the GUI camera.
-			Vector3 vector2 = CameraGUI.ScreenToWorldPoint(new Vector3(((Vector3)vector).x, ((Vector3)vector).y, 20f));
-			((Component)this).transform.position = Vector3.Lerp(((Component)this).transform.position, vector2, Time.deltaTime * 20);
+			Vector3 guiPoint = CameraGUI.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 20f));
+			transform.position = Vector3.Lerp(transform.position, guiPoint, Time.deltaTime * 20);
 			// Shows the distance from the player in whole metres.
-			TestMesh.text = (string.Empty + Mathf.RoundToInt(Vector3.Distance(position, ((Component)Target).transform.position))) + " M";
+			TestMesh.text = (string.Empty + Mathf.RoundToInt(Vector3.Distance(playerPosition, Target.transform.position))) + " M";
 		}
 	}
 }
