@@ -93,7 +93,7 @@ public class LegManager : MonoBehaviour
 	public virtual void Update()
 	{
 		RaycastHit hitInfo;
-		float num;
+		float distance;
 		if (inStrike)
 		{
 			// A strike plants legs 0 and 2 two units either side of the target along the body's
@@ -142,15 +142,15 @@ public class LegManager : MonoBehaviour
 			{
 				idealPosition[currentLeg].y = hitInfo.point.y - offsetIntoGround;
 			}
-			num = Vector3.Distance(target[currentLeg].position, idealPosition[currentLeg]);
+			distance = Vector3.Distance(target[currentLeg].position, idealPosition[currentLeg]);
 			if (inAttackMode)
 			{
-				if (!(num <= attackDistance[currentLeg]))
+				if (!(distance <= attackDistance[currentLeg]))
 				{
 					StartCoroutine(Step(target[currentLeg], idealPosition[currentLeg], false, false));
 				}
 			}
-			else if (num > maxDistance[currentLeg] || MechSpiderController.state == State.RAGDOLL)
+			else if (distance > maxDistance[currentLeg] || MechSpiderController.state == State.RAGDOLL)
 			{
 				StartCoroutine(Step(target[currentLeg], idealPosition[currentLeg], false, false));
 			}
@@ -185,10 +185,10 @@ public class LegManager : MonoBehaviour
 		RaycastHit hit = default(RaycastHit);
 		if (!LevelManager.HiveLevel && Physics.Raycast(target.position + Vector3.up * 10.0f, -Vector3.up, out hit, float.PositiveInfinity, layermask.value))
 		{
-			ArrayList arrayList = new ArrayList();
-			arrayList.Add(hit.point);
-			arrayList.Add(hit.normal);
-			LevelManager.FXManager.SendMessage("DirtHitCrab", arrayList, SendMessageOptions.DontRequireReceiver);
+			ArrayList dirtHit = new ArrayList();
+			dirtHit.Add(hit.point);
+			dirtHit.Add(hit.normal);
+			LevelManager.FXManager.SendMessage("DirtHitCrab", dirtHit, SendMessageOptions.DontRequireReceiver);
 		}
 		Vector3 targetHit = PlayerOsiris.transform.position;
 		// Only horizontal distance counts. A strike landing within 4 units hurts the player.
@@ -209,9 +209,9 @@ public class LegManager : MonoBehaviour
 		inStrike = true;
 		origPos = strikePos;
 		// The jitter is horizontal and at most AttackRandomCoefficent units, 5 by default.
-		Vector3 vector = UnityEngine.Random.insideUnitSphere * AttackRandomCoefficent;
-		vector.y = 0f;
-		StrikeTargetPos = strikePos + vector;
+		Vector3 jitter = UnityEngine.Random.insideUnitSphere * AttackRandomCoefficent;
+		jitter.y = 0f;
+		StrikeTargetPos = strikePos + jitter;
 		// Stopping running steps keeps them from fighting the strike, which starts on the next
 		// Update.
 		StopAllCoroutines();
