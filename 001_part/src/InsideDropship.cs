@@ -29,10 +29,10 @@ public class InsideDropship : MonoBehaviour
 		}
 		else if (name == "RampTrigger")
 		{
-			Vector3 vector = transform.position - other.transform.position;
-			vector.Normalize();
+			Vector3 fromRamp = transform.position - other.transform.position;
+			fromRamp.Normalize();
 			// Positive when this object left on the side the ramp's up axis points to.
-			if (Vector3.Dot(vector, other.transform.up) > 0)
+			if (Vector3.Dot(fromRamp, other.transform.up) > 0)
 			{
 				offRamp = true;
 			}

@@ -31,10 +31,10 @@ public class LegController : MonoBehaviour
 		for (int i = 0; i < legSegment.Length; i++)
 		{
 			// offset needs at least as many entries as legSegment.
-			Vector3 vector = target.position + offset[i] - legSegment[i].position;
+			Vector3 toTarget = target.position + offset[i] - legSegment[i].position;
 			// The segment's forward axis aims at the offset target, and segmentForward is used as
 			// the up hint.
-			legSegment[i].rotation = Quaternion.LookRotation(vector, segmentForward);
+			legSegment[i].rotation = Quaternion.LookRotation(toTarget, segmentForward);
 		}
 	}
 
