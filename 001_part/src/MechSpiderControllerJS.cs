@@ -264,20 +264,19 @@ public class MechSpiderControllerJS : MonoBehaviour
 					limbHitPoints = UnityBuiltins.parseInt(pair[1]);
 				}
 			}
-			Component[] componentsInChildren = GetComponentsInChildren(typeof(ColliderMaster));
+			Component[] masters = GetComponentsInChildren(typeof(ColliderMaster));
 			int index = 0;
-			Component[] masters = componentsInChildren;
 			for (int count = masters.Length; index < count; index++)
 			{
 				// Body pieces take the enemy's full hp, and every other piece takes the limb value
 				// (8 unless LimbHP overrides it).
-				if (((ColliderMaster)(object)masters[index]).IsBody)
+				if (((ColliderMaster)masters[index]).IsBody)
 				{
-					((ColliderMaster)(object)masters[index]).LimbHitPoints = bodyHitPoints;
+					((ColliderMaster)masters[index]).LimbHitPoints = bodyHitPoints;
 				}
 				else
 				{
-					((ColliderMaster)(object)masters[index]).LimbHitPoints = limbHitPoints;
+					((ColliderMaster)masters[index]).LimbHitPoints = limbHitPoints;
 				}
 			}
 			PursueSpeed = enemyInfo.speed;
@@ -301,7 +300,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 	{
 		GameObject[] legs = Legs;
 		int i = 0;
-		for (int num = legs.Length; i < num; i++)
+		for (int count = legs.Length; i < count; i++)
 		{
 			LegsList.Add(legs[i]);
 		}
@@ -567,7 +566,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 	{
 		Collider[] bodyColliders = BodyColliders;
 		int i = 0;
-		for (int num = bodyColliders.Length; i < num; i++)
+		for (int count = bodyColliders.Length; i < count; i++)
 		{
 			bodyColliders[i].enabled = true;
 		}
@@ -577,7 +576,7 @@ public class MechSpiderControllerJS : MonoBehaviour
 	{
 		Collider[] bodyColliders = BodyColliders;
 		int i = 0;
-		for (int num = bodyColliders.Length; i < num; i++)
+		for (int count = bodyColliders.Length; i < count; i++)
 		{
 			bodyColliders[i].enabled = false;
 		}
@@ -738,12 +737,12 @@ public class MechSpiderControllerJS : MonoBehaviour
 		Vector3 away;
 		for (; i < ObstacleSet.ObstacleList.Count; i++)
 		{
-			object obj = ObstacleSet.ObstacleList[i];
-			if (!(obj is Transform))
+			object entry = ObstacleSet.ObstacleList[i];
+			if (!(entry is Transform))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(Transform));
+				entry = RuntimeServices.Coerce(entry, typeof(Transform));
 			}
-			obstacle = (Transform)obj;
+			obstacle = (Transform)entry;
 			hideOffset = obstacle.renderer.bounds.extents.magnitude + HideDistance;
 			// Each hiding spot sits on the far side of an obstacle from the player, at its bounds
 			// radius plus HideDistance.
@@ -775,12 +774,12 @@ public class MechSpiderControllerJS : MonoBehaviour
 	public void SelectSpitLocation()
 	{
 		nextSpit = Time.time + UnityEngine.Random.Range(SpitRate.x, SpitRate.y);
-		object obj = ObstacleSet.ObstacleList[BestHidingSpot];
-		if (!(obj is Transform))
+		object entry = ObstacleSet.ObstacleList[BestHidingSpot];
+		if (!(entry is Transform))
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(Transform));
+			entry = RuntimeServices.Coerce(entry, typeof(Transform));
 		}
-		Transform obstacle = (Transform)obj;
+		Transform obstacle = (Transform)entry;
 		float offset = obstacle.renderer.bounds.extents.magnitude + 10f;
 		Vector3 right = Vector3.Normalize(base.transform.TransformDirection(Vector3.right));
 		Vector3 toPlayer = Vector3.Normalize(playerTarget.position - base.transform.position);
@@ -903,12 +902,12 @@ public class MechSpiderControllerJS : MonoBehaviour
 			PlayerCheck();
 			ChangeState(State.PURSUE);
 		}
-		object obj = val[3];
-		if (!(obj is string))
+		object hitTypeEntry = val[3];
+		if (!(hitTypeEntry is string))
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(string));
+			hitTypeEntry = RuntimeServices.Coerce(hitTypeEntry, typeof(string));
 		}
-		string hitType = (string)obj;
+		string hitType = (string)hitTypeEntry;
 		// Any hit type other than fpsBullet also stuns for HitDuration before pursuit resumes.
 		if (state != State.RAGDOLL && hitType != "fpsBullet")
 		{
@@ -960,12 +959,12 @@ public class MechSpiderControllerJS : MonoBehaviour
 		int index = 0;
 		while (index < LegsList.Count)
 		{
-			object obj = LegsList[index];
-			if (!(obj is GameObject))
+			object entry = LegsList[index];
+			if (!(entry is GameObject))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+				entry = RuntimeServices.Coerce(entry, typeof(GameObject));
 			}
-			GameObject leg = (GameObject)obj;
+			GameObject leg = (GameObject)entry;
 			// Limbs are matched by name, so two legs with the same name count as one. Only the
 			// first match is removed, and an unknown name removes nothing.
 			if (leg.name == currentLimb.name)
