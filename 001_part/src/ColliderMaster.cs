@@ -87,9 +87,8 @@ public class ColliderMaster : MonoBehaviour
 		{
 			hitTypeText = (string)RuntimeServices.Coerce(val[3], typeof(string));
 		}
-		string type = hitTypeText;
 
-		if (type == "missile")
+		if (hitTypeText == "missile")
 		{
 			this.LimbHitPoints = 0;
 		}
