@@ -76,14 +76,14 @@ public class VehicleController : MonoBehaviour {
 		    v = BaseGlobals.GetVehicleInfo(vehicleid);
             // The cast returns null if the info is not a Fighter, and the reads below would then
             // throw.
-            Fighter z = v as Fighter;
+            Fighter fighter = v as Fighter;
 
             // The y-value holds the initial amount
-			Ammo.y = z.weaponLevel[0];
+			Ammo.y = fighter.weaponLevel[0];
             // Only index 0 of each level array is read, so the starting values come from the first
             // level.
-            Fuel.y = z.fuelLevel[0];
-            Armour.y = z.armorLevel[0];
+            Fuel.y = fighter.fuelLevel[0];
+            Armour.y = fighter.armorLevel[0];
 
 		}
 		else {
@@ -342,8 +342,8 @@ public class VehicleController : MonoBehaviour {
 		}
 		print("fire");
 		// Rounding a 0..1 value gives index 0 or 1, so at least two launch points are needed.
-		float num = UnityEngine.Random.value;
-		Instantiate(Missile, MissileLaunchPoints[(int)Mathf.Round(num)].position, MissileLaunchPoints[(int)Mathf.Round(num)].rotation);
+		float roll = UnityEngine.Random.value;
+		Instantiate(Missile, MissileLaunchPoints[(int)Mathf.Round(roll)].position, MissileLaunchPoints[(int)Mathf.Round(roll)].rotation);
 	}
 
 	public void FireHeatMissile(){
@@ -352,9 +352,9 @@ public class VehicleController : MonoBehaviour {
 			return;
 		}
 		
-		float num = UnityEngine.Random.value;
+		float roll = UnityEngine.Random.value;
 		Projectile missile;
-		missile = Instantiate(MissileHeatSeeking, MissileLaunchPoints[(int)Mathf.Round(num)].position, MissileLaunchPoints[(int)Mathf.Round(num)].rotation) as Projectile;
+		missile = Instantiate(MissileHeatSeeking, MissileLaunchPoints[(int)Mathf.Round(roll)].position, MissileLaunchPoints[(int)Mathf.Round(roll)].rotation) as Projectile;
 		
 		//Targeting
 		RaycastHit hit = new RaycastHit();
