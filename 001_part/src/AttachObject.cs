@@ -29,7 +29,7 @@ public class AttachObject : MonoBehaviour {
 
 	public void RemoveLimb(GameObject currentLimb) {
 		for(int i = 0; i < limbList.Count;i++) {
-			Transform limb = (Transform)limbList[i];
+			Transform limb = limbList[i];
 			// Matches by name, so every limb with that name is removed.
 			if(limb.gameObject.name == currentLimb.name) {
 				// The index is moved back after removal, so the element after a removed one is

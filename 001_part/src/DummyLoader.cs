@@ -12,7 +12,7 @@ public class DummyLoader : MonoBehaviour {
 	/// </summary>
 	public virtual void Start() {
 		GunData gunData = new GunData();
-		((CommonData)gunData).LoadFromFile(GunFile);
+		gunData.LoadFromFile(GunFile);
 		VehicleDB.Guns.Add("Pistol", gunData);
 	}
 }

@@ -168,7 +168,7 @@ public class InputManager : MonoBehaviour
 			ThumbStickButton.renderer.enabled = false;
 			ThumbStickButtonBG.renderer.enabled = false;
 		}
-		Messenger.use.Listen("gameplay", (Component)(this));
+		Messenger.use.Listen("gameplay", this);
 	}
 	
 	public virtual void PositionThumbstick()
