@@ -73,9 +73,9 @@ public class BaseSoundController : MonoBehaviour
 	/// </summary>
 	public static void PlayButtonAcceptSound()
 	{
-		// Unity's overloaded null check treats a destroyed object as null, which the casts to
-		// UnityEngine.Object make sure is used.
-		if (((UnityEngine.Object) Me) != ((UnityEngine.Object) null) && (((UnityEngine.Object) Me.ButtonAcceptSound) != ((UnityEngine.Object) null)))
+		// Unity's overloaded null check treats a destroyed object as null, so a destroyed instance
+		// or source is skipped too.
+		if (Me != null && Me.ButtonAcceptSound != null)
 		{
 			Me.ButtonAcceptSound.PlayOneShot(Me.ButtonAcceptSound.clip);
 		}
@@ -83,7 +83,7 @@ public class BaseSoundController : MonoBehaviour
 
 	public static void PlayButtonCancelSound()
 	{
-		if (((UnityEngine.Object) Me) != ((UnityEngine.Object) null) && (((UnityEngine.Object) Me.ButtonCancelSound) != ((UnityEngine.Object) null)))
+		if (Me != null && Me.ButtonCancelSound != null)
 		{
 			Me.ButtonCancelSound.PlayOneShot(Me.ButtonCancelSound.clip);
 		}
@@ -91,7 +91,7 @@ public class BaseSoundController : MonoBehaviour
 
 	public static void PlayButtonPurchaseSound()
 	{
-		if (((UnityEngine.Object) Me) != ((UnityEngine.Object) null) && (((UnityEngine.Object) Me.ButtonPurchaseSound) != ((UnityEngine.Object) null)))
+		if (Me != null && Me.ButtonPurchaseSound != null)
 		{
 			Me.ButtonPurchaseSound.PlayOneShot(Me.ButtonPurchaseSound.clip);
 		}
@@ -99,7 +99,7 @@ public class BaseSoundController : MonoBehaviour
 
 	public static void PlayButtonSound()
 	{
-		if (((UnityEngine.Object) Me) != ((UnityEngine.Object) null) && (((UnityEngine.Object) Me.ButtonSound) != ((UnityEngine.Object) null)))
+		if (Me != null && Me.ButtonSound != null)
 		{
 			Me.ButtonSound.PlayOneShot(Me.ButtonSound.clip);
 		}
@@ -117,7 +117,7 @@ public class BaseSoundController : MonoBehaviour
         {
             case ePieceType.ARMORY:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Armory) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Armory != null)
                 {
                     Me.PieceFocus_Armory.PlayOneShot(Me.PieceFocus_Armory.clip);
                 }
@@ -127,7 +127,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.BARRACKS:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Barracks) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Barracks != null)
                 {
                     Me.PieceFocus_Barracks.PlayOneShot(Me.PieceFocus_Barracks.clip);
                 }
@@ -137,7 +137,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.BIO_DOME:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_BioDome) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_BioDome != null)
                 {
                     Me.PieceFocus_BioDome.PlayOneShot(Me.PieceFocus_BioDome.clip);
                 }
@@ -147,7 +147,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.CENTRAL_COMMAND:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_CentralCommand) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_CentralCommand != null)
                 {
                     Me.PieceFocus_CentralCommand.PlayOneShot(Me.PieceFocus_CentralCommand.clip);
                 }
@@ -157,7 +157,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.COMMUNICATION_TOWER:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_CommunicationTower) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_CommunicationTower != null)
                 {
                     Me.PieceFocus_CommunicationTower.PlayOneShot(Me.PieceFocus_CommunicationTower.clip);
                 }
@@ -167,7 +167,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.DEPOSITORY:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Depository) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Depository != null)
                 {
                     Me.PieceFocus_Depository.PlayOneShot(Me.PieceFocus_Depository.clip);
                 }
@@ -177,7 +177,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.FACTORY:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Factory) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Factory != null)
                 {
                     Me.PieceFocus_Factory.PlayOneShot(Me.PieceFocus_Factory.clip);
                 }
@@ -187,7 +187,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.FORGE:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Forge) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Forge != null)
                 {
                     Me.PieceFocus_Forge.PlayOneShot(Me.PieceFocus_Forge.clip);
                 }
@@ -197,7 +197,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.GAS_DEPOT:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_GasDepot) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_GasDepot != null)
                 {
                     Me.PieceFocus_GasDepot.PlayOneShot(Me.PieceFocus_GasDepot.clip);
                 }
@@ -207,7 +207,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.GAS_RESERVOIR:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_GasReservoir) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_GasReservoir != null)
                 {
                     Me.PieceFocus_GasReservoir.PlayOneShot(Me.PieceFocus_GasReservoir.clip);
                 }
@@ -217,7 +217,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.GENERATOR:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Generator) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Generator != null)
                 {
                     Me.PieceFocus_Generator.PlayOneShot(Me.PieceFocus_Generator.clip);
                 }
@@ -227,7 +227,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.HANGAR:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Hangar) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Hangar != null)
                 {
                     Me.PieceFocus_Hangar.PlayOneShot(Me.PieceFocus_Hangar.clip);
                 }
@@ -237,7 +237,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.LABORATORY:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Laboratory) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Laboratory != null)
                 {
                     Me.PieceFocus_Laboratory.PlayOneShot(Me.PieceFocus_Laboratory.clip);
                 }
@@ -247,7 +247,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.REFINERY:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Refinery) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Refinery != null)
                 {
                     Me.PieceFocus_Refinery.PlayOneShot(Me.PieceFocus_Refinery.clip);
                 }
@@ -257,7 +257,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.ROBOTICS_PLANT:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_RoboticsPlant) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_RoboticsPlant != null)
                 {
                     Me.PieceFocus_RoboticsPlant.PlayOneShot(Me.PieceFocus_RoboticsPlant.clip);
                 }
@@ -267,7 +267,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.SOLAR_PANEL:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_SolarPanel) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_SolarPanel != null)
                 {
                     Me.PieceFocus_SolarPanel.PlayOneShot(Me.PieceFocus_SolarPanel.clip);
                 }
@@ -277,7 +277,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.SPACE_PAD:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_SpacePad) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_SpacePad != null)
                 {
                     Me.PieceFocus_SpacePad.PlayOneShot(Me.PieceFocus_SpacePad.clip);
                 }
@@ -287,7 +287,7 @@ public class BaseSoundController : MonoBehaviour
 
             case ePieceType.STOCKPILE:
             {
-                if (((UnityEngine.Object)Me) != ((UnityEngine.Object)null) && (((UnityEngine.Object)Me.PieceFocus_Stockpile) != ((UnityEngine.Object)null)))
+                if (Me != null && Me.PieceFocus_Stockpile != null)
                 {
                     Me.PieceFocus_Stockpile.PlayOneShot(Me.PieceFocus_Stockpile.clip);
                 }

@@ -51,7 +51,7 @@ public class DevicePrefs : MonoBehaviour
 		if (debugText != null)
 			debugText.Text = "\n" + PlayerPrefs.GetFloat("DefaultWidth") + "X" + PlayerPrefs.GetFloat("DefaultHeight");
 
-		if (((UnityEngine.Object)this.debugText) != ((UnityEngine.Object)null) && this.showDebug)
+		if (this.debugText != null && this.showDebug)
 		{
 			debugText.Text = debugText.Text + "\n"
 				+ "Graphics Device Name: " + SystemInfo.graphicsDeviceName + "\n"
@@ -97,7 +97,7 @@ public class DevicePrefs : MonoBehaviour
 				}
 			}
 
-			if (((UnityEngine.Object)this.debugText) != ((UnityEngine.Object)null) && this.showDebug)
+			if (this.debugText != null && this.showDebug)
 			{
 				debugText.Text = debugText.Text + "\n" + graphicsVersion + " Unity Quality Setting: " + type;
 			}
@@ -112,14 +112,14 @@ public class DevicePrefs : MonoBehaviour
 			resolutions = Screen.resolutions;
 			print(resolutions.Length);
 
-			if (((UnityEngine.Object)this.debugText) != ((UnityEngine.Object)null) && this.showDebug)
+			if (this.debugText != null && this.showDebug)
 			{
 				for (int i = 0; i < resolutions.Length; i++)
 					debugText.Text = debugText.Text + "\n" + resolutions[i].width + "x" + resolutions[i].height;
 			}
 
 			Screen.SetResolution((int)(PlayerPrefs.GetFloat("DefaultWidth") * 0.7f), (int)(PlayerPrefs.GetFloat("DefaultHeight") * 0.7f), true);
-			if (((UnityEngine.Object)this.debugText) != ((UnityEngine.Object)null) && this.showDebug)
+			if (this.debugText != null && this.showDebug)
 			{
 				debugText.Text = debugText.Text + "\n Current Resolution = " + Screen.width + "x" + Screen.height;
 				debugText.Text = debugText.Text + "\n" + graphicsVersion + " Unity Quality Setting: " + type;

@@ -48,7 +48,7 @@ public class DevicePrefsShader : MonoBehaviour
 	{
 		// Only the shared material is reset at quit, because those changes outlast play mode in
 		// the editor.
-		if (((UnityEngine.Object)this.material) != ((UnityEngine.Object)null))
+		if (this.material != null)
 		{
 			this.material.shader = this.highEndShader;
 		}

@@ -14,8 +14,8 @@ public class GUIShake : MonoBehaviour {
 	
 	public virtual void Start() {
 		// Positions are captured once at Start and restored whenever no shake is active.
-		OriginalPositions = new Vector3[((Array)GUIToShake).Length];
-		for (int i = 0; i < ((Array)GUIToShake).Length; i++) {
+		OriginalPositions = new Vector3[GUIToShake.Length];
+		for (int i = 0; i < GUIToShake.Length; i++) {
 			OriginalPositions[i] = GUIToShake[i].position;
 		}
 	}
@@ -24,7 +24,7 @@ public class GUIShake : MonoBehaviour {
 		
 		if (PlayerOsiris.isShaking && !PlayerOsiris.ShakeTimed) {
 			noiseController.NoiseTimed(0.1f);
-			for (int i = 0; i < ((Array)GUIToShake).Length; i++) {
+			for (int i = 0; i < GUIToShake.Length; i++) {
 				// The offset is added to the original position, so the GUI jitters around it; the
 				// originals come back when shaking ends.
 				GUIToShake[i].position = OriginalPositions[i] + noiseController.offset;
@@ -39,13 +39,13 @@ public class GUIShake : MonoBehaviour {
 				PlayerOsiris.SetShaking(false);
 				return;
 			}
-			for (int i = 0; i < ((Array)GUIToShake).Length; i++) {
+			for (int i = 0; i < GUIToShake.Length; i++) {
 				GUIToShake[i].position = OriginalPositions[i] + noiseController.offset;
 			}
 			return;
 		}
 		
-			for (int i = 0; i < ((Array)GUIToShake).Length; i++) {
+			for (int i = 0; i < GUIToShake.Length; i++) {
 				GUIToShake[i].position = OriginalPositions[i];
 			}
 		

@@ -68,8 +68,8 @@ public class MeshShadow : MonoBehaviour
 				// Centre the grid on the object: with size 5 and tesselation 3, x runs from -2.5
 				// to 2.5 in steps of 5/3.
 				newVert -= new Vector3(tesselation.x / 2, 0E+00f, tesselation.y / 2);
-				vertices[((int)(y * tesVertCount + x))] = Vector3.Scale(sizeStep, newVert);
-				uv[((int)(y * tesVertCount + x))] = Vector2.Scale(new Vector2(x, y), step);
+				vertices[y * tesVertCount + x] = Vector3.Scale(sizeStep, newVert);
+				uv[y * tesVertCount + x] = Vector2.Scale(new Vector2(x, y), step);
 			}
 		}
 		mesh.vertices = vertices;

@@ -33,7 +33,7 @@ public class PulseColor : MonoBehaviour {
 	private float startTime;
 	
 	public virtual void Start() {
-		((Component)this).renderer.material.color = colorEnd;
+		renderer.material.color = colorEnd;
 		startTime = Time.time;
 		if (alwaysPulse) {
 			SetPulseToOn();
@@ -46,20 +46,20 @@ public class PulseColor : MonoBehaviour {
 			// s in gives 0.75 and 2.5 s in gives 0.75.
 			float num = Mathf.PingPong(Time.time - startTime, duration) / duration;
 			if (!StepStyle) {
-				((Component)this).renderer.material.color = Color.Lerp(colorStart, colorEnd, num);
+				renderer.material.color = Color.Lerp(colorStart, colorEnd, num);
 			} else if (onRenderer) {
 				// In step style the renderer is shown while the phase is at or below dutyCycle.
 				// 0.5 gives equal on and off time.
 				if (!(num > dutyCycle)) {
-					((Component)this).renderer.enabled = true;
+					renderer.enabled = true;
 				} else {
-					((Component)this).renderer.enabled = false;
+					renderer.enabled = false;
 				}
 			} else {
 				if (!(num > dutyCycle)) {
-					((Component)this).renderer.material.color = colorEnd;
+					renderer.material.color = colorEnd;
 				} else {
-					((Component)this).renderer.material.color = colorStart;
+					renderer.material.color = colorStart;
 				}
 			}
 		}
@@ -84,10 +84,10 @@ public class PulseColor : MonoBehaviour {
 	public virtual void SetPulseToOn() {
 		// Timing restarts only when the pulse was off, so calling this again while pulsing keeps
 		// the current phase.
-		if (!PulseActive || !((Behaviour)this).enabled) {
+		if (!PulseActive || !enabled) {
 			PulseActive = true;
 			startTime = Time.time;
-			((Behaviour)this).enabled = true;
+			enabled = true;
 			
 		}
 	}
@@ -95,10 +95,10 @@ public class PulseColor : MonoBehaviour {
 	public virtual void SetPulseToOff() {
 		// alwaysPulse makes this call do nothing.
 		if (!alwaysPulse) {
-			if (PulseActive || ((Behaviour)this).enabled) {
+			if (PulseActive || enabled) {
 				PulseActive = false;
-				((Component)this).renderer.material.color = colorStart;
-				((Behaviour)this).enabled = false;
+				renderer.material.color = colorStart;
+				enabled = false;
 				
 			}
 		}

@@ -24,12 +24,12 @@ public class PulseEZGUIColor : MonoBehaviour {
 	
 	public virtual void Start() {
 		// Both components are optional, and a GameObject with both gets the same colour on each.
-		if ((bool)(UnityEngine.Object)((Component)this).gameObject.GetComponent(typeof(SpriteText))) {
-			text = (SpriteText)((Component)this).gameObject.GetComponent(typeof(SpriteText));
+		if ((bool)gameObject.GetComponent(typeof(SpriteText))) {
+			text = (SpriteText)gameObject.GetComponent(typeof(SpriteText));
 			text.Color = colorEnd;
 		}
-		if ((bool)(UnityEngine.Object)((Component)this).gameObject.GetComponent(typeof(UISlider))) {
-			slider = (UISlider)((Component)this).gameObject.GetComponent(typeof(UISlider));
+		if ((bool)gameObject.GetComponent(typeof(UISlider))) {
+			slider = (UISlider)gameObject.GetComponent(typeof(UISlider));
 			slider.Color = colorEnd;
 		}
 	}
@@ -40,10 +40,10 @@ public class PulseEZGUIColor : MonoBehaviour {
 			// reactivating does not restart the cycle.
 			float num = Mathf.PingPong(Time.time, duration) / duration;
 			Color color = Color.Lerp(colorStart, colorEnd, num);
-			if ((bool)(UnityEngine.Object)text) {
+			if (text) {
 				text.Color = color;
 			}
-			if ((bool)(UnityEngine.Object)slider) {
+			if (slider) {
 				slider.Color = color;
 			}
 		}

@@ -24,8 +24,8 @@ public class RandomAudio : MonoBehaviour {
 			nextPlay = Time.time + UnityEngine.Random.Range(minTime, maxTime);
 			// The timer moves on even if a clip is still playing, so that slot is skipped rather
 			// than queued.
-			if (!(((Component)this).audio as AudioSource).isPlaying ) {
-				(((Component)this).audio as AudioSource).PlayOneShot((((Component)this).audio as AudioSource).clip);
+			if (!audio.isPlaying ) {
+				audio.PlayOneShot(audio.clip);
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public class RaycastLightmap : MonoBehaviour {
 				NextUpdate = Time.time + UpdateRate;
 				// Beyond Range from the player no new sample is taken, but the fade toward the
 				// last sample continues.
-				if (!(Vector3.Distance(((Component)this).transform.position, PlayerOsiris.transform.position) >= Range)) {
+				if (!(Vector3.Distance(transform.position, PlayerOsiris.transform.position) >= Range)) {
 					SampleLightMap();
 				}
 			}
@@ -63,7 +63,7 @@ public class RaycastLightmap : MonoBehaviour {
 	
 	public virtual void SampleLightMap() {
 		RaycastHit hitInfo = default(RaycastHit);
-		Vector3 position = ((Component)this).transform.position;
+		Vector3 position = transform.position;
 		// The ray starts 5 units above the pivot so the surface under the object is below the
 		// origin.
 		position.y += 5;
@@ -75,7 +75,7 @@ public class RaycastLightmap : MonoBehaviour {
 					if (renderer.lightmapIndex != -1) {
 						Texture2D texture2D = UnityEngine.LightmapSettings.lightmaps[renderer.lightmapIndex].lightmapFar;
 						Vector2 lightmapCoord = hitInfo.lightmapCoord;
-						Color pixelBilinear = texture2D.GetPixelBilinear(((Vector2)lightmapCoord).x, ((Vector2)lightmapCoord).y);
+						Color pixelBilinear = texture2D.GetPixelBilinear(lightmapCoord.x, lightmapCoord.y);
 						finalColor = pixelBilinear;
 					}
 				}

@@ -28,9 +28,9 @@ public class RaycastParticleColor : MonoBehaviour {
 			// A ray is cast at most once per UpdateRate seconds, from 10 units above the object.
 			NextUpdate = Time.time + UpdateRate;
 			RaycastHit hit = default(RaycastHit);
-			Vector3 origin = ((Component)this).transform.position + Vector3.up * 10f;
+			Vector3 origin = transform.position + Vector3.up * 10f;
 			if (UnityEngine.Physics.Raycast(origin, Vector3.down, out hit, Mathf.Infinity, layerMask.value)) {
-				if (!((Component)hit.collider).CompareTag("Terrain")) {
+				if (!hit.collider.CompareTag("Terrain")) {
 					surfaceColor = hit.collider.renderer.material.color;
 				} else {
 					surfaceColor = FXManager.LevelSurfaceColor;

@@ -21,7 +21,7 @@ public class Shadow : MonoBehaviour {
 	
 	public virtual void Start() {
 		// The object removes itself on Start; destruction takes effect at the end of the frame.
-		UnityEngine.Object.Destroy(((Component)this).gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 	
 	public virtual void Update() {
@@ -31,11 +31,11 @@ public class Shadow : MonoBehaviour {
 	public virtual void _Graphics(MessageGraphics msg) {
 		// Settings 3 and below switch the projector off; higher settings switch it on.
 		if (msg.setting <= 3) {
-			((Behaviour)projector).enabled = false;
+			projector.enabled = false;
 			forceDisable = true;
 			return;
 		}
-		((Behaviour)projector).enabled = true;
+		projector.enabled = true;
 		forceDisable = false;
 	}
 }

@@ -64,18 +64,18 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
 	private ArrayList tempList;
 
     public Shooting_Garage() {
-        hitDistance = ((float)(500));
-        DemoRate = ((float)(0.2f));
-        GunTimeTillNextFire = ((float)(3f));
-        MissileTimeTillNextFire = ((float)(2f));
-        GunShootingRate = ((float)(0.2f));
-        MissileShootingRate = ((float)(0.2f));
-        burstRate = ((float)(0.2f));
-        burstMin = ((float)(0.2f));
-        burstMax = ((float)(1.5f));
+        hitDistance = 500;
+        DemoRate = 0.2f;
+        GunTimeTillNextFire = 3f;
+        MissileTimeTillNextFire = 2f;
+        GunShootingRate = 0.2f;
+        MissileShootingRate = 0.2f;
+        burstRate = 0.2f;
+        burstMin = 0.2f;
+        burstMax = 1.5f;
         BarrelsSpinUpTime = 1f;
-        BarrelsMaxSpinRate = ((float)(360));
-        NextTimeAdd = ((float)(5.5f));
+        BarrelsMaxSpinRate = 360;
+        NextTimeAdd = 5.5f;
         tempList = new ArrayList();
     }
 
@@ -99,7 +99,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
     public virtual void TurnOffMuzzleFlashes() {
         int iteratorVariable0 = default(int);
         int iteratorForHi0 = 0;
-        int iteratorForLen0 = (int)MuzzleFlash_Left.Length;
+        int iteratorForLen0 = MuzzleFlash_Left.Length;
         while (iteratorForLen0 > iteratorForHi0) {
             iteratorVariable0 = iteratorForHi0;
             MuzzleFlash_Left[iteratorVariable0].SetActive(false);
@@ -107,7 +107,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
         }
         int iteratorVariable1 = default(int);
         int iteratorForHi1 = 0;
-        int iteratorForLen1 = (int)MuzzleFlash_Right.Length;
+        int iteratorForLen1 = MuzzleFlash_Right.Length;
         while (iteratorForLen1 > iteratorForHi1) {
             iteratorVariable1 = iteratorForHi1;
             MuzzleFlash_Right[iteratorVariable1].SetActive(false);
@@ -115,7 +115,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
         }
         int iteratorVariable2 = default(int);
         int iteratorForHi2 = 0;
-        int iteratorForLen2 = (int)BulletLine.Length;
+        int iteratorForLen2 = BulletLine.Length;
         while (iteratorForLen2 > iteratorForHi2) {
             iteratorVariable2 = iteratorForHi2;
             BulletLine[iteratorVariable2].enabled = false;
@@ -182,10 +182,10 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
             // Spin speed scales with spin-up progress, e.g. timer 0.5 of 1 s at 360 deg/s over a
             // 0.02 s step gives 3.6 degrees.
             BarrelsSpinUpTimer = UnityEngine.Mathf.Clamp(BarrelsSpinUpTimer+UnityEngine.Time.deltaTime, 0, BarrelsSpinUpTime);
-            float rotation = ((float)((((float)(BarrelsSpinUpTimer/BarrelsSpinUpTime))*BarrelsMaxSpinRate)*UnityEngine.Time.deltaTime));
+            float rotation = BarrelsSpinUpTimer/BarrelsSpinUpTime*BarrelsMaxSpinRate*UnityEngine.Time.deltaTime;
             int iteratorVariable0 = default(int);
             int iteratorForHi0 = 0;
-            int iteratorForLen0 = (int)Barrels.Length;
+            int iteratorForLen0 = Barrels.Length;
             while (iteratorForLen0 > iteratorForHi0) {
                 iteratorVariable0 = iteratorForHi0;
                 Barrels[iteratorVariable0].RotateAroundLocal(UnityEngine.Vector3.up, rotation*UnityEngine.Mathf.Deg2Rad);
@@ -220,7 +220,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
                 currentLength = currentBullet+1;
             } else {
                 currentBullet = 0;
-                currentLength = (int)bulletPosition.Length;
+                currentLength = bulletPosition.Length;
             }
             // One bullet sound per shot, placed at the first muzzle fired.
             UnityEngine.Object.Instantiate(BulletSound, bulletPosition[currentBullet].position, UnityEngine.Quaternion.identity);
@@ -286,7 +286,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
                 }
                 iteratorForHi1++;
             }
-            MuzzleFlashTime = ((float)(UnityEngine.Time.time+0.04f));
+            MuzzleFlashTime = UnityEngine.Time.time+0.04f;
             muzzleFlashOn = true;
         } else {
             // Every call that does not fire winds the spin-up timer down, clears Primed and resets
@@ -295,7 +295,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
                 BarrelsSpinUpTimer = UnityEngine.Mathf.Clamp(BarrelsSpinUpTimer-UnityEngine.Time.deltaTime, 0, BarrelsSpinUpTime);
                 Primed = false;
             }
-            burstSpread = ((float)(burstMin));
+            burstSpread = burstMin;
         }
     }
     
@@ -303,7 +303,7 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
         // One missile per MissileShootingRate; homing takes priority. With neither flag set
         // MissileCount stays 0 and the missile phase does not end.
         if (UnityEngine.Time.time>MissileNextTime) {
-            MissileNextTime = ((float)(UnityEngine.Time.time+MissileShootingRate));
+            MissileNextTime = UnityEngine.Time.time+MissileShootingRate;
             if (FireHomingMissile) {
                 float pick = UnityEngine.Random.value;
                 // Rounding Random.value picks launcher 0 or 1, so MissileTargets needs two

@@ -18,7 +18,7 @@ public class SmoothRandomRotation : MonoBehaviour {
 	
 	public virtual void Start() {
 		// Records the Euler angles the object starts with.
-		rotation = ((Component)this).transform.eulerAngles;
+		rotation = transform.eulerAngles;
 	}
 	
 	public virtual void Update() {
@@ -26,6 +26,6 @@ public class SmoothRandomRotation : MonoBehaviour {
 		if ((offset - target).sqrMagnitude < 0.01f)
 			target = new Vector3(UnityEngine.Random.Range(-range.x, range.x), UnityEngine.Random.Range(-range.y, range.y), UnityEngine.Random.Range(-range.z, range.z));
 		offset = Vector3.Lerp(offset, target, speed * Time.deltaTime);
-		((Component)this).transform.eulerAngles = rotation + offset;
+		transform.eulerAngles = rotation + offset;
 	}
 }

@@ -7,7 +7,7 @@ public class SoundToggler : UnityEngine.MonoBehaviour {
 	private SoundController soundScript;
 
     public SoundToggler() {
-        fadeTime = ((float)(1f));
+        fadeTime = 1f;
     }
 
     public virtual void Start() {

@@ -46,7 +46,7 @@ public class TextureSequence : MonoBehaviour {
 					index = 0;
 				}
 			}
-			((Component)this).renderer.material.mainTexture = TextureArray[index];
+			renderer.material.mainTexture = TextureArray[index];
 			oldIndex = index;
 		}
 	}
