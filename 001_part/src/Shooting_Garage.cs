@@ -97,29 +97,23 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
     }
     
     public virtual void TurnOffMuzzleFlashes() {
-        int iteratorVariable0 = default(int);
-        int iteratorForHi0 = 0;
-        int iteratorForLen0 = MuzzleFlash_Left.Length;
-        while (iteratorForLen0 > iteratorForHi0) {
-            iteratorVariable0 = iteratorForHi0;
-            MuzzleFlash_Left[iteratorVariable0].SetActive(false);
-            iteratorForHi0++;
+        int leftIndex = 0;
+        int leftCount = MuzzleFlash_Left.Length;
+        while (leftCount > leftIndex) {
+            MuzzleFlash_Left[leftIndex].SetActive(false);
+            leftIndex++;
         }
-        int iteratorVariable1 = default(int);
-        int iteratorForHi1 = 0;
-        int iteratorForLen1 = MuzzleFlash_Right.Length;
-        while (iteratorForLen1 > iteratorForHi1) {
-            iteratorVariable1 = iteratorForHi1;
-            MuzzleFlash_Right[iteratorVariable1].SetActive(false);
-            iteratorForHi1++;
+        int rightIndex = 0;
+        int rightCount = MuzzleFlash_Right.Length;
+        while (rightCount > rightIndex) {
+            MuzzleFlash_Right[rightIndex].SetActive(false);
+            rightIndex++;
         }
-        int iteratorVariable2 = default(int);
-        int iteratorForHi2 = 0;
-        int iteratorForLen2 = BulletLine.Length;
-        while (iteratorForLen2 > iteratorForHi2) {
-            iteratorVariable2 = iteratorForHi2;
-            BulletLine[iteratorVariable2].enabled = false;
-            iteratorForHi2++;
+        int lineIndex = 0;
+        int lineCount = BulletLine.Length;
+        while (lineCount > lineIndex) {
+            BulletLine[lineIndex].enabled = false;
+            lineIndex++;
         }
     }
     
@@ -183,13 +177,11 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
             // 0.02 s step gives 3.6 degrees.
             BarrelsSpinUpTimer = UnityEngine.Mathf.Clamp(BarrelsSpinUpTimer+UnityEngine.Time.deltaTime, 0, BarrelsSpinUpTime);
             float rotation = BarrelsSpinUpTimer/BarrelsSpinUpTime*BarrelsMaxSpinRate*UnityEngine.Time.deltaTime;
-            int iteratorVariable0 = default(int);
-            int iteratorForHi0 = 0;
-            int iteratorForLen0 = Barrels.Length;
-            while (iteratorForLen0 > iteratorForHi0) {
-                iteratorVariable0 = iteratorForHi0;
-                Barrels[iteratorVariable0].RotateAroundLocal(UnityEngine.Vector3.up, rotation*UnityEngine.Mathf.Deg2Rad);
-                iteratorForHi0++;
+            int barrelIndex = 0;
+            int barrelCount = Barrels.Length;
+            while (barrelCount > barrelIndex) {
+                Barrels[barrelIndex].RotateAroundLocal(UnityEngine.Vector3.up, rotation*UnityEngine.Mathf.Deg2Rad);
+                barrelIndex++;
             }
         }
         // A Gatling gun fires only once the spin-up timer has reached BarrelsSpinUpTime.
@@ -225,19 +217,19 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
             // One bullet sound per shot, placed at the first muzzle fired.
             UnityEngine.Object.Instantiate(BulletSound, bulletPosition[currentBullet].position, UnityEngine.Quaternion.identity);
             float distance = 0f;
-            int repeatVariable0 = default(int);
-            int iteratorForHi1 = currentBullet;
-            while (currentLength > iteratorForHi1) {
-                repeatVariable0 = iteratorForHi1;
+            int muzzle = default(int);
+            int index = currentBullet;
+            while (currentLength > index) {
+                muzzle = index;
                 // The target must not sit exactly at a muzzle, or dividing by a zero length gives
                 // an invalid direction.
-                UnityEngine.Vector3 aim_to = target.position-bulletPosition[repeatVariable0].position;
+                UnityEngine.Vector3 aim_to = target.position-bulletPosition[muzzle].position;
                 float hitLength = aim_to.magnitude;
                 UnityEngine.Vector3 hitDir = aim_to/hitLength;
                 UnityEngine.RaycastHit raycastHit = new UnityEngine.RaycastHit();
                 // On a miss, distance keeps the previous muzzle's value, or 0 for the first
                 // muzzle, which sets the tracer length below.
-                if (UnityEngine.Physics.Raycast(bulletPosition[repeatVariable0].position, hitDir, out raycastHit, 2000f)) {
+                if (UnityEngine.Physics.Raycast(bulletPosition[muzzle].position, hitDir, out raycastHit, 2000f)) {
                     UnityEngine.Vector3 point = raycastHit.point;
                     UnityEngine.Vector3 normal = raycastHit.normal;
                     distance = raycastHit.distance;
@@ -247,44 +239,42 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
                     tempList.Add(point);
                     tempList.Add(normal);
                     FXManager.SendMessage("MetalHit", tempList, UnityEngine.SendMessageOptions.DontRequireReceiver);
-                    UnityEngine.Debug.DrawRay(bulletPosition[repeatVariable0].position, hitDir*distance, UnityEngine.Color.blue);
+                    UnityEngine.Debug.DrawRay(bulletPosition[muzzle].position, hitDir*distance, UnityEngine.Color.blue);
                 }
                 if (!(laser)) {
                     ShellEmitter.Emit(1);
                 }
                 if (!(laser)) {
-                    UnityEngine.Object.Instantiate(ShellSound, bulletPosition[repeatVariable0].position, UnityEngine.Quaternion.identity);
+                    UnityEngine.Object.Instantiate(ShellSound, bulletPosition[muzzle].position, UnityEngine.Quaternion.identity);
                 }
                 if (objectProjectile) {
-                    UnityEngine.Transform bullet = UnityEngine.Object.Instantiate(Projectile, bulletPosition[repeatVariable0].position, UnityEngine.Quaternion.identity) as UnityEngine.Transform;
+                    UnityEngine.Transform bullet = UnityEngine.Object.Instantiate(Projectile, bulletPosition[muzzle].position, UnityEngine.Quaternion.identity) as UnityEngine.Transform;
                     bullet.GetComponent<EffectSettings>().MoveVector = hitDir;
                     bullet.transform.parent = projectileContainer;
                 } else {
                     // BulletLine is indexed like bulletPosition, so it needs as many entries.
-                    BulletLine[repeatVariable0].enabled = true;
-                    BulletLine[repeatVariable0].SetPosition(0, bulletPosition[repeatVariable0].position);
-                    BulletLine[repeatVariable0].SetPosition(1, bulletPosition[repeatVariable0].position+(hitDir*distance));
+                    BulletLine[muzzle].enabled = true;
+                    BulletLine[muzzle].SetPosition(0, bulletPosition[muzzle].position);
+                    BulletLine[muzzle].SetPosition(1, bulletPosition[muzzle].position+(hitDir*distance));
                 }
                 // Muzzle 0 shows a random left flash, any other a random right flash, each with a
                 // random roll.
-                if (repeatVariable0==0) {
+                if (muzzle==0) {
                     int i = UnityEngine.Random.Range(0, MuzzleFlash_Left.Length);
-                    UnityEngine.GameObject obj = MuzzleFlash_Left[i];
-                    obj.SetActive(true);
-                    int select = UnityEngine.Random.Range(0, 360);
+                    MuzzleFlash_Left[i].SetActive(true);
+                    int roll = UnityEngine.Random.Range(0, 360);
                     UnityEngine.Vector3 rota = MuzzleFlash_Left[i].transform.localEulerAngles;
-                    rota.z = select;
+                    rota.z = roll;
                     MuzzleFlash_Left[i].transform.localEulerAngles = rota;
                 } else {
                     int i = UnityEngine.Random.Range(0, MuzzleFlash_Right.Length);
-                    UnityEngine.GameObject obj = MuzzleFlash_Right[i];
-                    obj.SetActive(true);
-                    int select = UnityEngine.Random.Range(0, 360);
+                    MuzzleFlash_Right[i].SetActive(true);
+                    int roll = UnityEngine.Random.Range(0, 360);
                     UnityEngine.Vector3 rota = MuzzleFlash_Right[i].transform.localEulerAngles;
-                    rota.z = select;
+                    rota.z = roll;
                     MuzzleFlash_Right[i].transform.localEulerAngles = rota;
                 }
-                iteratorForHi1++;
+                index++;
             }
             MuzzleFlashTime = UnityEngine.Time.time+0.04f;
             muzzleFlashOn = true;
