@@ -42,19 +42,17 @@ public class FadeAfterEnable : MonoBehaviour
 		iTween.Stop(this.gameObject);
 		for (int i = 0; i < this.spriteTexts.Length; i++)
 		{
-			var val = this.stOrigAlphas[i];
-			var temp_clr = this.spriteTexts[i].Color;
-			var temp_43 = val;
-			temp_clr.a = temp_43;
-			this.spriteTexts[i].Color = temp_clr;
+			var origAlpha = this.stOrigAlphas[i];
+			var color = this.spriteTexts[i].Color;
+			color.a = origAlpha;
+			this.spriteTexts[i].Color = color;
 		}
 		for (int i = 0; i < this.renderers.Length; i++)
 		{
-			var val = this.rOrigAlphas[i];
-			var temp_clr = this.renderers[i].material.color;
-			var temp_49 = val;
-			temp_clr.a = temp_49;
-			this.renderers[i].material.color = temp_clr;
+			var origAlpha = this.rOrigAlphas[i];
+			var color = this.renderers[i].material.color;
+			color.a = origAlpha;
+			this.renderers[i].material.color = color;
 		}
 	}
 
@@ -64,19 +62,17 @@ public class FadeAfterEnable : MonoBehaviour
 		{
 			// At val 0 the alpha is the original one and at 1 it is zero; an original of 0.8 at
 			// val 0.5 gives 0.4.
-			var val0 = Mathf.Lerp(this.stOrigAlphas[i], 0E+00f, val);
-			var temp_clr = this.spriteTexts[i].Color;
-			var temp_55 = val0;
-			temp_clr.a = temp_55;
-			this.spriteTexts[i].Color = temp_clr;
+			var alpha = Mathf.Lerp(this.stOrigAlphas[i], 0E+00f, val);
+			var color = this.spriteTexts[i].Color;
+			color.a = alpha;
+			this.spriteTexts[i].Color = color;
 		}
 		for (int i = 0; i < this.renderers.Length; i++)
 		{
-			var val0 = Mathf.Lerp(this.rOrigAlphas[i], 0E+00f, val);
-			var temp_clr = this.renderers[i].material.color;
-			var temp_61 = val0;
-			temp_clr.a = temp_61;
-			this.renderers[i].material.color = temp_clr;
+			var alpha = Mathf.Lerp(this.rOrigAlphas[i], 0E+00f, val);
+			var color = this.renderers[i].material.color;
+			color.a = alpha;
+			this.renderers[i].material.color = color;
 		}
 	}
 

@@ -28,9 +28,9 @@ public class HelperRedIcon : MonoBehaviour
 			{
 				// A hit at y 12 with the default offset of 5 puts the object at y 17.
 				float y = hitInfo.point.y + OffsetFromHitPoint;
-				Vector3 position2 = transform.position;
-				position2.y = y;
-				transform.position = position2;
+				Vector3 newPosition = transform.position;
+				newPosition.y = y;
+				transform.position = newPosition;
 			}
 		}
 	}

@@ -135,8 +135,8 @@ public class Movement : MonoBehaviour {
 		energyMeter.localScale = scale;
 		if(energyMeter.localScale.x > 0)
 		{
-			float val = Mathf.Clamp(energyMeter.localScale.x, 0, heathMeterSize);
-			energyMeter.localScale = new Vector3(val, energyMeter.localScale.y, energyMeter.localScale.z);
+			float width = Mathf.Clamp(energyMeter.localScale.x, 0, heathMeterSize);
+			energyMeter.localScale = new Vector3(width, energyMeter.localScale.y, energyMeter.localScale.z);
 		}else
 			Application.LoadLevel("movementTest");
 	}

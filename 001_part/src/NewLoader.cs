@@ -41,10 +41,9 @@ public class NewLoader : MonoBehaviour {
 
     void Awake()
     {
-        string temp = SystemInfo.graphicsDeviceName;
         // The splash is shown only on GPUs whose name contains "Adreno", and Start hides it after
         // 1.5 seconds.
-        if (temp.Contains("Adreno")) Splash.SetActive(true);
+        if (SystemInfo.graphicsDeviceName.Contains("Adreno")) Splash.SetActive(true);
         else Splash.SetActive(false);
         
     }
@@ -60,8 +59,7 @@ public class NewLoader : MonoBehaviour {
         // for a tap.
         async.allowSceneActivation = false;
 
-        string temp = SystemInfo.graphicsDeviceName;
-        if (temp.Contains("Adreno"))
+        if (SystemInfo.graphicsDeviceName.Contains("Adreno"))
         {
             yield return new WaitForSeconds(1.5f);
             Splash.SetActive(false);
@@ -107,7 +105,7 @@ public class NewLoader : MonoBehaviour {
         // With 4 buckets, progress 0.6 picks bucket 2. The Min keeps progress 1 on the last
         // bucket. loadComments and each Choices must be non-empty.
         int idx = Mathf.Min(Mathf.FloorToInt(loadComments.Count*m_progress), loadComments.Count - 1);
-        string text;
+        string comment;
 
         // A new tip is drawn only when the bucket changes, so the text does not change every
         // frame.
@@ -115,14 +113,14 @@ public class NewLoader : MonoBehaviour {
         {
             m_prevIdx = idx;
             m_rand = Random.Range(0, loadComments[idx].Choices.Count);
-            text = loadComments[idx].Choices[m_rand];
+            comment = loadComments[idx].Choices[m_rand];
         }
         else
         {
-            text = loadComments[m_prevIdx].Choices[m_rand];
+            comment = loadComments[m_prevIdx].Choices[m_rand];
         }
 
-        return text;
+        return comment;
     }
 
 

@@ -42,21 +42,21 @@ public class PulseColor : MonoBehaviour {
 	
 	public virtual void Update() {
 		if (PulseActive) {
-			// PingPong runs 0 to duration and back, so num goes 0 to 1 to 0. With duration 2, 1.5
+			// PingPong runs 0 to duration and back, so phase goes 0 to 1 to 0. With duration 2, 1.5
 			// s in gives 0.75 and 2.5 s in gives 0.75.
-			float num = Mathf.PingPong(Time.time - startTime, duration) / duration;
+			float phase = Mathf.PingPong(Time.time - startTime, duration) / duration;
 			if (!StepStyle) {
-				renderer.material.color = Color.Lerp(colorStart, colorEnd, num);
+				renderer.material.color = Color.Lerp(colorStart, colorEnd, phase);
 			} else if (onRenderer) {
 				// In step style the renderer is shown while the phase is at or below dutyCycle.
 				// 0.5 gives equal on and off time.
-				if (!(num > dutyCycle)) {
+				if (!(phase > dutyCycle)) {
 					renderer.enabled = true;
 				} else {
 					renderer.enabled = false;
 				}
 			} else {
-				if (!(num > dutyCycle)) {
+				if (!(phase > dutyCycle)) {
 					renderer.material.color = colorEnd;
 				} else {
 					renderer.material.color = colorStart;

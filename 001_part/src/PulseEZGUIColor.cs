@@ -38,8 +38,8 @@ public class PulseEZGUIColor : MonoBehaviour {
 		if (pulseActive) {
 			// Absolute Time.time is used here, so objects with equal durations pulse in step and
 			// reactivating does not restart the cycle.
-			float num = Mathf.PingPong(Time.time, duration) / duration;
-			Color color = Color.Lerp(colorStart, colorEnd, num);
+			float phase = Mathf.PingPong(Time.time, duration) / duration;
+			Color color = Color.Lerp(colorStart, colorEnd, phase);
 			if (text) {
 				text.Color = color;
 			}

@@ -73,10 +73,9 @@ public class RaycastLightmap : MonoBehaviour {
 				// Indices above 250 and -1 are not used to index the lightmaps array.
 				if (!(renderer.lightmapIndex > 250)) {
 					if (renderer.lightmapIndex != -1) {
-						Texture2D texture2D = UnityEngine.LightmapSettings.lightmaps[renderer.lightmapIndex].lightmapFar;
+						Texture2D lightmap = UnityEngine.LightmapSettings.lightmaps[renderer.lightmapIndex].lightmapFar;
 						Vector2 lightmapCoord = hitInfo.lightmapCoord;
-						Color pixelBilinear = texture2D.GetPixelBilinear(lightmapCoord.x, lightmapCoord.y);
-						finalColor = pixelBilinear;
+						finalColor = lightmap.GetPixelBilinear(lightmapCoord.x, lightmapCoord.y);
 					}
 				}
 			}

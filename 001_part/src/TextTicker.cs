@@ -77,8 +77,8 @@ public class TextTicker : MonoBehaviour
 					}
 				}
 				TimeSpan timeSpan = TimeSpan.FromSeconds((double)TextValue);
-				float num = Mathf.Floor(timeSpan.Milliseconds / 100);
-				this.TextObj.Text = string.Format("{0:D1}:{1:D2}.{2:0}", timeSpan.Minutes, timeSpan.Seconds, num);
+				float tenths = Mathf.Floor(timeSpan.Milliseconds / 100);
+				this.TextObj.Text = string.Format("{0:D1}:{1:D2}.{2:0}", timeSpan.Minutes, timeSpan.Seconds, tenths);
 				int decimalPoints = DecimalPoints;
 				if (decimalPoints == 0)
 				{

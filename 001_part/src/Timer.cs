@@ -45,15 +45,15 @@ public class Timer : MonoBehaviour
 
 	public virtual void Update()
 	{
-		float num = Time.time - startTime;
+		float elapsed = Time.time - startTime;
 		if (!countDown)
 		{
-			timeLeft = countDownSeconds + num;
-			displayMinutes = (int)((num + countDownSeconds) / 60);
+			timeLeft = countDownSeconds + elapsed;
+			displayMinutes = (int)((elapsed + countDownSeconds) / 60);
 		}
 		else
 		{
-			timeLeft = countDownSeconds - num;
+			timeLeft = countDownSeconds - elapsed;
 			displayMinutes = (int)(timeLeft / 60);
 			// Checked every frame, so the load is requested again until the level changes.
 			if (timeLeft < 0)
@@ -61,13 +61,13 @@ public class Timer : MonoBehaviour
 				Application.LoadLevel(LevelToLoad);
 			}
 		}
-		float num2 = Mathf.Round(timeLeft * Mathf.Pow(10, 3)) / Mathf.Pow(10, 3);
-		if (num2 >= 60)
+		float seconds = Mathf.Round(timeLeft * Mathf.Pow(10, 3)) / Mathf.Pow(10, 3);
+		if (seconds >= 60)
 		{
 			// Leaves only the seconds part: 125.4 gives 2 minutes and 5.4, shown as 02:05.4.
-			num2 -= 60 * displayMinutes;
+			seconds -= 60 * displayMinutes;
 		}
-		Display.text = string.Format("{0:00}:{1:00.0}", displayMinutes, num2);
+		Display.text = string.Format("{0:00}:{1:00.0}", displayMinutes, seconds);
 	}
 
 	public Timer()

@@ -83,47 +83,47 @@ public class ViewportPosition : MonoBehaviour
 	public virtual void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.red;
-		Vector3 zero = transform.position;
+		Vector3 anchor = transform.position;
 		if (renderer)
 		{
 			BoundsType boundsType = type;
 			if (boundsType == BoundsType.CenterRight)
 			{
-				zero.x -= renderer.bounds.extents.x;
+				anchor.x -= renderer.bounds.extents.x;
 			}
 			else if (boundsType == BoundsType.CenterLeft)
 			{
-				zero.x += renderer.bounds.extents.x;
+				anchor.x += renderer.bounds.extents.x;
 			}
 			else if (boundsType == BoundsType.TopRight)
 			{
-				zero.x -= renderer.bounds.extents.x;
-				zero.y += renderer.bounds.extents.y;
+				anchor.x -= renderer.bounds.extents.x;
+				anchor.y += renderer.bounds.extents.y;
 			}
 			else if (boundsType == BoundsType.TopCenter)
 			{
-				zero.y += renderer.bounds.extents.y;
+				anchor.y += renderer.bounds.extents.y;
 			}
 			else if (boundsType == BoundsType.TopLeft)
 			{
-				zero.x += renderer.bounds.extents.x;
-				zero.y += renderer.bounds.extents.y;
+				anchor.x += renderer.bounds.extents.x;
+				anchor.y += renderer.bounds.extents.y;
 			}
 			else if (boundsType == BoundsType.BottomRight)
 			{
-				zero.x -= renderer.bounds.extents.x;
-				zero.y -= renderer.bounds.extents.y;
+				anchor.x -= renderer.bounds.extents.x;
+				anchor.y -= renderer.bounds.extents.y;
 			}
 			else if (boundsType == BoundsType.BottomCenter)
 			{
-				zero.y -= renderer.bounds.extents.y;
+				anchor.y -= renderer.bounds.extents.y;
 			}
 			else if (boundsType == BoundsType.BottomLeft)
 			{
-				zero.x += renderer.bounds.extents.x;
-				zero.y -= renderer.bounds.extents.y;
+				anchor.x += renderer.bounds.extents.x;
+				anchor.y -= renderer.bounds.extents.y;
 			}
 		}
-		Gizmos.DrawSphere(zero, gizmoSize);
+		Gizmos.DrawSphere(anchor, gizmoSize);
 	}
 }

@@ -160,10 +160,10 @@ public class WorldHUD : MonoBehaviour
 				UnityEngine.Object.Destroy(gameObject);
 				return;
 			}
-			Vector3 normalized = (target.position - GameController.CurrentGameCamera.transform.position).normalized;
+			Vector3 toTarget = (target.position - GameController.CurrentGameCamera.transform.position).normalized;
 			// A positive dot product means target is in front of the game camera; points behind it
 			// would project to mirrored screen positions.
-			if (Vector3.Dot(GameController.CurrentGameCamera.transform.forward, normalized) > 0)
+			if (Vector3.Dot(GameController.CurrentGameCamera.transform.forward, toTarget) > 0)
 			{
 				screenPos = GameController.CurrentGameCamera.WorldToScreenPoint(target.position);
 				// Distance is the depth in front of the GUI camera at which the marker is placed.
