@@ -124,17 +124,17 @@ public class Shooting_Garage : UnityEngine.MonoBehaviour {
         // Without HasSpecialEquip every phase is a gun phase; with it, normalFire flips each time,
         // so gun and missile phases alternate.
         if (DemoFiring && !(CanFireGun) && !(CanFireMissile)) {
-            int cond;
+            int phase;
             if (HasSpecialEquip) {
                 if (normalFire) {
-                    cond = 0;
+                    phase = 0;
                 } else {
-                    cond = 1;
+                    phase = 1;
                 }
             } else {
-                cond = 0;
+                phase = 0;
             }
-            switch (cond) {
+            switch (phase) {
             case 0:
                 CanFireGun = true;
                 normalFire = false;
