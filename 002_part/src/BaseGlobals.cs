@@ -104,10 +104,10 @@ public static class BaseGlobals
 
         // Only the first character of the delimiter is used. Any field that is not a whole number
         // makes int.Parse throw and stops the whole load.
-        string[] tmp = str.Split(delim[0]);
-        int[] vals = new int[tmp.Length];
-        for (int i = 0; i < tmp.Length; i++) {
-            vals[i] = int.Parse(tmp[i]);
+        string[] parts = str.Split(delim[0]);
+        int[] vals = new int[parts.Length];
+        for (int i = 0; i < parts.Length; i++) {
+            vals[i] = int.Parse(parts[i]);
         }
         return vals;
     }
@@ -117,34 +117,34 @@ public static class BaseGlobals
             return null;
         }
 
-        string[] tmp = str.Split(delim[0]);
-        float[] vals = new float[tmp.Length];
-        for (int i = 0; i < tmp.Length; i++) {
+        string[] parts = str.Split(delim[0]);
+        float[] vals = new float[parts.Length];
+        for (int i = 0; i < parts.Length; i++) {
             // float.Parse follows the current culture, so a decimal point may be read differently
             // on machines whose locale uses a comma.
-            vals[i] = float.Parse(tmp[i]);
+            vals[i] = float.Parse(parts[i]);
         }
         return vals;
     }
 
     public static int[] OrganizeInIntegerList(string str, string delim, string xtraDelim) {
         // Splits into units separated by first set of parts ("100" and "2,2,5,0")
-        string[] tmp = str.Split(delim[0]);
+        string[] tiers = str.Split(delim[0]);
 
-        List<string[]> tmp2 = new List<string[]>();
-        for (int j = 0; j < tmp.Length; j++) {
-            tmp2.Add(tmp[j].Split(xtraDelim[0]));
+        List<string[]> tierValues = new List<string[]>();
+        for (int j = 0; j < tiers.Length; j++) {
+            tierValues.Add(tiers[j].Split(xtraDelim[0]));
         }
 
-        int tierCount = tmp.Length;
+        int tierCount = tiers.Length;
         // The column count of the first tier sets the row width for every tier, so each tier must
         // hold the same number of comma-separated values. With "100,2:5,0" (two tiers of two) the
         // result is [100, 2, 5, 0], row-major by tier.
-        int upgradeCount = tmp2[0].Length;
+        int upgradeCount = tierValues[0].Length;
         int[] vals = new int[tierCount * upgradeCount];
         for (int k = 0; k < tierCount; k++) {
             for (int l = 0; l < upgradeCount; l++) {
-                vals[k * upgradeCount + l] = int.Parse(tmp2[k][l]);
+                vals[k * upgradeCount + l] = int.Parse(tierValues[k][l]);
             }
         }
         return vals;
