@@ -300,7 +300,7 @@ public class Hovercraft : MonoBehaviour
 		if(Time.time > nextHeatSend)
 		{
 			nextHeatSend = Time.time + 0.2f;
-			UnityAnalyticsFoo.HeatmapEvent.Send("Hovercraft Movement", transform.position, Time.time);
+			UnityAnalyticsHeatmap.HeatmapEvent.Send("Hovercraft Movement", transform.position, Time.time);
 		}
 	}
 	

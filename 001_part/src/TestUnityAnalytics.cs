@@ -5,6 +5,6 @@ using System;
 public class TestUnityAnalytics : MonoBehaviour {
 	public void Start () {
 		// Sends one heatmap point at this object's spawn position and time.
-		UnityAnalyticsFoo.HeatmapEvent.Send("Hovercraft Movement", transform.position, Time.time);
+		UnityAnalyticsHeatmap.HeatmapEvent.Send("Hovercraft Movement", transform.position, Time.time);
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the analytics heatmap package: events are sent nowhere.
 using UnityEngine;
 
-namespace UnityAnalyticsFoo
+namespace UnityAnalyticsHeatmap
 {
 	public static class HeatmapEvent
 	{
