@@ -201,7 +201,7 @@ public class InputManager : MonoBehaviour
 		FiringSpecial = player.GetButton("Special Fire");
 		// Touch platforms apply aim assist after adding touch input so it is scaled too; on other
 		// platforms the mouse delta is read afterwards and is not scaled.
-		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.WindowsPhone8Player) {
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.WP8Player) {
 			UpdateTouchScreen();
 			ApplyAimAssist();
 		}
