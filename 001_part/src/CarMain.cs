@@ -120,12 +120,12 @@ public class CarMain : MonoBehaviour {
 	// Send Input to car Controller
 	public virtual void SendInput( CarControl Car ) {
 
-		float accelInput = 0;
+		float steerInput = 0;
 		float motorInput = 0;
 		float brakeInput = 0;
 
 		// The stick's X axis becomes steering, clamped to -1..1.
-		accelInput = Mathf.Clamp(InputManager.LeftThumbStickVector.x, -1f, 1.0f);
+		steerInput = Mathf.Clamp(InputManager.LeftThumbStickVector.x, -1f, 1.0f);
 			
 		// A squared length of 0.01 is a dead zone of 0.1 stick travel.
 		if (InputManager.LeftThumbStickVector.sqrMagnitude > 0.01f) {
@@ -153,12 +153,12 @@ public class CarMain : MonoBehaviour {
 
 		int handBrakeInput = 0;
 
-		float sidewaysVel = Vector3.Dot(Car.rigidbody.velocity,Car.transform.forward);
-		float forwardsVel = Vector3.Dot(Car.rigidbody.velocity,Car.transform.right);
+		float forwardsVel = Vector3.Dot(Car.rigidbody.velocity,Car.transform.forward);
+		float sidewaysVel = Vector3.Dot(Car.rigidbody.velocity,Car.transform.right);
 		float velAngle = Car.rigidbody.angularVelocity.magnitude;
 
-		float fSqX = (sidewaysVel * sidewaysVel);
-		float fSqZ= (forwardsVel * forwardsVel);
+		float fSqZ = (forwardsVel * forwardsVel);
+		float fSqX= (sidewaysVel * sidewaysVel);
 
 		float finalMotor = 0;
 		float finalBrake = 0;
@@ -193,7 +193,7 @@ public class CarMain : MonoBehaviour {
 		else { // Neutral Gear Engagement
 			Car.gearInput = 0;
 		}
-		Car.steerInput = accelInput;
+		Car.steerInput = steerInput;
 		Car.motorInput = finalMotor;
 		Car.brakeInput = finalBrake;
 		Car.handbrakeInput = handBrakeInput;
