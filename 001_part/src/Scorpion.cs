@@ -116,13 +116,13 @@ public class Scorpion : MonoBehaviour {
 
 		Vector3 newTargetVec = Vector3.Normalize( targetPosition - transform.position );
 
-		float newAngle = Vector3.Dot(rightDirection, newTargetVec); 
-		float newSide = Vector3.Dot(forwardDirection, newTargetVec);
+		float newSide = Vector3.Dot(rightDirection, newTargetVec); 
+		float newAngle = Vector3.Dot(forwardDirection, newTargetVec);
 
 
 		Debug.DrawLine(transform.position, targetPosition, Color.blue);
 
-		steer = newAngle;
+		steer = newSide;
 	}
 
 	public void OnDrawGizmos () {
