@@ -2908,7 +2908,7 @@ public partial class GameController : MonoBehaviour
 			else
 				BoardVehicle(GUIControllerGarage.VehicleEquipped);
 			
-			int ret = GetHivePOI();
+			GetHivePOI();
 			MissionArrow.gameObject.SetActive(true);
 			GAV_MissionArrow.gameObject.SetActive(true);
 			Hover_MissionArrow.gameObject.SetActive(true);
