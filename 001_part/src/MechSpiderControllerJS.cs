@@ -685,9 +685,9 @@ public class MechSpiderControllerJS : MonoBehaviour
 		ChangeState(State.PURSUE);
 	}
 
-	public void AssignSpawner(GameObject obj)
+	public void AssignSpawner(GameObject spawner)
 	{
-		SpawnController = obj;
+		SpawnController = spawner;
 	}
 
 	public void CheckGround()
