@@ -280,7 +280,7 @@ using System;
 
             // Each day survived adds 1.5 to the base value, so counts grow as the player
             // progresses.
-            float temp = ((float)(1.5f * m_DaysSurvived) + value);
+            float temp = 1.5f * m_DaysSurvived + value;
 
 
             // Random.Range with floats can return either end, so the result lies between half of
