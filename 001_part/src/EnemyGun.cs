@@ -14,7 +14,7 @@ public class EnemyGun : MonoBehaviour {
 		if(shootButtonDown) {
 			if(Time.time > nextFire) {
 				nextFire = Time.time + (shootingRate);
-				Transform t = (Transform)Instantiate(bulletPrefab, transform.position, transform.rotation);
+				Instantiate(bulletPrefab, transform.position, transform.rotation);
 				// The looping audio starts only once per burst rather than on every shot, and is
 				// re-armed when shooting stops.
 				if(canShoot) {
